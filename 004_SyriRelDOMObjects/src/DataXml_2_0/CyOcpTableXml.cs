@@ -1,0 +1,16 @@
+namespace SyriRel.DOMObjects.DataXml_2_0 {
+    using System.Xml.Serialization;
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.3038")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://vendor.example/xsd/ezpdconfiguration")]
+    public class CyOcpTableXml : CyProtectionGenTableXml {
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string threshold2;
+        
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string debounce2;
+    }
+}

@@ -1,0 +1,19 @@
+namespace SyriRel.DOMObjects.DataXml_2_0 {
+    using System.Xml.Serialization;
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.3038")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://vendor.example/xsd/ezpdconfiguration")]
+    public class CyTypeAPortXml {
+        [System.Xml.Serialization.XmlElementAttribute("power_cfg")]
+        public CyPowerConfigXml power_cfg;
+        
+        [System.Xml.Serialization.XmlElementAttribute("chg_cfg")]
+        public CyChrgConfigXml chg_cfg;
+        
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string enable;
+    }
+}
