@@ -45,6 +45,24 @@ namespace SyriRel.Utils
             _changeTabCb(0);
         }
 
+        /// <summary>
+        /// Logs text that carries its own "Error:" or "Warning:" prefix, as the native library's
+        /// log lines do; any other text is logged as information.
+        /// </summary>
+        public static void LogMessage(string text)
+        {
+            CyLogMessageType type = CyLogMessageType.Information;
+            if (text.StartsWith("Error:"))
+            {
+                type = CyLogMessageType.Error;
+            }
+            else if (text.StartsWith("Warning:"))
+            {
+                type = CyLogMessageType.Warning;
+            }
+            LogMessage(text, type);
+        }
+
         public static void LogMessage(string text, CyLogMessageType type)
         {
             // A leading "@" forces the text to Verbose, whatever type the caller passed.

@@ -119,7 +119,10 @@ namespace SyriRel.Utils
         /// Values count up from UNKNOWN = 0, so adding an entry in the middle shifts every value
         /// after it.
         /// </summary>
-        MTK
+        MTK,
+        EN_CCG_APP_TYPE_UNDEFINED = UNKNOWN,
+        // The HAL reads the FW1 version in the dotted form for this type.
+        EN_CCG_APP_TYPE_CCG3PA = BILLBOARD
     }
 
     public enum CyCcgDeviceType
@@ -132,6 +135,32 @@ namespace SyriRel.Utils
         BILLBOARD,
         HID,
         NonProgrammable,
+
+        // Names the HAL gives the nodes of the device tree.
+        EN_CCG_DEVICE_PSOC = FlahUtil,
+        EN_CCG_DEVICE_CCG = I2C,
+        EN_CCG_DEVICE_SOPP = SopPrime,
+        EN_CCG_DEVICE_SOPPP = SopDoublePrime,
+        EN_CCG_DEVICE_SOP = Sop,
+        EN_CCG_DEVICE_CYPD3177 = BILLBOARD,
+        EN_CCG_DEVICE_BRIDGE = HID,
+        EN_CCG_DEVICE_NA = NonProgrammable,
+
+        // Names the interface layer reads them under.
+        CCG_1 = I2C,
+        EMCA_SOP1 = Sop,
+        EMCA_SOP2 = SopPrime,
+        EMCA_SOP3 = SopDoublePrime,
+        BB = BILLBOARD,
+
+        // Names the read dialog reads them under.
+        PPM = FlahUtil,
+        CCG1 = I2C,
+        CCG3 = SopPrime,
+        CY4500 = SopDoublePrime,
+        PD = Sop,
+        RESERVED = HID,
+        UNKNOWN = NonProgrammable
     }
 
     public enum CyLogMessageType
@@ -140,7 +169,22 @@ namespace SyriRel.Utils
         Warning,
         Information,
         Null,
-        Verbose
+        Verbose,
+
+        CY_MSG_ERROR = Error,
+        CY_MSG_WARNING = Warning,
+        CY_MSG_INFO = Information,
+        CY_MSG_WITHOUT_LOG = Null,
+        // Text starting with "@" is logged as Verbose and shown without a prefix.
+        CY_MSG_WITHOUT_PROMPT = Verbose,
+        EN_MsgError = Error,
+        EN_MsgWarning = Warning,
+        ERR = Error,
+        ERROR_MSG = Error,
+        MESSAGE_TYPE_ERROR = Error,
+        WARNING = Warning,
+        INFO_MSG = Information,
+        MESSAGE_TYPE_INFORMATIONAL = Information
     }
 
     public enum CyPopupMessageType
@@ -148,7 +192,17 @@ namespace SyriRel.Utils
         Ok,
         Ok_Cancel,
         Yes_No,
-        Yes_No_Cancel
+        Yes_No_Cancel,
+
+        MT_OK = Ok,
+        MT_OKCANCEL = Ok_Cancel,
+        MT_YESNO = Yes_No,
+        MT_YESNOCANCEL = Yes_No_Cancel,
+        ERROR = Ok,
+        EN_MsgError = Ok,
+        TYPE_ERROR = Ok,
+        // A confirmation is answered Yes (2) or No (3); No stops the action.
+        CONFIRM = Yes_No
     }
 
     public enum CyFirmwareMode
@@ -158,6 +212,10 @@ namespace SyriRel.Utils
         MainFW,
         FailSafeFw,
         FW_1,
-        FW_2
+        FW_2,
+
+        EN_CCG_IMAGE_UNDEFINED = Bootloader,
+        EN_CCG_IMAGE_FW1 = FW_1,
+        EN_CCG_IMAGE_FW2 = FW_2
     }
 }
