@@ -9,12 +9,6 @@ using SyriRel.HAL.Properties;
 
 namespace SyriRel.HAL
 {
-    /// <returns>int</returns>
-    public delegate int ProgBarUpdateCb(int data);
-
-    /// <returns>void</returns>
-    public delegate void StatusUpdateCb(string id, int val, int type);
-
     /// <summary>
     /// Static facade over the native flashing library. Every long operation runs on its own thread
     /// and is guarded by the _dllBusy flag, so only one library call is in flight at a time.
@@ -1491,8 +1485,9 @@ namespace SyriRel.HAL
         /// </summary>
         public static void StopEventWatcher()
         {
-            // Stops plug-event scans. A later Initiallize creates a new watcher.
-            _eventWatcherArrival.Stop();
+            // Stops plug-event scans. A later Initiallize creates a new watcher. Where no watcher
+            // could be created (no WMI), there is nothing to stop.
+            _eventWatcherArrival?.Stop();
         }
 
         /// <summary>
