@@ -86,7 +86,7 @@ namespace SyriRel.AppToolInterface
 
             // Bit order is as ExtractBit defines it; these positions mirror the shifts in
             // WriteToDataXml, e.g. the shift by 31 is read back as bit 0.
-            uint vid = ExtractBit(certStdVidResp, 16, 31);
+            uint vid = ExtractBit(idHeader, 16, 31);
             uint pid = ExtractBit(prodTypePidResp, 0, 15);
 
             //ErrorChecking

@@ -154,7 +154,7 @@ namespace SyriRel.AppToolInterface
                         ((CyDropParameter)parameter).Selected = dataBase.ActivePort().portInfo.sinkGiveBack;
                         break;
                     case "min_max_cur":
-                        ((CyTextParameter)parameter).Value = dataBase.ActivePort().portInfo.minOpCurPower * 10;
+                        ((CyTextParameter)parameter).Value = (uint)(dataBase.ActivePort().portInfo.minOpCurPower * 10);
                         break;
                     case "frs_enable":
                         ((CyDropParameter)parameter).Selected = dataBase.ActivePort().portInfo.frsEnable;
@@ -173,9 +173,7 @@ namespace SyriRel.AppToolInterface
                 switch (parameter.key)
                 {
                     case "prod_id":
-                        // Only the first port writes the device product ID; other ports skip it.
-                        if (parentNode._index != 0) break;
-                        dataBase.devParam.pid = (ushort)((CyTextParameter)parameter).Value;
+                        dataBase.ActivePort().portInfo.pid = (ushort)((CyTextParameter)parameter).Value;
                         break;
                     case "port_role":
                         dataBase.ActivePort().portInfo.portRole = (byte)((CyDropParameter)parameter).Selected;

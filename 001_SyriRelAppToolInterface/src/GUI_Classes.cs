@@ -289,7 +289,7 @@ namespace SyriRel.AppToolInterface
 		public void SaveToFwFiles(string path)
 		{
 			// Field update images are refused for billboard configurations.
-			if (_config is CyBbConfiguration)
+			if (_application.key == "billboard")
 				throw new SyriRelExceptionToBePopedUp(Resources.SaveToFwForBillboard);
 			UInt32 sid, srev, checkSum;
 			GetPartInfo(out sid, out srev, out checkSum);

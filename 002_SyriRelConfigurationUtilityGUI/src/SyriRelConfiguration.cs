@@ -492,7 +492,10 @@ namespace SyriRel.ConfigurationUtilityGUI
             if (HandleUnsavedConfig())
             {
                 CyfrmOptions form = new CyfrmOptions();
-                form.ShowDialog();
+                if (form.ShowDialog() == DialogResult.OK)
+                {
+                    LoadSettingsAndSetDll();
+                }
             }
         }
 

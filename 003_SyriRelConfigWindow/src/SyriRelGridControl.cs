@@ -116,9 +116,9 @@ namespace SyriRel.ConfigWindow
             {
                 // The editing control is reused between cells, so handlers from the previous edit
                 // are detached before new ones are added to avoid double firing.
-                if(previousTextCell != null)
+                if(previousTextCell != null && e.Control is DataGridViewTextBoxEditingControl)
                     ((DataGridViewTextBoxEditingControl)e.Control).KeyPress -= new KeyPressEventHandler(previousTextCell.GridTextBox_KeyPress);
-                if(previousComboCell != null)
+                if(previousComboCell != null && e.Control is DataGridViewComboBoxEditingControl)
                     ((DataGridViewComboBoxEditingControl)e.Control).SelectedIndexChanged -= new EventHandler(SyriRelGridControl_SelectedIndexChanged);
 
                 if (e.Control is DataGridViewTextBoxEditingControl)

@@ -684,6 +684,15 @@ namespace SyriRel.DOMObjects
             }
         }
     }
+    /// <summary>
+    /// Initial state of a billboard GPIO, as selected in the GPIO configuration.
+    /// </summary>
+    public enum enCyInitialState
+    {
+        INITIAL_STATE_LOW,
+        INITIAL_STATE_HIGH,
+        INITIAL_STATE_DONT_CARE
+    }
     public class CyGpioDb
     {
         public byte index, initialState, driveMode;     

@@ -10,7 +10,7 @@ namespace SyriRel.DOMObjects
     [SerializableAttribute()]
     [DebuggerStepThroughAttribute()]
     [DesignerCategoryAttribute("code")]
-    [XmlTypeAttribute(AnonymousType = true, Namespace = "http://cypress.com/xsd/ezpdconfiguration")]
+    [XmlTypeAttribute(AnonymousType = true, Namespace = "http://vendor.example/xsd/ezpdconfiguration")]
     public class CyDeviceInfoXml
     {
 
@@ -29,7 +29,7 @@ namespace SyriRel.DOMObjects
     [SerializableAttribute()]
     [DebuggerStepThroughAttribute()]
     [DesignerCategoryAttribute("code")]
-    [XmlTypeAttribute(AnonymousType = true, Namespace = "http://cypress.com/xsd/ezpdconfiguration")]
+    [XmlTypeAttribute(AnonymousType = true, Namespace = "http://vendor.example/xsd/ezpdconfiguration")]
     public class CyTableInfoXml
     {
 
@@ -54,7 +54,7 @@ namespace SyriRel.DOMObjects
     [SerializableAttribute()]
     [DebuggerStepThroughAttribute()]
     [DesignerCategoryAttribute("code")]
-    [XmlTypeAttribute(AnonymousType = true, Namespace = "http://cypress.com/xsd/ezpdconfiguration")]
+    [XmlTypeAttribute(AnonymousType = true, Namespace = "http://vendor.example/xsd/ezpdconfiguration")]
     public class CyEmcaInfoXml
     {
 
@@ -66,7 +66,7 @@ namespace SyriRel.DOMObjects
     [SerializableAttribute()]
     [DebuggerStepThroughAttribute()]
     [DesignerCategoryAttribute("code")]
-    [XmlTypeAttribute(AnonymousType = true, Namespace = "http://cypress.com/xsd/ezpdconfiguration")]
+    [XmlTypeAttribute(AnonymousType = true, Namespace = "http://vendor.example/xsd/ezpdconfiguration")]
     public class CyUserParameterXml
     {
 

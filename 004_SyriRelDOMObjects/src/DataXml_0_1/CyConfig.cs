@@ -2,7 +2,6 @@ namespace SyriRel.DOMObjects.DataXml_0_1
 {
     using SyriRel.DOMObjects;
     using SyriRel.DOMObjects.DataXml_0_1;
-    using SyriRel.DOMObjects.DataDb_0_1;
     using System.Xml.Serialization;
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.3038")]

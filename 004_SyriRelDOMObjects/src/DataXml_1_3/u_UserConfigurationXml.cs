@@ -6,8 +6,8 @@ namespace SyriRel.DOMObjects.DataXml_1_3 {
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
-    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://galdenia.com/xsd/ezpdconfiguration")]
-    [System.Xml.Serialization.XmlRootAttribute(Namespace="http://galdenia.com/xsd/ezpdconfiguration", IsNullable=false)]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://vendor.example/xsd/ezpdconfiguration")]
+    [System.Xml.Serialization.XmlRootAttribute(Namespace="http://vendor.example/xsd/ezpdconfiguration", IsNullable=false)]
     public partial class config_table {
         
         [System.Xml.Serialization.XmlElementAttribute("device_info")]
@@ -294,7 +294,7 @@ namespace SyriRel.DOMObjects.DataXml_1_3 {
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
-    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://galdenia.com/xsd/ezpdconfiguration")]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://vendor.example/xsd/ezpdconfiguration")]
     public partial class CyPortTableXml {
         
         [System.Xml.Serialization.XmlElementAttribute("vdm_info")]
@@ -326,7 +326,7 @@ namespace SyriRel.DOMObjects.DataXml_1_3 {
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
-    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://galdenia.com/xsd/ezpdconfiguration")]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://vendor.example/xsd/ezpdconfiguration")]
     public partial class CyMuxselInfoXml {
         
         [System.Xml.Serialization.XmlAttributeAttribute()]
@@ -337,7 +337,7 @@ namespace SyriRel.DOMObjects.DataXml_1_3 {
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
-    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://galdenia.com/xsd/ezpdconfiguration")]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://vendor.example/xsd/ezpdconfiguration")]
     public partial class CyPowerProtectionXml {
         
         [System.Xml.Serialization.XmlAttributeAttribute()]

@@ -5,8 +5,8 @@ namespace SyriRel.DOMObjects.DataXml_2_0 {
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
-    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://cypress.com/xsd/ezpdconfiguration")]
-    [System.Xml.Serialization.XmlRootAttribute(Namespace="http://cypress.com/xsd/ezpdconfiguration", IsNullable=false)]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://vendor.example/xsd/ezpdconfiguration")]
+    [System.Xml.Serialization.XmlRootAttribute(Namespace="http://vendor.example/xsd/ezpdconfiguration", IsNullable=false)]
     public class config_table {
         
         [System.Xml.Serialization.XmlElementAttribute("device_info")]
@@ -518,7 +518,7 @@ namespace SyriRel.DOMObjects.DataXml_2_0 {
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
-    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://cypress.com/xsd/ezpdconfiguration")]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://vendor.example/xsd/ezpdconfiguration")]
     public class CyDevParamXml {
         
         [System.Xml.Serialization.XmlAttributeAttribute()]
@@ -535,7 +535,7 @@ namespace SyriRel.DOMObjects.DataXml_2_0 {
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
-    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://cypress.com/xsd/ezpdconfiguration")]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://vendor.example/xsd/ezpdconfiguration")]
     public class CyPortTableXml {
         
         [System.Xml.Serialization.XmlElementAttribute("vdm_info")]
@@ -576,7 +576,7 @@ namespace SyriRel.DOMObjects.DataXml_2_0 {
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
-    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://cypress.com/xsd/ezpdconfiguration")]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://vendor.example/xsd/ezpdconfiguration")]
     public class CyVdmInfoXml {
         
         [System.Xml.Serialization.XmlAttributeAttribute()]
@@ -596,7 +596,7 @@ namespace SyriRel.DOMObjects.DataXml_2_0 {
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
-    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://cypress.com/xsd/ezpdconfiguration")]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://vendor.example/xsd/ezpdconfiguration")]
     public class CyPortInfoXml {
         
         [System.Xml.Serialization.XmlAttributeAttribute()]
@@ -676,7 +676,7 @@ namespace SyriRel.DOMObjects.DataXml_2_0 {
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
-    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://cypress.com/xsd/ezpdconfiguration")]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://vendor.example/xsd/ezpdconfiguration")]
     public class CyPowerProtectionXml {
         
         [System.Xml.Serialization.XmlElementAttribute("vbus_ovp")]

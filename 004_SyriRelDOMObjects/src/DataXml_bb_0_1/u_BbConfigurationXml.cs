@@ -6,8 +6,8 @@ namespace SyriRel.DOMObjects.DataXml_bb_0_1 {
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
-    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://galdenia.com/xsd/ezpdconfiguration")]
-    [System.Xml.Serialization.XmlRootAttribute(Namespace="http://galdenia.com/xsd/ezpdconfiguration", IsNullable=false)]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://vendor.example/xsd/ezpdconfiguration")]
+    [System.Xml.Serialization.XmlRootAttribute(Namespace="http://vendor.example/xsd/ezpdconfiguration", IsNullable=false)]
     public partial class config_table {
         
         [System.Xml.Serialization.XmlElementAttribute("device_info")]
@@ -147,7 +147,7 @@ namespace SyriRel.DOMObjects.DataXml_bb_0_1 {
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
-    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://galdenia.com/xsd/ezpdconfiguration")]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://vendor.example/xsd/ezpdconfiguration")]
     public partial class CyBbFlashingInfoXml {
         
         [System.Xml.Serialization.XmlAttributeAttribute()]
@@ -167,7 +167,7 @@ namespace SyriRel.DOMObjects.DataXml_bb_0_1 {
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
-    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://galdenia.com/xsd/ezpdconfiguration")]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://vendor.example/xsd/ezpdconfiguration")]
     public partial class CyBbExtInfoXml {
         
         [System.Xml.Serialization.XmlAttributeAttribute()]
@@ -244,7 +244,7 @@ namespace SyriRel.DOMObjects.DataXml_bb_0_1 {
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
-    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://galdenia.com/xsd/ezpdconfiguration")]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://vendor.example/xsd/ezpdconfiguration")]
     public partial class CyGpioConfigurationsXml {
         
         [System.Xml.Serialization.XmlAttributeAttribute()]
@@ -258,7 +258,7 @@ namespace SyriRel.DOMObjects.DataXml_bb_0_1 {
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
-    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://galdenia.com/xsd/ezpdconfiguration")]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://vendor.example/xsd/ezpdconfiguration")]
     public partial class CyGpioXml {
 
         [System.Xml.Serialization.XmlAttributeAttribute()]
