@@ -8,9 +8,14 @@ using Xunit;
 namespace SyriRel.Tests
 {
     /// <summary>
-    /// In the collection of the MTK page tests, which also set the static application list.
+    /// Sets the static application list, so it runs while no other test does.
     /// </summary>
-    [Collection("Native library")]
+    [CollectionDefinition("DOM objects", DisableParallelization = true)]
+    public class DomObjectsCollection
+    {
+    }
+
+    [Collection("DOM objects")]
     public class DomObjectsTests : IDisposable
     {
         public DomObjectsTests()
@@ -161,7 +166,8 @@ namespace SyriRel.Tests
             string saved = Xml(Make(major, familyKey));
             string path = Path.GetTempFileName();
             File.WriteAllText(path, saved);
-            CyConfigDataBase back = CyConfigDataBase.ReadFromFile(path, true, familyKey == "usb_serial");
+            // Opened as a saved file: the schemas tell its version.
+            CyConfigDataBase back = CyConfigDataBase.ReadFromFile(path, false, false);
             File.Delete(path);
             Assert.Contains("0x1A2B", saved);
             Assert.Equal(saved, Xml(back));

@@ -87,7 +87,7 @@ namespace SyriRel.Tests
                 Assert.EndsWith("2020002", (string)failed["Cable_ID"].Value);
                 Assert.False(tools["tlsBtnStop"].Enabled);
 
-                // Stop ends a run in which nothing fails yet.
+                // Stop ends the next run before unit 202's second cable can fail and stop it instead.
                 tools["tlsBtnStart"].PerformClick();
                 PumpUntil(() => (string)grid.Rows[1].Cells["Current_Status"].Value == "Configuring");
                 tools["tlsBtnStop"].PerformClick();

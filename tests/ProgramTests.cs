@@ -29,6 +29,7 @@ namespace SyriRel.Tests
         static readonly string Dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "ProgramTests")).FullName;
         readonly Queue<string> _answers = new Queue<string>();
         readonly HashSet<Form> _answered = new HashSet<Form>();
+        Exception _error;
 
         [Fact]
         public void MainWindowStartsAndItsLogPaneSavesAndClears()
@@ -55,6 +56,10 @@ namespace SyriRel.Tests
                 Answer("OK");
                 Click(form, "tlsMenNew");
                 Answer("Cancel");
+                Click(form, "tlsMenuExit");
+                Assert.False(form.IsDisposed);
+                // Yes opens Save As; cancelling it keeps the window too.
+                Answer("Yes", "Cancel");
                 Click(form, "tlsMenuExit");
                 Assert.False(form.IsDisposed);
                 Answer("No");
@@ -169,7 +174,7 @@ namespace SyriRel.Tests
             string output = NewPath("out");
             Run(new[] { "-i", input, "-o", output + ".xml" }, form =>
             {
-                Assert.False(Item(form, "tlsMenNew").Enabled);
+                Assert.False(Item(form, "tlsMenNew").Enabled || Item(form, "tlsBtnConfigure").Enabled);
                 Click(form, "tlsBtnSave");
             });
             Assert.Equal(Program.RetCode.Saved, Program.exitCode);
@@ -278,7 +283,7 @@ namespace SyriRel.Tests
             CyUtility._configMode = false;
             CyUtility._outPath1 = CyUtility._outPath2 = "";
             Program.exitCode = Program.RetCode.NotSaved;
-            Exception error = null;
+            _error = null;
             Thread ui = new Thread(() =>
             {
                 System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
@@ -296,16 +301,17 @@ namespace SyriRel.Tests
                 }
                 catch (Exception ex)
                 {
-                    error = ex;
+                    _error = ex;
                 }
                 timer.Dispose();
             });
+            ui.IsBackground = true;
             ui.SetApartmentState(ApartmentState.STA);
             ui.Start();
-            Assert.True(ui.Join(120000), "The window did not finish");
+            Assert.True(ui.Join(60000), "The window did not finish");
             CyUtility._configMode = false;
-            if (error != null)
-                ExceptionDispatchInfo.Capture(error).Throw();
+            if (_error != null)
+                ExceptionDispatchInfo.Capture(_error).Throw();
             Assert.Empty(_answers);
         }
 
@@ -315,7 +321,7 @@ namespace SyriRel.Tests
         /// </summary>
         void AnswerDialog()
         {
-            Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible && !_answered.Contains(f));
+            Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => !f.InvokeRequired && f.Modal && f.Visible && !_answered.Contains(f));
             if (dialog == null || _answers.Count == 0)
                 return;
             _answered.Add(dialog);
@@ -324,27 +330,40 @@ namespace SyriRel.Tests
             press.Tick += (s, e) =>
             {
                 press.Dispose();
-                foreach (string step in steps)
+                try
                 {
-                    List<Control> controls = All(dialog).ToList();
-                    if (Path.IsPathRooted(step))
-                    {
-                        controls.Where(c => c is ComboBox && ((ComboBox)c).DropDownStyle == ComboBoxStyle.DropDown)
-                            .Concat(controls.OfType<TextBox>()).First().Text = step;
-                        continue;
-                    }
-                    Control control = controls.First(c => c.Text == step);
-                    if (control is Label)
-                        control = control.Parent.Controls[control.Parent.Controls.IndexOf(control) + 1];
-                    if (control is CheckBox)
-                        ((CheckBox)control).Checked ^= true;
-                    else if (control is RadioButton)
-                        ((RadioButton)control).Checked = true;
-                    else
-                        ((Button)control).PerformClick();
+                    Press(dialog, steps);
+                }
+                catch (Exception ex)
+                {
+                    _error = ex;
+                    dialog.Close();
                 }
             };
             press.Start();
+        }
+
+        static void Press(Form dialog, string[] steps)
+        {
+            foreach (string step in steps)
+            {
+                List<Control> controls = All(dialog).ToList();
+                if (Path.IsPathRooted(step))
+                {
+                    controls.Where(c => c is ComboBox && ((ComboBox)c).DropDownStyle == ComboBoxStyle.DropDown)
+                        .Concat(controls.OfType<TextBox>()).First().Text = step;
+                    continue;
+                }
+                Control control = controls.First(c => c.Text == step);
+                if (control is Label)
+                    control = control.Parent.Controls[control.Parent.Controls.IndexOf(control) + 1];
+                if (control is CheckBox)
+                    ((CheckBox)control).Checked ^= true;
+                else if (control is RadioButton)
+                    ((RadioButton)control).Checked = true;
+                else
+                    ((Button)control).PerformClick();
+            }
         }
 
         /// <summary>

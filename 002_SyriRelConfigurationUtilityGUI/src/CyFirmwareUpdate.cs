@@ -50,7 +50,10 @@ namespace SyriRel.ConfigurationUtilityGUI
             this.Invoke((MethodInvoker)delegate
             {
                 // The second image is offered only where the device holds two.
-                txtFw2.Enabled = devList.Info.dualImg;
+                for (int column = 0; column < 3; column++)
+                {
+                    tblFiles.GetControlFromPosition(column, 1).Enabled = devList.Info.dualImg;
+                }
                 btnProgram.Enabled = devList.Info.programmable;
             });
         }
@@ -117,7 +120,6 @@ namespace SyriRel.ConfigurationUtilityGUI
 
             this.devList.Dock = DockStyle.Fill;
             this.tblFiles.ColumnCount = 3;
-            this.tblFiles.Width = 440;
             this.btnProgram.Text = "Program";
             this.btnProgram.Size = new Size(75, 23);
             this.btnProgram.Enabled = false;

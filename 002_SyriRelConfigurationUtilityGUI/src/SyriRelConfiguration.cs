@@ -283,9 +283,13 @@ namespace SyriRel.ConfigurationUtilityGUI
                 }
                 else
                 {
-                    _activePage.SaveToFiles();
+                    // A cancelled Save As dialog returns false, so the caller's action is stopped.
+                    result = _activePage.SaveToFiles();
                 }
-                LogMessage(SyriRel.ConfigurationUtilityGUI.Properties.Resources.SavingCompleteLog, CyLogMessageType.CY_MSG_INFO);
+                if (result)
+                {
+                    LogMessage(SyriRel.ConfigurationUtilityGUI.Properties.Resources.SavingCompleteLog, CyLogMessageType.CY_MSG_INFO);
+                }
             }
             catch (CySavingCheckFailedException ex)
             {
@@ -573,8 +577,9 @@ namespace SyriRel.ConfigurationUtilityGUI
                     tlsMenuSaveFw.Enabled = !_isBillBoard;
                 }
                 LogMessage(SyriRel.ConfigurationUtilityGUI.Properties.Resources.LoadingCompleteLog, CyLogMessageType.CY_MSG_INFO);
-                this.tlsMenuConfigure.Enabled = true;
-                this.tlsBtnConfigure.Enabled = true;
+                // Config mode keeps the tool commands disabled.
+                this.tlsMenuConfigure.Enabled = !CyUtility._configMode;
+                this.tlsBtnConfigure.Enabled = !CyUtility._configMode;
                 return true;
             }
             catch (Exception ex)
