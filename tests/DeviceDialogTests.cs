@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Runtime.ExceptionServices;
-using System.Threading;
 using System.Windows.Forms;
 using SyriRel.AppToolInterface;
 using SyriRel.ConfigWindow;
@@ -11,6 +9,7 @@ using SyriRel.ConfigurationUtilityGUI;
 using SyriRel.DOMObjects;
 using SyriRel.Utils;
 using Xunit;
+using static SyriRel.Tests.UiTestKit;
 
 namespace SyriRel.Tests
 {
@@ -156,38 +155,16 @@ namespace SyriRel.Tests
         }
 
         /// <summary>
-        /// Shows the main window on a UI thread of its own, waits for its first scan, runs the body
-        /// and closes the window; message boxes are answered OK.
+        /// Runs the body once the main window has made its first scan; message boxes are answered OK.
         /// </summary>
         static void Run(Action<SyriRelConfiguration> body)
         {
-            Exception error = null;
-            Thread ui = new Thread(() =>
+            Rethrow(RunWindow(new string[0], 200, () => Application.OpenForms.Cast<Form>().Where(f => f.Modal).SelectMany(All)
+                .OfType<Button>().Where(b => b.Text == "OK").ToList().ForEach(b => b.PerformClick()), form =>
             {
-                System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
-                timer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.Modal).SelectMany(All)
-                    .OfType<Button>().Where(b => b.Text == "OK").ToList().ForEach(b => b.PerformClick());
-                timer.Start();
-                try
-                {
-                    SyriRelConfiguration form = new SyriRelConfiguration(new string[0]);
-                    form.Show();
-                    Pump(() => All(form).OfType<StatusStrip>().SelectMany(s => s.Items.Cast<ToolStripItem>()).Single(i => i.Name == "lblDeviceCount").Text != "0");
-                    body(form);
-                    CyUtility._saved = true;
-                    form.Close();
-                }
-                catch (Exception ex)
-                {
-                    error = ex;
-                }
-                timer.Dispose();
-            });
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.Start();
-            Assert.True(ui.Join(120000), "The window did not finish");
-            if (error != null)
-                ExceptionDispatchInfo.Capture(error).Throw();
+                Pump(() => All(form).OfType<StatusStrip>().SelectMany(s => s.Items.Cast<ToolStripItem>()).Single(i => i.Name == "lblDeviceCount").Text != "0");
+                body(form);
+            }, 120000));
         }
 
         /// <summary>
@@ -248,25 +225,9 @@ namespace SyriRel.Tests
             return grid.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells[0].Value == "Vendor ID").Cells[1].Value.ToString();
         }
 
-        static void Pump(Func<bool> done)
-        {
-            DateTime end = DateTime.Now.AddSeconds(20);
-            while (!done() && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
-            Assert.True(done());
-        }
-
         static IEnumerable<TreeNode> Nodes(TreeNodeCollection nodes)
         {
             return nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(Nodes(n.Nodes)));
-        }
-
-        static IEnumerable<Control> All(Control parent)
-        {
-            return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
         }
     }
 }

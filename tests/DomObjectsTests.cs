@@ -29,7 +29,9 @@ namespace SyriRel.Tests
 
         public void Dispose()
         {
-            CyAppListGuiXml.deviceFamiliesField = null;
+            // The other tests read the shipped list.
+            CyAppListGuiXml.LoadAppList();
+            CyAppListGuiXml.SetParentProperties();
         }
 
         static CyDeviceFamily Family(string key, string tableSize)

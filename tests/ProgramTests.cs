@@ -2,13 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Runtime.ExceptionServices;
-using System.Threading;
 using System.Windows.Forms;
 using SyriRel.AppToolInterface;
 using SyriRel.ConfigurationUtilityGUI;
 using SyriRel.Utils;
 using Xunit;
+using static SyriRel.Tests.UiTestKit;
 using Program = ZENDABEX.ConfigurationUtilityGUI.Program;
 
 namespace SyriRel.Tests
@@ -284,34 +283,9 @@ namespace SyriRel.Tests
             CyUtility._outPath1 = CyUtility._outPath2 = "";
             Program.exitCode = Program.RetCode.NotSaved;
             _error = null;
-            Thread ui = new Thread(() =>
-            {
-                System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
-                timer.Tick += (s, e) => AnswerDialog();
-                timer.Start();
-                try
-                {
-                    SyriRelConfiguration form = new SyriRelConfiguration(args);
-                    form.Show();
-                    Application.DoEvents();
-                    body(form);
-                    CyUtility._saved = true;
-                    if (!form.IsDisposed)
-                        form.Close();
-                }
-                catch (Exception ex)
-                {
-                    _error = ex;
-                }
-                timer.Dispose();
-            });
-            ui.IsBackground = true;
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.Start();
-            Assert.True(ui.Join(60000), "The window did not finish");
+            Exception error = RunWindow(args, 100, AnswerDialog, body, 60000);
             CyUtility._configMode = false;
-            if (_error != null)
-                ExceptionDispatchInfo.Capture(_error).Throw();
+            Rethrow(error ?? _error);
             Assert.Empty(_answers);
         }
 
@@ -384,21 +358,6 @@ namespace SyriRel.Tests
         {
             return items.Cast<ToolStripItem>().SelectMany(i => new[] { i }.Concat(
                 (i is ToolStripDropDownItem) ? Items(((ToolStripDropDownItem)i).DropDownItems) : new ToolStripItem[0]));
-        }
-
-        static void Pump(Func<bool> done)
-        {
-            DateTime end = DateTime.Now.AddSeconds(20);
-            while (!done() && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(50);
-            }
-        }
-
-        static IEnumerable<Control> All(Control parent)
-        {
-            return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
         }
     }
 }

@@ -1,7 +1,6 @@
 using SyriRel.AppToolInterface;
 using SyriRel.Utils;
 using System;
-using System.Drawing;
 using System.Windows.Forms;
 
 namespace SyriRel.ConfigurationUtilityGUI
@@ -54,33 +53,10 @@ namespace SyriRel.ConfigurationUtilityGUI
 
         private void BtnConfigure_Click(object sender, EventArgs e)
         {
-            CyWDeviceTreeNode selected = devList.GetSelectedNode();
-            string path = CyUtility._openedConfigPath;
-            string fileType = CyFileManagerInf.GetExtension(path).TrimStart('.');
-            bool started = false;
-            // Same device types as in Read from Device; the HAL reports progress, result and log.
-            switch (selected.type)
+            if (devList.Program("Configuring", CyUtility._openedConfigPath, "", false))
             {
-                case CyCcgDeviceType.CCG1:
-                case CyCcgDeviceType.PPM:
-                    started = CyHALInterface.I2CFirwareAndConfigure((int)selected.devId, path, fileType);
-                    break;
-                case CyCcgDeviceType.CCG3:
-                case CyCcgDeviceType.CY4500:
-                case CyCcgDeviceType.PD:
-                    started = CyHALInterface.CcFirwareAndConfigure(selected, path, fileType);
-                    break;
-                case CyCcgDeviceType.BB:
-                    started = CyHALInterface.BbFirwareAndConfigure((int)selected.devId, path, fileType);
-                    break;
+                this.Close();
             }
-            if (!started)
-            {
-                devList.SetStatusMessage("Device library is busy, try again");
-                return;
-            }
-            SyriRelMessageHandler.LogMessage("Configuring " + selected.name + " with " + path, CyLogMessageType.CY_MSG_INFO);
-            this.Close();
         }
 
         private void BtnCancel_Click(object sender, EventArgs e)
@@ -97,43 +73,17 @@ namespace SyriRel.ConfigurationUtilityGUI
         private void InitializeComponent()
         {
             this.devList = new CyDeviceListGui(false, false);
-            this.btnConfigure = new Button();
-            this.btnCancel = new Button();
-            TableLayoutPanel table = new TableLayoutPanel();
+            this.btnConfigure = CyDialogLayout.Button("Configure", new EventHandler(this.BtnConfigure_Click));
+            this.btnCancel = CyDialogLayout.Button("Cancel", new EventHandler(this.BtnCancel_Click));
             this.SuspendLayout();
 
             this.devList.Dock = DockStyle.Fill;
-            this.btnConfigure.Text = "Configure";
-            this.btnConfigure.Size = new Size(75, 23);
             this.btnConfigure.Enabled = false;
-            this.btnConfigure.Click += new EventHandler(this.BtnConfigure_Click);
-            this.btnCancel.Text = "Cancel";
-            this.btnCancel.Size = new Size(75, 23);
-            this.btnCancel.Click += new EventHandler(this.BtnCancel_Click);
-
-            table.Dock = DockStyle.Fill;
-            table.ColumnCount = 3;
-            table.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
-            table.ColumnStyles.Add(new ColumnStyle());
-            table.ColumnStyles.Add(new ColumnStyle());
-            table.RowCount = 2;
-            table.RowStyles.Add(new RowStyle(SizeType.Percent, 100F));
-            table.RowStyles.Add(new RowStyle());
-            table.Controls.Add(this.devList, 0, 0);
-            table.SetColumnSpan(this.devList, 3);
-            table.Controls.Add(this.btnConfigure, 1, 1);
-            table.Controls.Add(this.btnCancel, 2, 1);
 
             this.AcceptButton = this.btnConfigure;
             this.CancelButton = this.btnCancel;
-            this.ClientSize = new Size(464, 414);
-            this.Controls.Add(table);
-            this.MaximizeBox = false;
-            this.MinimizeBox = false;
-            this.MinimumSize = new Size(480, 452);
-            this.ShowInTaskbar = false;
-            this.StartPosition = FormStartPosition.CenterScreen;
-            this.Text = "Configure Device";
+            CyDialogLayout.SetUp(this, CyDialogLayout.Table(new Control[] { this.devList }, new float[] { 100F }, null, this.btnConfigure, this.btnCancel),
+                "Configure Device", 464, 414);
             this.FormClosing += new FormClosingEventHandler(this.ConfigureDevice_FormClosing);
             this.Load += new EventHandler(this.ConfigureDevice_Load);
             this.ResumeLayout(false);

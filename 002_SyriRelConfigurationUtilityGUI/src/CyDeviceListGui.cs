@@ -80,6 +80,45 @@ namespace SyriRel.ConfigurationUtilityGUI
             return (treeDevices.SelectedNode == null) ? null : (CyWDeviceTreeNode)treeDevices.SelectedNode.Tag;
         }
 
+        /// <summary>
+        /// Programs a file into the selected device by its type, with a second image where dualImg
+        /// is set, and logs "action device with file(s)"; false, with the status saying so, where
+        /// the library is busy.
+        /// </summary>
+        public bool Program(string action, string fw1, string fw2, bool dualImg)
+        {
+            CyWDeviceTreeNode selected = GetSelectedNode();
+            string fileType = CyFileManagerInf.GetExtension(fw1).TrimStart('.');
+            bool started = false;
+            // Same device types as in Read from Device; the HAL reports progress, result and log.
+            switch (selected.type)
+            {
+                case CyCcgDeviceType.CCG1:
+                case CyCcgDeviceType.PPM:
+                    started = dualImg
+                        ? CyHALInterface.I2cV2FirmwareAndConfigure((int)selected.devId, fw1, fw2, "", true)
+                        : CyHALInterface.I2CFirwareAndConfigure((int)selected.devId, fw1, fileType);
+                    break;
+                case CyCcgDeviceType.CCG3:
+                case CyCcgDeviceType.CY4500:
+                case CyCcgDeviceType.PD:
+                    started = dualImg
+                        ? CyHALInterface.CcV2FirwareAndConfigure(selected, fw1, fw2, "", true)
+                        : CyHALInterface.CcFirwareAndConfigure(selected, fw1, fileType);
+                    break;
+                case CyCcgDeviceType.BB:
+                    started = CyHALInterface.BbFirwareAndConfigure((int)selected.devId, fw1, fileType);
+                    break;
+            }
+            if (!started)
+            {
+                SetStatusMessage("Device library is busy, try again");
+                return false;
+            }
+            SyriRelMessageHandler.LogMessage(action + " " + selected.name + " with " + fw1 + (fw2 != "" ? " and " + fw2 : ""), CyLogMessageType.CY_MSG_INFO);
+            return true;
+        }
+
         #region HAL call backs
         private void StartDiscovery()
         {
@@ -240,13 +279,12 @@ namespace SyriRel.ConfigurationUtilityGUI
         private void InitializeComponent()
         {
             SplitContainer split = new SplitContainer();
-            TableLayoutPanel table = new TableLayoutPanel();
             this.treeDevices = new TreeView();
             this.lstInfo = new ListView();
             this.pnlSpecial = new FlowLayoutPanel();
             this.lblStatus = new Label();
-            this.btnRefresh = new Button();
-            this.btnSwitchFw = new Button();
+            this.btnRefresh = CyDialogLayout.Button("Refresh", new EventHandler(this.BtnRefresh_Click));
+            this.btnSwitchFw = CyDialogLayout.Button("Switch Image", new EventHandler(this.BtnSwitchFw_Click));
             this.SuspendLayout();
 
             this.treeDevices.Dock = DockStyle.Fill;
@@ -269,33 +307,12 @@ namespace SyriRel.ConfigurationUtilityGUI
             this.pnlSpecial.Dock = DockStyle.Fill;
             this.lblStatus.AutoSize = true;
             this.lblStatus.Anchor = AnchorStyles.Left;
-            this.btnRefresh.Text = "Refresh";
-            this.btnRefresh.Size = new Size(75, 23);
-            this.btnRefresh.Click += new EventHandler(this.BtnRefresh_Click);
-            this.btnSwitchFw.Text = "Switch Image";
             this.btnSwitchFw.Size = new Size(90, 23);
             this.btnSwitchFw.Enabled = false;
             this.btnSwitchFw.Visible = _switchFw;
-            this.btnSwitchFw.Click += new EventHandler(this.BtnSwitchFw_Click);
 
-            table.Dock = DockStyle.Fill;
-            table.ColumnCount = 3;
-            table.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
-            table.ColumnStyles.Add(new ColumnStyle());
-            table.ColumnStyles.Add(new ColumnStyle());
-            table.RowCount = 3;
-            table.RowStyles.Add(new RowStyle(SizeType.Percent, 100F));
-            table.RowStyles.Add(new RowStyle());
-            table.RowStyles.Add(new RowStyle());
-            table.Controls.Add(split, 0, 0);
-            table.SetColumnSpan(split, 3);
-            table.Controls.Add(this.pnlSpecial, 0, 1);
-            table.SetColumnSpan(this.pnlSpecial, 3);
-            table.Controls.Add(this.lblStatus, 0, 2);
-            table.Controls.Add(this.btnSwitchFw, 1, 2);
-            table.Controls.Add(this.btnRefresh, 2, 2);
-
-            this.Controls.Add(table);
+            this.Controls.Add(CyDialogLayout.Table(new Control[] { split, this.pnlSpecial }, new float[] { 100F, 0 },
+                this.lblStatus, this.btnSwitchFw, this.btnRefresh));
             this.Name = "CyDeviceListGui";
             this.Size = new Size(458, 380);
             this.ResumeLayout(false);

@@ -61,5 +61,25 @@ namespace SyriRel.FileManager
         {
             return BitConverter.ToString(bytes, offset, length).Replace("-", "");
         }
+
+        /// <summary>
+        /// Returns the sum of the first count bytes; all bytes of a .hex record or .cyacd row sum to 0.
+        /// </summary>
+        internal static byte Sum(byte[] bytes, int count)
+        {
+            byte sum = 0;
+            for (int i = 0; i < count; i++)
+                sum += bytes[i];
+            return sum;
+        }
+
+        /// <summary>
+        /// Sets the checksum of a .hex record or .cyacd row and returns its line.
+        /// </summary>
+        internal static string ToRecordLine(byte[] record)
+        {
+            record[record.Length - 1] = (byte)(0x100 - Sum(record, record.Length - 1));
+            return ":" + ToHexString(record, 0, record.Length);
+        }
     }
 }

@@ -45,7 +45,15 @@ namespace SyriRel.FileManager
         {
             string path = Path.Combine(CyFilePathManager.GetAppDataFolderPath(), fileName);
             File.WriteAllLines(path, lines);
-            Process.Start(path);
+            // Mono opens no document through the shell, so on Unix the desktop's opener is asked.
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+            {
+                Process.Start("xdg-open", "\"" + path + "\"");
+            }
+            else
+            {
+                Process.Start(path);
+            }
         }
 
         public static XmlReader GetAppListXmlReader()

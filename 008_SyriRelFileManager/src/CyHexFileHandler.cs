@@ -121,11 +121,7 @@ namespace SyriRel.FileManager
                     for (int j = 0; j < record[0]; j++)
                         record[4 + j] = _memory[_addresses[i] + (uint)j];
                 }
-                byte checkSum = 0;
-                for (int j = 0; j < record.Length - 1; j++)
-                    checkSum += record[j];
-                record[record.Length - 1] = (byte)(0x100 - checkSum);
-                lines.Add(":" + CyConfigTableFinder.ToHexString(record, 0, record.Length));
+                lines.Add(CyConfigTableFinder.ToRecordLine(record));
             }
             File.WriteAllLines(path, lines.ToArray());
         }
@@ -156,10 +152,7 @@ namespace SyriRel.FileManager
             }
             if (record == null || record.Length < 5 || record.Length != record[0] + 5)
                 throw new CyInvalidHexFormat("Invalid record", lineNo);
-            byte checkSum = 0;
-            foreach (byte b in record)
-                checkSum += b;
-            if (checkSum != 0)
+            if (CyConfigTableFinder.Sum(record, record.Length) != 0)
                 throw new CyInvalidHexFormat("Invalid record checksum", lineNo);
             return record;
         }

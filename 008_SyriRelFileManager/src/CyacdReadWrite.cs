@@ -100,11 +100,7 @@ namespace SyriRel.FileManager
             {
                 Array.Copy(image, position, row, 5, row.Length - 6);
                 position += row.Length - 6;
-                byte checkSum = 0;
-                for (int j = 0; j < row.Length - 1; j++)
-                    checkSum += row[j];
-                row[row.Length - 1] = (byte)(0x100 - checkSum);
-                output.Add(":" + CyConfigTableFinder.ToHexString(row, 0, row.Length));
+                output.Add(CyConfigTableFinder.ToRecordLine(row));
             }
             File.WriteAllLines(fileName, output.ToArray());
         }
@@ -151,10 +147,7 @@ namespace SyriRel.FileManager
             byte[] row = ToBytes(line.Substring(1), lineNo);
             if (row.Length < 7 || row.Length != ((row[3] << 8) | row[4]) + 6)
                 throw new CyInvalidCyacdFormat("Invalid row length", lineNo);
-            byte checkSum = 0;
-            foreach (byte b in row)
-                checkSum += b;
-            if (checkSum != 0)
+            if (CyConfigTableFinder.Sum(row, row.Length) != 0)
                 throw new CyInvalidCyacdFormat("Invalid row checksum", lineNo);
             return row;
         }
