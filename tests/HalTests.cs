@@ -109,14 +109,14 @@ namespace SyriRel.Tests
             Assert.Equal(4u, _count);
             List<CyDeviceTreeNode> top = CyPdHal.GetRootNode()._childs;
             Assert.Equal(new[] { "Test Bridge (0)", "BB (1)" }, top.Select(n => n._name));
-            Assert.Equal(CyCcgDeviceType.RESERVED, top[0]._type);
-            Assert.Equal(CyCcgDeviceType.BB, top[1]._type);
+            Assert.Equal(CyCcgDeviceType.HID, top[0]._type);
+            Assert.Equal(CyCcgDeviceType.BILLBOARD, top[1]._type);
             Assert.Equal(1u, top[1]._devId);
             CyDeviceTreeNode device = top[0]._childs.Single();
             Assert.Equal("PDX", device._name);
-            Assert.Equal(CyCcgDeviceType.CCG1, device._type);
+            Assert.Equal(CyCcgDeviceType.I2C, device._type);
             CyDeviceTreeNode role = device._childs.Single()._childs.Single();
-            Assert.Equal(CyCcgDeviceType.CY4500, role._type);
+            Assert.Equal(CyCcgDeviceType.SopDoublePrime, role._type);
             Assert.Equal(0u, role._portId);
 
             // Closing the main window stops the plug watcher, which Mono never creates.

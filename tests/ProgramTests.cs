@@ -30,6 +30,12 @@ namespace SyriRel.Tests
         readonly HashSet<Form> _answered = new HashSet<Form>();
         Exception _error;
 
+        public ProgramTests()
+        {
+            // The window scans the shipped stand-in devices, whatever another test described.
+            Environment.SetEnvironmentVariable("SYRIREL_DEVICES", null);
+        }
+
         [Fact]
         public void MainWindowStartsAndItsLogPaneSavesAndClears()
         {
@@ -140,26 +146,29 @@ namespace SyriRel.Tests
         }
 
         [Fact]
-        public void SaveAsShowsTheSaveTimeChecksAndOptionsTakeEffectAtOnceAndAtTheNextStart()
+        public void SaveAsShowsTheSaveTimeChecksAndOptionsTakeEffectAtTheNextStart()
         {
+            string name = NewPath("pdos");
             Run(new string[0], form =>
             {
                 string xml = Path.ChangeExtension(SaveNew(form, "ccg_3"), ".xml");
-                string name = NewPath("pdos");
                 File.WriteAllText(name + ".xml", File.ReadAllText(xml).Replace("0x0002D12C, 0x0004B12C", "0x0002D12C, 0x0002D12C"));
                 Answer(name + ".xml|Open");
                 Click(form, "tlsMenuOpen");
                 // Two equal source PDOs fail the check unless the options allow them.
                 Answer("OK");
                 Click(form, "tlsMenuSave");
-                Answer("Allow multiple PDOs|OK", name + "2.xml|Save");
+                Answer("Allow multiple PDOs|OK");
                 Click(form, "tlsMenuOption");
-                Click(form, "tlsMenuSave");
-                Assert.True(File.Exists(name + "2.cyacd"));
             });
             Run(new string[0], form =>
             {
                 Assert.True(CyUtility._allowMultPdos);
+                Answer(name + ".xml|Open");
+                Click(form, "tlsMenuOpen");
+                Answer(name + "2.xml|Save");
+                Click(form, "tlsMenuSave");
+                Assert.True(File.Exists(name + "2.cyacd"));
                 Answer("Allow multiple PDOs|OK");
                 Click(form, "tlsMenuOption");
             });

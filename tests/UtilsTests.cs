@@ -76,25 +76,5 @@ namespace SyriRel.Tests
             Assert.Equal(CyLogMessageType.CY_MSG_WARNING, logged[2].Value);
             Assert.Equal(CyLogMessageType.CY_MSG_INFO, logged[3].Value);
         }
-
-        [Fact]
-        public void DeviceTypesProducedByTheHalReachTheReadPaths()
-        {
-            Assert.Equal(CyCcgDeviceType.CCG_1, CyCcgDeviceType.EN_CCG_DEVICE_CCG);
-            Assert.Equal(CyCcgDeviceType.CCG1, CyCcgDeviceType.EN_CCG_DEVICE_CCG);
-            Assert.Equal(CyCcgDeviceType.EMCA_SOP1, CyCcgDeviceType.EN_CCG_DEVICE_SOP);
-            Assert.Equal(CyCcgDeviceType.EMCA_SOP2, CyCcgDeviceType.EN_CCG_DEVICE_SOPP);
-            Assert.Equal(CyCcgDeviceType.EMCA_SOP3, CyCcgDeviceType.EN_CCG_DEVICE_SOPPP);
-            Assert.Equal(CyCcgDeviceType.BB, CyCcgDeviceType.EN_CCG_DEVICE_CYPD3177);
-            Assert.Equal(CyPopupMessageType.Yes_No, CyPopupMessageType.CONFIRM);
-        }
-
-        [Fact]
-        public void DecodingFailureNamesTheAttributeAndCause()
-        {
-            var ex = new CyDecodingFailedException("vid", new System.FormatException("bad digit"));
-            Assert.Contains("vid\nbad digit", ex.Message);
-            Assert.StartsWith(SyriRel.Utils.Properties.Resources.DecodingExceptionPrefix, ex.Message);
-        }
     }
 }

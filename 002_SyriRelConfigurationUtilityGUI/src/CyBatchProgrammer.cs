@@ -38,7 +38,7 @@ namespace SyriRel.ConfigurationUtilityGUI
         protected override void BtnStart_Click(object sender, EventArgs e)
         {
             CyWDeviceTreeNode bridge = devList.GetSelectedNode();
-            if (bridge == null || bridge.type != CyCcgDeviceType.RESERVED)
+            if (bridge == null || bridge.type != CyCcgDeviceType.HID)
             {
                 devList.SetStatusMessage("Select the bridge the cables are attached to");
                 return;

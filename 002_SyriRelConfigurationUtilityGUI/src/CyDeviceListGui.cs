@@ -93,20 +93,20 @@ namespace SyriRel.ConfigurationUtilityGUI
             // Same device types as in Read from Device; the HAL reports progress, result and log.
             switch (selected.type)
             {
-                case CyCcgDeviceType.CCG1:
-                case CyCcgDeviceType.PPM:
+                case CyCcgDeviceType.I2C:
+                case CyCcgDeviceType.FlahUtil:
                     started = dualImg
                         ? CyHALInterface.I2cV2FirmwareAndConfigure((int)selected.devId, fw1, fw2, "", true)
                         : CyHALInterface.I2CFirwareAndConfigure((int)selected.devId, fw1, fileType);
                     break;
-                case CyCcgDeviceType.CCG3:
-                case CyCcgDeviceType.CY4500:
-                case CyCcgDeviceType.PD:
+                case CyCcgDeviceType.SopPrime:
+                case CyCcgDeviceType.SopDoublePrime:
+                case CyCcgDeviceType.Sop:
                     started = dualImg
                         ? CyHALInterface.CcV2FirwareAndConfigure(selected, fw1, fw2, "", true)
                         : CyHALInterface.CcFirwareAndConfigure(selected, fw1, fileType);
                     break;
-                case CyCcgDeviceType.BB:
+                case CyCcgDeviceType.BILLBOARD:
                     started = CyHALInterface.BbFirwareAndConfigure((int)selected.devId, fw1, fileType);
                     break;
             }
@@ -161,7 +161,7 @@ namespace SyriRel.ConfigurationUtilityGUI
                 {
                     AddNode(node.Nodes, child);
                 }
-                else if (child.type == CyCcgDeviceType.RESERVED)
+                else if (child.type == CyCcgDeviceType.HID)
                 {
                     node.Nodes.Add(child.name).Tag = child;
                 }
@@ -196,16 +196,16 @@ namespace SyriRel.ConfigurationUtilityGUI
             bool started;
             switch (device.type)
             {
-                case CyCcgDeviceType.CCG1:
-                case CyCcgDeviceType.PPM:
+                case CyCcgDeviceType.I2C:
+                case CyCcgDeviceType.FlahUtil:
                     started = CyHALInterface.I2CGetInfo((int)device.devId);
                     break;
-                case CyCcgDeviceType.CCG3:
-                case CyCcgDeviceType.CY4500:
-                case CyCcgDeviceType.PD:
+                case CyCcgDeviceType.SopPrime:
+                case CyCcgDeviceType.SopDoublePrime:
+                case CyCcgDeviceType.Sop:
                     started = CyHALInterface.CcGetInfo(device);
                     break;
-                case CyCcgDeviceType.BB:
+                case CyCcgDeviceType.BILLBOARD:
                     started = CyHALInterface.BbGetInfo((int)device.devId);
                     break;
                 default:

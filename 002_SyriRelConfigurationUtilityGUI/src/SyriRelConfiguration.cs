@@ -496,10 +496,7 @@ namespace SyriRel.ConfigurationUtilityGUI
             if (HandleUnsavedConfig())
             {
                 CyfrmOptions form = new CyfrmOptions();
-                if (form.ShowDialog() == DialogResult.OK)
-                {
-                    LoadSettingsAndSetDll();
-                }
+                form.ShowDialog();
             }
         }
 

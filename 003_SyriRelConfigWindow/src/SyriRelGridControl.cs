@@ -127,7 +127,7 @@ namespace SyriRel.ConfigWindow
                 if (e.Control is DataGridViewComboBoxEditingControl)
                     (e.Control as DataGridViewComboBoxEditingControl).SelectedIndexChanged += new EventHandler(SyriRelGridControl_SelectedIndexChanged);
             }
-            catch (System.InvalidCastException) { } // This is workaround, it gets exception if user edit textbox and hit Enter key
+            catch (System.InvalidCastException) { }
         }
 
         void SyriRelGridControl_SelectedIndexChanged(object sender, EventArgs e)
