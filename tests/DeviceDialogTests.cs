@@ -162,7 +162,8 @@ namespace SyriRel.Tests
             Rethrow(RunWindow(new string[0], 200, () => Application.OpenForms.Cast<Form>().Where(f => f.Modal).SelectMany(All)
                 .OfType<Button>().Where(b => b.Text == "OK").ToList().ForEach(b => b.PerformClick()), form =>
             {
-                Pump(() => All(form).OfType<StatusStrip>().SelectMany(s => s.Items.Cast<ToolStripItem>()).Single(i => i.Name == "lblDeviceCount").Text != "0");
+                Pump(() => form.IsDisposed || All(form).OfType<StatusStrip>().SelectMany(s => s.Items.Cast<ToolStripItem>()).Any(i => i.Name == "lblDeviceCount" && i.Text != "0"));
+                Assert.False(form.IsDisposed, "The main window closed before its first scan ended");
                 body(form);
             }, 120000));
         }
