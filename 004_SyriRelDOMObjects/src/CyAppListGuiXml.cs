@@ -449,41 +449,52 @@ namespace SyriRel.DOMObjects
         {
             get
             {
-                string array = "";
-                foreach (byte val in containerId)
-                {
-                    array  += val.ToString("X2");
-                }
-                return array;
+                return ContainerIdText(containerId);
             }
-            // Hex text is consumed two digits at a time from the right end, filling containerId
-            // from index 15 downwards. Any bytes left over stay zero, so short input is padded at
-            // the front. For example, "1A2B3" gives [15]=0xB3, [14]=0xA2, [13]=0x01. An odd
-            // leading digit becomes a byte of its own, and more than 32 digits runs the index
-            // below zero.
             set
             {
-                // divide them by 2 characters and save it into array[] in reverse order.
                 containerId = new byte[16];     // clear first
-                string tempStr = value;
-                int strLen = value.Length;
-                int j = 15;
-                while (strLen > 0)
+                FillContainerId(containerId, value);
+            }
+        }
+
+        // Two upper-case hex digits for each byte of the container ID.
+        public static string ContainerIdText(byte[] containerId)
+        {
+            string array = "";
+            foreach (byte val in containerId)
+            {
+                array  += val.ToString("X2");
+            }
+            return array;
+        }
+
+        // Hex text is consumed two digits at a time from the right end, filling containerId
+        // from index 15 downwards. Any bytes left over stay zero, so short input is padded at
+        // the front. For example, "1A2B3" gives [15]=0xB3, [14]=0xA2, [13]=0x01. An odd
+        // leading digit becomes a byte of its own, and more than 32 digits runs the index
+        // below zero.
+        public static void FillContainerId(byte[] containerId, string value)
+        {
+            // divide them by 2 characters and save it into array[] in reverse order.
+            string tempStr = value;
+            int strLen = value.Length;
+            int j = 15;
+            while (strLen > 0)
+            {
+                string tempVal;
+                if (strLen > 1)
                 {
-                    string tempVal;
-                    if (strLen > 1)
-                    {
-                        tempVal = tempStr.Substring(strLen - 2);
-                        tempStr = tempStr.Remove(strLen - 2);
-                    }
-                    else
-                    {
-                        tempVal = tempStr;
-                        tempStr = "";
-                    }
-                    containerId[j--] = Convert.ToByte(tempVal, 16);
-                    strLen = tempStr.Length;
+                    tempVal = tempStr.Substring(strLen - 2);
+                    tempStr = tempStr.Remove(strLen - 2);
                 }
+                else
+                {
+                    tempVal = tempStr;
+                    tempStr = "";
+                }
+                containerId[j--] = Convert.ToByte(tempVal, 16);
+                strLen = tempStr.Length;
             }
         }
         public string vconn_power

@@ -113,26 +113,12 @@ namespace SyriRel.DOMObjects
         {
             get
             {
-                string text = "";
-                foreach (byte val in bbContainerId)
-                {
-                    text += val.ToString("X2");
-                }
-                return text;
+                return CyBbExtInfoDb.ContainerIdText(bbContainerId);
             }
-            // Read two digits at a time from the right, so short text is padded with zeros in
-            // front.
             set
             {
                 bbContainerId = new byte[16];
-                string tempStr = value;
-                int j = 15;
-                while (tempStr.Length > 0)
-                {
-                    int cut = Math.Max(tempStr.Length - 2, 0);
-                    bbContainerId[j--] = Convert.ToByte(tempStr.Substring(cut), 16);
-                    tempStr = tempStr.Remove(cut);
-                }
+                CyBbExtInfoDb.FillContainerId(bbContainerId, value);
             }
         }
 
