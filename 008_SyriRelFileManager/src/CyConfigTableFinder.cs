@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using SyriRel.Utils;
 
 namespace SyriRel.FileManager
 {
@@ -55,6 +56,22 @@ namespace SyriRel.FileManager
                     offset += rowSize;
             }
             return offsets;
+        }
+
+        /// <summary>
+        /// Returns the bytes of an even number of hex digits, or null for any other text.
+        /// </summary>
+        internal static byte[] FromHexString(string hex)
+        {
+            try
+            {
+                if (hex.Length % 2 == 0)
+                    return CyUtility.CreateByteArrayFromHexString(hex);
+            }
+            catch (Exception)
+            {
+            }
+            return null;
         }
 
         internal static string ToHexString(byte[] bytes, int offset, int length)

@@ -141,15 +141,7 @@ namespace SyriRel.FileManager
         /// </summary>
         static byte[] ReadRecord(string line, int lineNo)
         {
-            byte[] record = null;
-            try
-            {
-                if (line.StartsWith(":") && line.Length % 2 == 1)
-                    record = CyUtility.CreateByteArrayFromHexString(line.Substring(1));
-            }
-            catch (Exception)
-            {
-            }
+            byte[] record = line.StartsWith(":") ? CyConfigTableFinder.FromHexString(line.Substring(1)) : null;
             if (record == null || record.Length < 5 || record.Length != record[0] + 5)
                 throw new CyInvalidHexFormat("Invalid record", lineNo);
             if (CyConfigTableFinder.Sum(record, record.Length) != 0)

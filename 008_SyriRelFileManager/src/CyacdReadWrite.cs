@@ -154,15 +154,10 @@ namespace SyriRel.FileManager
 
         static byte[] ToBytes(string hex, int lineNo)
         {
-            try
-            {
-                if (hex.Length % 2 == 0)
-                    return CyUtility.CreateByteArrayFromHexString(hex);
-            }
-            catch (Exception)
-            {
-            }
-            throw new CyInvalidCyacdFormat("Invalid hex digits", lineNo);
+            byte[] bytes = CyConfigTableFinder.FromHexString(hex);
+            if (bytes == null)
+                throw new CyInvalidCyacdFormat("Invalid hex digits", lineNo);
+            return bytes;
         }
 
         /// <summary>
