@@ -110,7 +110,7 @@ namespace SyriRel.FileManager
 
         static string GetXsdPath(string name)
         {
-            return Path.Combine(Path.Combine(GetConfigFolderPath(), XsdFolderName), name);
+            return GetConfigFilePath(Path.Combine(XsdFolderName, name));
         }
     }
 }
