@@ -82,9 +82,16 @@ namespace SyriRel.Tests
             {
                 Form batch = new CyBatchProgrammer();
                 batch.Show();
-                All(batch).OfType<TextBox>().First().Text = Path.Combine(Dir, "any.cyacd");
+                TextBox config = All(batch).OfType<TextBox>().First();
+                config.Text = Path.Combine(Dir, "missing.cyacd");
                 Select(batch, "Batch Bridge (0)");
+                // A refused start's message is gone once a batch starts.
+                Func<bool> refused = () => All(batch).OfType<Label>().Any(l => l.Text == "Select an existing configuration file");
+                All(batch).OfType<Button>().Single(b => b.Text == "Start").PerformClick();
+                Assert.True(refused());
+                config.Text = Path.Combine(Dir, "any.cyacd");
                 Batch(batch, false, "Batch programming done", 2);
+                Assert.False(refused());
                 Batch(batch, true, "Batch programming stopped", 1);
                 Assert.Contains("EMCA batch programming finished", All(form).OfType<RichTextBox>().Single(c => c.Name == "msgLog").Text);
                 batch.Close();
@@ -106,6 +113,7 @@ namespace SyriRel.Tests
                 boxes[3].Text = "";
                 Batch(batch, false, "Batch programming done", 2);
                 Batch(batch, true, "Batch programming stopped", 1);
+                Assert.Contains(All(batch).OfType<Label>(), l => l.Text == "Stopped");
                 batch.Close();
             });
         }

@@ -31,6 +31,7 @@ namespace SyriRel.Tests
         uint _count;
         uint _readSid;
         string _table;
+        readonly List<string> _log = new List<string>();
 
         static HalTests()
         {
@@ -47,7 +48,7 @@ namespace SyriRel.Tests
 
         public HalTests()
         {
-            SyriRelMessageHandler.Initiallize(t => { }, t => { }, (t, k) => { }, (t, k) => 0, i => { });
+            SyriRelMessageHandler.Initiallize(t => { }, t => { }, (t, k) => { lock (_log) _log.Add(t); }, (t, k) => 0, i => { });
             CyPdHal.Initiallize(n => _count = n, (s, t) => { _readSid = s; _table = t; }, p => { });
             CyPdHal.SetCallBacks(() => { }, () => _populated.Set(), () => { });
         }
@@ -134,6 +135,21 @@ namespace SyriRel.Tests
             WaitWhileBusy();
 
             Assert.Equal(Table(0x80), Read());
+        }
+
+        [Fact]
+        public void RefusedFlashLogsItsCodeAndTheBillboardReportsItsApplication()
+        {
+            string path = Path.Combine(_dir, "other.cyacd");
+            File.WriteAllLines(path, Cyacd(0x26002200, 0x40));
+            Assert.True(CyPdHal.I2CFirwareAndConfigure(0, path, "", ""));
+            WaitWhileBusy();
+            lock (_log)
+                Assert.Contains("Flash failed with error code: 1", _log);
+
+            Assert.True(CyPdHal.BbGetInfo(1));
+            WaitWhileBusy();
+            Assert.Equal("BILLBOARD", CyPdHal.GetInfoStructure().appType.ToString());
         }
     }
 }

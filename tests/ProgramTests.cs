@@ -158,19 +158,39 @@ namespace SyriRel.Tests
                 // Two equal source PDOs fail the check unless the options allow them.
                 Answer("OK");
                 Click(form, "tlsMenuSave");
-                Answer("Allow multiple PDOs|OK");
+                // A one-digit value is saved as the field shows it; the library refuses the addresses.
+                Answer("Allow multiple PDOs|C file template index=3|HPI slave addresses=zz|OK");
                 Click(form, "tlsMenuOption");
             });
             Run(new string[0], form =>
             {
                 Assert.True(CyUtility._allowMultPdos);
+                Assert.Equal(3, CyUtility._cTemplateIndex);
+                // The refusal is logged with its code, in bold, and the lines after it are not.
+                RichTextBox msgLog = (RichTextBox)form.Controls.Find("msgLog", true)[0];
+                Pump(() => msgLog.Text.Contains("device(s) found"));
+                Assert.Contains("Error: Hpi Address returned error code: 1\n", msgLog.Text);
+                msgLog.Select(msgLog.Text.IndexOf("Hpi"), 1);
+                Assert.True(msgLog.SelectionFont.Bold);
+                msgLog.Select(msgLog.Text.IndexOf("device(s) found"), 1);
+                Assert.False(msgLog.SelectionFont.Bold);
                 Answer(name + ".xml|Open");
                 Click(form, "tlsMenuOpen");
                 Answer(name + "2.xml|Save");
                 Click(form, "tlsMenuSave");
                 Assert.True(File.Exists(name + "2.cyacd"));
-                Answer("Allow multiple PDOs|OK");
+                Answer("Allow multiple PDOs|C file template index=0|HPI slave addresses=0x08,0x40|OK");
                 Click(form, "tlsMenuOption");
+            });
+        }
+
+        [Fact]
+        public void HelpTopicsHandsTheShippedHelpFileToTheViewer()
+        {
+            Run(new string[0], form =>
+            {
+                Click(form, "tlsMenuTopics");
+                Assert.True(File.Exists(CyFileManagerInf.GetChmHelpPath()));
             });
         }
 
@@ -337,10 +357,14 @@ namespace SyriRel.Tests
                         .Concat(controls.OfType<TextBox>()).First().Text = step;
                     continue;
                 }
-                Control control = controls.First(c => c.Text == step);
+                // "label=text" types the text into the field beside the label.
+                string[] typed = step.Split('=');
+                Control control = controls.First(c => c.Text == typed[0]);
                 if (control is Label)
                     control = control.Parent.Controls[control.Parent.Controls.IndexOf(control) + 1];
-                if (control is CheckBox)
+                if (typed.Length > 1)
+                    control.Text = typed[1];
+                else if (control is CheckBox)
                     ((CheckBox)control).Checked ^= true;
                 else if (control is RadioButton)
                     ((RadioButton)control).Checked = true;

@@ -49,6 +49,7 @@ namespace SyriRel.ConfigurationUtilityGUI
                 return;
             }
             lstStatus.Items.Clear();
+            devList.SetStatusMessage("");
             if (!CyHALInterface.BatchProgramEmcaStart((int)bridge.devId, txtConfig.Text, txtFw.Text, txtFailSafeFw.Text,
                 chkSopp.Checked ? 1 : 0, chkSopdp.Checked ? 1 : 0, chkBcdIncrement.Checked ? 1 : 0))
             {

@@ -21,6 +21,7 @@ namespace SyriRel.ConfigurationUtilityGUI
         private string _kind;
         private bool _running;
         private bool _closeAfterStop;
+        private bool _stopped;
 
         #region form events
         /// <summary>
@@ -40,6 +41,7 @@ namespace SyriRel.ConfigurationUtilityGUI
 
         private void BtnStop_Click(object sender, EventArgs e)
         {
+            _stopped = true;
             btnStop.Enabled = false;
             CyHALInterface.BatchProgramStop();
         }
@@ -80,7 +82,7 @@ namespace SyriRel.ConfigurationUtilityGUI
             {
                 if (_lblStatus != null)
                 {
-                    _lblStatus.Text = "Finished";
+                    _lblStatus.Text = _stopped ? "Stopped" : "Finished";
                 }
                 SyriRelMessageHandler.LogMessage(_kind + " batch programming finished", CyLogMessageType.CY_MSG_INFO);
                 SetRunning(false);
@@ -95,6 +97,8 @@ namespace SyriRel.ConfigurationUtilityGUI
         protected void SetRunning(bool running)
         {
             _running = running;
+            // A batch that starts or has ended is no longer one that Stop was pressed for.
+            _stopped = false;
             btnStart.Enabled = !running;
             btnStop.Enabled = running;
             tblOptions.Enabled = !running;

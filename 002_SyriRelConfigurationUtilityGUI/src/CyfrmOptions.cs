@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
 using SyriRel.ConfigurationUtilityGUI.Properties;
@@ -13,12 +14,12 @@ namespace SyriRel.ConfigurationUtilityGUI
         private TableLayoutPanel tblOptions;
         private CheckBox chkVerbose;
         private CheckBox chkAllowMultPdos;
-        private NumericUpDown nudCTemplateIndex;
-        private NumericUpDown nudReEnumDelay;
-        private NumericUpDown nudUfpResetDelay;
+        private CyNumericUpDown nudCTemplateIndex;
+        private CyNumericUpDown nudReEnumDelay;
+        private CyNumericUpDown nudUfpResetDelay;
         private TextBox txtHpiSlaveAddr;
-        private NumericUpDown nudDefFlashVid;
-        private NumericUpDown nudDefFlashMode;
+        private CyNumericUpDown nudDefFlashVid;
+        private CyNumericUpDown nudDefFlashMode;
         private Button btnOk;
         private Button btnCancel;
 
@@ -37,6 +38,10 @@ namespace SyriRel.ConfigurationUtilityGUI
 
         private void BtnOk_Click(object sender, EventArgs e)
         {
+            foreach (CyNumericUpDown field in tblOptions.Controls.OfType<CyNumericUpDown>())
+            {
+                field.CommitEdit();
+            }
             Settings.Default.verbose = chkVerbose.Checked;
             Settings.Default.allow_mult_pdos = chkAllowMultPdos.Checked;
             Settings.Default.c_template_index = (int)nudCTemplateIndex.Value;
@@ -46,6 +51,19 @@ namespace SyriRel.ConfigurationUtilityGUI
             Settings.Default.def_flash_vid = (uint)nudDefFlashVid.Value;
             Settings.Default.def_flash_mode = (byte)nudDefFlashMode.Value;
             Settings.Default.Save();
+        }
+
+        /// <summary>
+        /// A NumericUpDown that takes its shown text into Value on request: under Mono a field
+        /// edited by one keystroke does not, until it is edited again.
+        /// </summary>
+        private class CyNumericUpDown : NumericUpDown
+        {
+            public void CommitEdit()
+            {
+                UserEdit = true;
+                ValidateEditText();
+            }
         }
 
         private void AddRow(string text, Control control)
@@ -64,12 +82,12 @@ namespace SyriRel.ConfigurationUtilityGUI
             this.tblOptions = new TableLayoutPanel();
             this.chkVerbose = new CheckBox();
             this.chkAllowMultPdos = new CheckBox();
-            this.nudCTemplateIndex = new NumericUpDown();
-            this.nudReEnumDelay = new NumericUpDown();
-            this.nudUfpResetDelay = new NumericUpDown();
+            this.nudCTemplateIndex = new CyNumericUpDown();
+            this.nudReEnumDelay = new CyNumericUpDown();
+            this.nudUfpResetDelay = new CyNumericUpDown();
             this.txtHpiSlaveAddr = new TextBox();
-            this.nudDefFlashVid = new NumericUpDown();
-            this.nudDefFlashMode = new NumericUpDown();
+            this.nudDefFlashVid = new CyNumericUpDown();
+            this.nudDefFlashMode = new CyNumericUpDown();
             this.btnOk = new Button();
             this.btnCancel = new Button();
             this.SuspendLayout();

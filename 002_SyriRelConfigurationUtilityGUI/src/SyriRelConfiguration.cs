@@ -776,9 +776,10 @@ namespace SyriRel.ConfigurationUtilityGUI
                             msgLog.SelectionStart = initialPoint;
                             msgLog.SelectionLength = msg.Length;
                             msgLog.SelectionFont = new Font(msgLog.Font.FontFamily, msgLog.Font.Size, FontStyle.Bold);
-                            // Collapsing the selection and resetting to a regular font stops the
-                            // next appended text from inheriting the bold style.
-                            msgLog.SelectionLength = 0;
+                            // Appended text takes the font of the text before it, so the entry's line
+                            // end is added here and set to the regular font: later entries are not bold.
+                            msgLog.AppendText("\n");
+                            msgLog.Select(msgLog.TextLength - 1, 1);
                             msgLog.SelectionFont = new Font(msgLog.Font.FontFamily, msgLog.Font.Size, FontStyle.Regular);
                         }
                         break;

@@ -370,9 +370,10 @@ namespace SyriRel.HAL
                 set_callback(_logCb);
                 // Example: a delay of 2 minutes reaches the library as 120 seconds.
                 delay *= 60;    //Delay is sent in seconds to dll so multiply by 60
-                if (0 != util_set_enum_delay(delay))
+                int ret = util_set_enum_delay(delay);
+                if (0 != ret)
                 {
-                    SyriRelMessageHandler.LogMessage(Resources.DllReturnedErrorSetDelay, CyLogMessageType.EN_MsgError);
+                    SyriRelMessageHandler.LogMessage(string.Format(Resources.DllReturnedErrorSetDelay, ret), CyLogMessageType.EN_MsgError);
                 }
             }
             catch (Exception ex)
@@ -400,9 +401,10 @@ namespace SyriRel.HAL
             {
                 // The timeout is passed through unchanged, in milliseconds.
                 set_callback(_logCb);
-                if (0 != util_set_ufp_reset_timeout(timeout))
+                int ret = util_set_ufp_reset_timeout(timeout);
+                if (0 != ret)
                 {
-                    SyriRelMessageHandler.LogMessage(Resources.DllReturnedErrorUfpResetTime, CyLogMessageType.EN_MsgError);
+                    SyriRelMessageHandler.LogMessage(string.Format(Resources.DllReturnedErrorUfpResetTime, ret), CyLogMessageType.EN_MsgError);
                 }
             }
             catch (Exception ex)
@@ -427,9 +429,10 @@ namespace SyriRel.HAL
             {
                 // The list string is handed to the library exactly as the caller built it.
                 set_callback(_logCb);
-                if (0 != util_set_hpi_addr_list(addressList))
+                int ret = util_set_hpi_addr_list(addressList);
+                if (0 != ret)
                 {
-                    SyriRelMessageHandler.LogMessage(Resources.DllReturnedErrorHpiAddress, CyLogMessageType.EN_MsgError);
+                    SyriRelMessageHandler.LogMessage(string.Format(Resources.DllReturnedErrorHpiAddress, ret), CyLogMessageType.EN_MsgError);
                 }
             }
             catch (Exception ex)
@@ -455,9 +458,10 @@ namespace SyriRel.HAL
                 // modeIndex is the position of the mode in the operating mode drop-down, not a
                 // mode value.
                 set_callback(_logCb);
-                if (0 != util_set_flashing_params(vid, modeIndex))
+                int ret = util_set_flashing_params(vid, modeIndex);
+                if (0 != ret)
                 {
-                    SyriRelMessageHandler.LogMessage(Resources.DllReturnedErrorFlashingParam, CyLogMessageType.EN_MsgError);
+                    SyriRelMessageHandler.LogMessage(string.Format(Resources.DllReturnedErrorFlashingParam, ret), CyLogMessageType.EN_MsgError);
                 }
             }
             catch (Exception ex)
@@ -493,9 +497,10 @@ namespace SyriRel.HAL
                     {
                         // A non-zero return is logged, yet the print callback below still runs and
                         // shows whatever SaveDeviceInfo filled in.
-                        if (0 != i2c_get_devinfo(devId))
+                        int ret = i2c_get_devinfo(devId);
+                        if (0 != ret)
                         {
-                            SyriRelMessageHandler.LogMessage(Resources.DllReturnedErrorGetInfo,
+                            SyriRelMessageHandler.LogMessage(string.Format(Resources.DllReturnedErrorGetInfo, ret),
                                                             CyLogMessageType.EN_MsgError);
                         }
                     }
@@ -538,9 +543,10 @@ namespace SyriRel.HAL
                 {
                     try
                     {
-                        if (0 != cc_get_devinfo(devId, portId, ccgtype))
+                        int ret = cc_get_devinfo(devId, portId, ccgtype);
+                        if (0 != ret)
                         {
-                            SyriRelMessageHandler.LogMessage(Resources.DllReturnedErrorGetInfo,
+                            SyriRelMessageHandler.LogMessage(string.Format(Resources.DllReturnedErrorGetInfo, ret),
                                                             CyLogMessageType.EN_MsgError);
                         }
                     }
@@ -581,9 +587,10 @@ namespace SyriRel.HAL
                 {
                     try
                     {
-                        if (0 != bb_get_devinfo(devId))
+                        int ret = bb_get_devinfo(devId);
+                        if (0 != ret)
                         {
-                            SyriRelMessageHandler.LogMessage(Resources.DllReturnedErrorGetInfo,
+                            SyriRelMessageHandler.LogMessage(string.Format(Resources.DllReturnedErrorGetInfo, ret),
                                                             CyLogMessageType.EN_MsgError);
                         }
                     }
@@ -644,7 +651,7 @@ namespace SyriRel.HAL
                     // callbacks filled during the call.
                     if (0 != status)
                     {
-                        SyriRelMessageHandler.LogMessage(Resources.DllReturnedErrorRead, CyLogMessageType.EN_MsgError);
+                        SyriRelMessageHandler.LogMessage(string.Format(Resources.DllReturnedErrorRead, status), CyLogMessageType.EN_MsgError);
                         SyriRelMessageHandler.PopUpMessage(Resources.ReadFailedPopMsg, CyPopupMessageType.EN_MsgError);
                         _progUpdateCb(255); //Stop the progress bar
                     }
@@ -700,7 +707,7 @@ namespace SyriRel.HAL
                     }
                     if (0 != status)
                     {
-                        SyriRelMessageHandler.LogMessage(Resources.DllReturnedErrorRead, CyLogMessageType.EN_MsgError);
+                        SyriRelMessageHandler.LogMessage(string.Format(Resources.DllReturnedErrorRead, status), CyLogMessageType.EN_MsgError);
                         SyriRelMessageHandler.PopUpMessage(Resources.ReadFailedPopMsg, CyPopupMessageType.EN_MsgError);
                         _progUpdateCb(255); //Stop the progress bar
                     }
@@ -755,7 +762,7 @@ namespace SyriRel.HAL
                     }
                     if (0 != status)
                     {
-                        SyriRelMessageHandler.LogMessage(Resources.DllReturnedErrorRead, CyLogMessageType.EN_MsgError);
+                        SyriRelMessageHandler.LogMessage(string.Format(Resources.DllReturnedErrorRead, status), CyLogMessageType.EN_MsgError);
                         SyriRelMessageHandler.PopUpMessage(Resources.ReadFailedPopMsg, CyPopupMessageType.EN_MsgError);
                         _progUpdateCb(255); //Stop the progress bar
                     }
@@ -806,7 +813,7 @@ namespace SyriRel.HAL
                     }
                     if (0 != status)
                     {
-                        SyriRelMessageHandler.LogMessage(Resources.DllReturnedErrorFlash, CyLogMessageType.EN_MsgError);
+                        SyriRelMessageHandler.LogMessage(string.Format(Resources.DllReturnedErrorFlash, status), CyLogMessageType.EN_MsgError);
                         SyriRelMessageHandler.PopUpMessage(Resources.FirmwareUpgradeNotCompletedMessage, CyPopupMessageType.EN_MsgError);
                         _progUpdateCb(255); //Stop the progress bar
                     }
@@ -857,7 +864,7 @@ namespace SyriRel.HAL
                     }
                     if (0 != status)
                     {
-                        SyriRelMessageHandler.LogMessage(Resources.DllReturnedErrorFlash, CyLogMessageType.EN_MsgError);
+                        SyriRelMessageHandler.LogMessage(string.Format(Resources.DllReturnedErrorFlash, status), CyLogMessageType.EN_MsgError);
                         SyriRelMessageHandler.PopUpMessage(Resources.FirmwareUpgradeNotCompletedMessage, CyPopupMessageType.EN_MsgError);
                         _progUpdateCb(255); //Stop the progress bar
                     }
@@ -905,7 +912,7 @@ namespace SyriRel.HAL
                     }
                     if (0 != status)
                     {
-                        SyriRelMessageHandler.LogMessage(Resources.DllReturnedErrorFlash, CyLogMessageType.EN_MsgError);
+                        SyriRelMessageHandler.LogMessage(string.Format(Resources.DllReturnedErrorFlash, status), CyLogMessageType.EN_MsgError);
                         SyriRelMessageHandler.PopUpMessage(Resources.FirmwareUpgradeNotCompletedMessage, CyPopupMessageType.EN_MsgError);
                         _progUpdateCb(255); //Stop the progress bar
                     }
@@ -953,7 +960,7 @@ namespace SyriRel.HAL
                     }
                     if (0 != status)
                     {
-                        SyriRelMessageHandler.LogMessage(Resources.DllReturnedErrorFlash, CyLogMessageType.EN_MsgError);
+                        SyriRelMessageHandler.LogMessage(string.Format(Resources.DllReturnedErrorFlash, status), CyLogMessageType.EN_MsgError);
                         SyriRelMessageHandler.PopUpMessage(Resources.FirmwareUpgradeNotCompletedMessage, CyPopupMessageType.EN_MsgError);
                         _progUpdateCb(255); //Stop the progress bar
                     }
@@ -1001,7 +1008,7 @@ namespace SyriRel.HAL
                     }
                     if (0 != status)
                     {
-                        SyriRelMessageHandler.LogMessage(Resources.DllReturnedErrorFlash, CyLogMessageType.EN_MsgError);
+                        SyriRelMessageHandler.LogMessage(string.Format(Resources.DllReturnedErrorFlash, status), CyLogMessageType.EN_MsgError);
                         SyriRelMessageHandler.PopUpMessage(Resources.FirmwareUpgradeNotCompletedMessage, CyPopupMessageType.EN_MsgError);
                         _progUpdateCb(255); //Stop the progress bar
                     }
@@ -1417,9 +1424,9 @@ namespace SyriRel.HAL
 
             // The CCG3PA flag changes how the FW1 version is read. FW2 and the boot version never
             // use it.
-            CyVersionInfo ver1Base = new CyVersionInfo(arrInfo[5], false, _info.appType == CyCcgAppType.EN_CCG_APP_TYPE_CCG3PA);
+            CyVersionInfo ver1Base = new CyVersionInfo(arrInfo[5], false, _info.appType == CyCcgAppType.BILLBOARD);
             _info.fw1BaseVersion = ver1Base.ToString();
-            CyVersionInfo ver1App = new CyVersionInfo(arrInfo[5], true, _info.appType == CyCcgAppType.EN_CCG_APP_TYPE_CCG3PA);
+            CyVersionInfo ver1App = new CyVersionInfo(arrInfo[5], true, _info.appType == CyCcgAppType.BILLBOARD);
             _info.fw1AppVersion = ver1App.ToString();
 
             CyVersionInfo ver2Base = new CyVersionInfo(arrInfo[6], false, false);

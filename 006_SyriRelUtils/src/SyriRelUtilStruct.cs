@@ -120,9 +120,7 @@ namespace SyriRel.Utils
         /// after it.
         /// </summary>
         MTK,
-        EN_CCG_APP_TYPE_UNDEFINED = UNKNOWN,
-        // The HAL reads the FW1 version in the dotted form for this type.
-        EN_CCG_APP_TYPE_CCG3PA = BILLBOARD
+        EN_CCG_APP_TYPE_UNDEFINED = UNKNOWN
     }
 
     public enum CyCcgDeviceType
