@@ -139,7 +139,10 @@ namespace SyriRel.Tests
 
             page = Open(gui, "Port 0", "SVIDs", "SVID 0");
             Assert.IsType<CyResizable2Gui>(page);
-            page.Controls.OfType<ToolStrip>().First().Items[0].PerformClick();
+            ToolStrip strip = page.Controls.OfType<ToolStrip>().First();
+            // The strip draws only the buttons it owns (under Mono, not those given to its constructor).
+            Assert.All(strip.Items.Cast<ToolStripItem>(), i => Assert.Same(strip, i.Owner));
+            strip.Items[0].PerformClick();
             Edit(gui, "Mode 1", "12AB", false);
 
             string path = Path.Combine(Path.GetTempPath(), "SyriRelConfigWindowTests.xml");

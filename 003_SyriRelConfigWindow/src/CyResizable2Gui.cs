@@ -30,8 +30,9 @@ namespace SyriRel.ConfigWindow
                 node.RemoveParameterDynamically(_removeIndex);
                 CyUtility._saved = false;
             });
-            ToolStrip toolStrip = new ToolStrip(_btnAdd, _btnRemove);
+            ToolStrip toolStrip = new ToolStrip();
             toolStrip.GripStyle = ToolStripGripStyle.Hidden;
+            toolStrip.Items.AddRange(new ToolStripItem[] { _btnAdd, _btnRemove });
             Controls.Add(toolStrip);
             UpdateButtons();
         }
