@@ -175,6 +175,20 @@ namespace SyriRel.Tests
             {
                 CyUtility._allowMultPdos = false;
             }
+
+            // Variable and PPS entries equal at one end of their range but not the other are two entries.
+            foreach (uint type in new uint[] { 2, 3 })
+            {
+                CyConfigGuiInf ranges = New("CCG3");
+                CyResizableNode1 sinks = (CyResizableNode1)Port(ranges, 0).Node("pdo").Node("sink_pdos");
+                foreach (string volt in new[] { "9000", "12000" })
+                {
+                    sinks.AddNodeDynamically(true);
+                    sinks.subNodes.Last().DropParam("type").Save(type);
+                    sinks.subNodes.Last().TextParam(type == 3 ? "min_volt" : "max_volt").Save(volt);
+                }
+                ranges.SaveToInternalObject();
+            }
         }
         [Fact]
         public void EachKindOfNodeAppliesItsRuleOnEdit()

@@ -101,18 +101,18 @@ namespace SyriRel.AppToolInterface
         return false;
       }
 
-      // Beyond type and the GetVoltage value, PPS also compares max_volt text and other non-fixed
-      // types compare min_volt text.
+      // Beyond type and the GetVoltage value, non-fixed types compare the other end of their range:
+      // PPS its min_volt text and the others their max_volt text.
       if (this.PdoType() == 3 /* PPS */)
       {
-        if ((this.Parameter("max_volt") as CyTextParameter).Text != (other.Parameter("max_volt") as CyTextParameter).Text)
+        if ((this.Parameter("min_volt") as CyTextParameter).Text != (other.Parameter("min_volt") as CyTextParameter).Text)
         {
           return false;
         }
       }
       else if(this.PdoType() != 0 /* Fixed */)
       {
-        if ((this.Parameter("min_volt") as CyTextParameter).Text != (other.Parameter("min_volt") as CyTextParameter).Text)
+        if ((this.Parameter("max_volt") as CyTextParameter).Text != (other.Parameter("max_volt") as CyTextParameter).Text)
         {
           return false;
         }
