@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using SyriRel.AppToolInterface;
@@ -114,6 +115,40 @@ namespace SyriRel.Tests
             {
                 grid.CurrentCell = grid[0, index];
             }
+        }
+
+        /// <summary>
+        /// Types the key into the cell editor that the grid shows; true when a handler refused it.
+        /// </summary>
+        static bool RefusedByEditor(DataGridView grid, char key)
+        {
+            KeyPressEventArgs e = new KeyPressEventArgs(key);
+            typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid.EditingControl, new object[] { e });
+            return e.Handled;
+        }
+
+        [Fact]
+        public void CellEditorsAndTreeKeysFollowTheCellAndNodeTheyReach()
+        {
+            CyWAppType app = CyAppListXmlInf.GetFamilyList().First(f => f.ToString() == "CCG3").GetAppTypes()[0];
+            Form form = new Form();
+            CyConfigurationGUI gui = new CyConfigurationGUI(app);
+            form.Controls.Add(gui);
+            form.Show();
+
+            // A hex cell edited after a decimal and a drop-down cell filters its keys as hex alone.
+            Open(gui, "Port 0", "Source Capabilities Extended");
+            Edit(gui, "Firmware Version", "10");
+            Edit(gui, "Load Step", "500 mA/us");
+            DataGridView grid = Grid(gui);
+            grid.CurrentCell = grid[1, grid.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells[0].Value == "XID").Index];
+            Assert.False(RefusedByEditor(grid, 'A'));
+            Assert.True(RefusedByEditor(grid, 'g'));
+
+            // At either end of the tree no enabled node is found.
+            Assert.Null(((CyConfigTreeNode)gui.tvConfiguration.Nodes[0]).GetPrevEnableVisibleNode());
+            Assert.Null(Node(gui, "User Parameters").GetNextEnabledVisibleNode());
+            form.Close();
         }
 
         [Fact]

@@ -127,12 +127,12 @@ namespace SyriRel.ConfigWindow
         }
 
         /// <summary>
-        /// Recursion stops at the first enabled node. If no visible node follows, the cast gives
-        /// null and reading Disable throws.
+        /// Recursion stops at the first enabled node. If no enabled visible node follows, the
+        /// result is null.
         /// </summary>
         public CyConfigTreeNode GetNextEnabledVisibleNode()
         {
-            if ((this.NextVisibleNode as CyConfigTreeNode).Disable)
+            if ((this.NextVisibleNode as CyConfigTreeNode)?.Disable == true)
                 return (this.NextVisibleNode as CyConfigTreeNode).GetNextEnabledVisibleNode();
 
             return (this.NextVisibleNode as CyConfigTreeNode);
@@ -140,7 +140,7 @@ namespace SyriRel.ConfigWindow
 
         public CyConfigTreeNode GetPrevEnableVisibleNode()
         {
-            if ((this.PrevVisibleNode as CyConfigTreeNode).Disable)
+            if ((this.PrevVisibleNode as CyConfigTreeNode)?.Disable == true)
                 return (this.PrevVisibleNode as CyConfigTreeNode).GetPrevEnableVisibleNode();
 
             return (this.PrevVisibleNode as CyConfigTreeNode);

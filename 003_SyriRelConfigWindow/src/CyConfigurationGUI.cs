@@ -269,7 +269,12 @@ namespace SyriRel.ConfigWindow
             this.btnAddNode.Enabled = this.GetSelectedXmlNode().AddingNodeSupported();
             this.btnRemoveNode.Enabled = this.GetSelectedXmlNode().IsRemovableNode();
 
+            // The page taken off is disposed once the event that replaced it has returned, as that
+            // may be an edit in its own grid.
+            UserControl oldPage = this._paramPage;
             this.splCont1.Panel2.Controls.Clear();
+            if (oldPage != null && this.IsHandleCreated)
+                this.BeginInvoke(new MethodInvoker(oldPage.Dispose));
             // The page type is chosen by the node key. Every other key gets the generic parameter
             // page.
             switch (this.GetSelectedXmlNode().key)

@@ -150,9 +150,10 @@ namespace SyriRel.ConfigWindow
 
         void ZendabexGridControl_CellEndEdit(object sender, DataGridViewCellEventArgs e)
         {
-            // Keeps the finished cells so EditingControlShowing can unhook them next time.
-            previousTextCell = selectedTextCell;
-            previousComboCell = selectedComboCell;
+            // Keeps the last cell of each kind whose handler is attached, so EditingControlShowing
+            // can unhook it the next time that kind of editor is shown.
+            previousTextCell = selectedTextCell ?? previousTextCell;
+            previousComboCell = selectedComboCell ?? previousComboCell;
             selectedTextCell = null;
             selectedComboCell = null;
         }
@@ -184,7 +185,9 @@ namespace SyriRel.ConfigWindow
 
             if (isValidated)
                 selectedTextCell.Value = value;
-            // Cleared after the attempt so a second call does nothing.
+            // Cleared after the attempt so a second call does nothing; its handler is unhooked at
+            // the next text edit.
+            previousTextCell = selectedTextCell;
             selectedTextCell = null;
         }
 
@@ -206,6 +209,7 @@ namespace SyriRel.ConfigWindow
 
             if (isValidated)
                 selectedComboCell.SaveByStringValue(value);
+            previousComboCell = selectedComboCell;
             selectedComboCell = null;
         }
 
