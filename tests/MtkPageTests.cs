@@ -97,6 +97,13 @@ namespace SyriRel.Tests
                 tools["tlsBtnClose"].PerformClick();
                 Assert.True(closed);
                 Assert.False(CyPdHal.IsDllBusy());
+
+                // Disposed during a run, as when the main window closes, the page stops the units first.
+                ToolStripItem start = tools["tlsBtnStart"];
+                start.PerformClick();
+                PumpUntil(() => (string)grid.Rows[1].Cells["Current_Status"].Value == "Configuring");
+                page.Dispose();
+                Assert.True(start.Enabled);
             }
         }
     }

@@ -510,11 +510,12 @@ namespace SyriRel.MtkPage
                 tlsBtnStop_Click(this, new EventArgs());
             }
 
-            // This busy-wait relies on DeviceStopped clearing m_mtkRunning through
-            // UiChagesAfterStoppedMtk. That path uses Invoke onto the UI thread, so if this loop
-            // runs on the UI thread it can block that update.
+            // This wait relies on DeviceStopped clearing m_mtkRunning through
+            // UiChagesAfterStoppedMtk. That path, like the row updates, uses Invoke onto the UI
+            // thread, so the loop runs those pending calls while it waits there.
             while (m_mtkRunning)
             {
+                Application.DoEvents();
                 Thread.Sleep(500);
             }
         }
