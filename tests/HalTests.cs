@@ -125,6 +125,68 @@ namespace SyriRel.Tests
         }
 
         [Fact]
+        public void AcceptedScanRefusesAReadAndASecondScanUntilItEnds()
+        {
+            // A plug event's scan, then the user's read and a second plug event while the scan
+            // still holds the library (its tree is taken after them); repeated, as its worker
+            // may start at once or later.
+            for (int i = 0; i < 20; i++)
+            {
+                ManualResetEventSlim called = new ManualResetEventSlim();
+                _populated.Reset();
+                CyPdHal.SetCallBacks(() => { }, () => { called.Wait(5000); _populated.Set(); }, () => { });
+                Assert.True(CyPdHal.FindAllDeviceList(false));
+                Assert.False(CyPdHal.I2CRead(0, true));
+                Assert.False(CyPdHal.FindAllDeviceList(false));
+                called.Set();
+                Assert.True(_populated.Wait(5000));
+                WaitWhileBusy();
+            }
+            Assert.Equal(4u, _count);
+        }
+
+        [Fact]
+        public void ScanNumbersTheEleventhBridgeTen()
+        {
+            string path = Path.Combine(_dir, "bridges.txt");
+            File.WriteAllText(path, string.Concat(Enumerable.Repeat("bridge Bridge\n", 11)));
+            Environment.SetEnvironmentVariable("SYRIREL_DEVICES", path);
+            try
+            {
+                Assert.True(CyPdHal.FindAllDeviceList(true));
+                Assert.True(_populated.Wait(5000));
+                Assert.Equal(Enumerable.Range(0, 11).Select(i => (uint)i), CyPdHal.GetRootNode()._childs.Select(n => n._devId));
+            }
+            finally
+            {
+                WaitWhileBusy();
+                Environment.SetEnvironmentVariable("SYRIREL_DEVICES", Path.Combine(_dir, "devices.txt"));
+            }
+        }
+
+        [Fact]
+        public void SwitchingTheBillboardImageRefreshesTheBillboardInformation()
+        {
+            ManualResetEventSlim printed = new ManualResetEventSlim();
+            CyPdHal.SetCallBacks(() => { }, () => { }, () => printed.Set());
+            Assert.True(CyPdHal.SwitchRunningFirmware(2, 1, 0, ""));
+            Assert.True(printed.Wait(5000));
+            WaitWhileBusy();
+            Assert.Equal("P-3", CyPdHal.GetInfoStructure().partNum);
+        }
+
+        [Fact]
+        public void AlternateImageOfTheSameBaseIsOlderByItsAppVersion()
+        {
+            // Base 2.2.4.18 in both images; the running image's app version is 3.0.
+            Func<string, bool> older = alt => CyVersionInfo.CompareImageVersio(
+                new CyVersionInfo("2204001230000000", false, false), new CyVersionInfo(alt, false, false),
+                new CyVersionInfo("2204001230000000", true, false), new CyVersionInfo(alt, true, false));
+            Assert.True(older("2204001220000000"));
+            Assert.False(older("2204001240000000"));
+        }
+
+        [Fact]
         public void FlashedConfigurationReadsBackAsTheSameTable()
         {
             Assert.Equal(Table(0x10), Read());

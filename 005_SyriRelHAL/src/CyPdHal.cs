@@ -62,8 +62,9 @@ namespace SyriRel.HAL
         private static CyDeviceInfo _info;
         /// <summary>
         /// This is the only guard against overlapping library calls. It is set on the caller's
-        /// thread before each worker starts, so a second caller sees it at once. The worker clears
-        /// it when the call ends.
+        /// thread before each worker starts, so a second caller sees it at once (a scan queued
+        /// behind another operation takes it in its worker). The worker clears it when the call
+        /// ends.
         /// </summary>
         private static bool _dllBusy;
         /// <summary>
@@ -254,13 +255,22 @@ namespace SyriRel.HAL
                 return false;
             }
 
+            // A scan accepted while the library is free takes both flags here, so a call made
+            // before the worker starts is refused or queued behind this scan.
+            bool queued = _dllBusy;
+            if (!queued)
+            {
+                _dllBusy = true;
+                _discoveryRunning = true;
+            }
+
             Thread t1 = new Thread(() =>
                 {
                     // Records whether the operation being waited on was itself a discovery. If it
                     // was, its result is already current and this scan is dropped, so a burst of
                     // plug events leads to one scan, not many.
                     bool enumRunning = false;
-                    while (_dllBusy)
+                    while (queued && _dllBusy)
                     {
                         enumRunning = _discoveryRunning;
                         Thread.Sleep(100);
@@ -295,12 +305,12 @@ namespace SyriRel.HAL
                         {
                             _populateListCb();
                         }
-                    }
 
-                    // Both flags are cleared even when the scan was skipped, which releases the
-                    // flags left by the discovery that was waited on.
-                    _discoveryRunning = false;
-                    _dllBusy = false;
+                        // Only the scan that ran clears the flags. A skipped scan leaves them to
+                        // whatever operation holds them now.
+                        _discoveryRunning = false;
+                        _dllBusy = false;
+                    }
                 });
             t1.Start();
             return true;
@@ -315,16 +325,16 @@ namespace SyriRel.HAL
         /// <param name="soparg">SOP type for CC device</param>
         public static bool SwitchRunningFirmware(int type, int dev_id, byte port_id, string soparg)
         {
-            // Type 0 and type 2 both refresh through I2CGetInfo. Type 1 refreshes through
-            // CcGetInfo with soparg as the device type.
+            // Type 0 refreshes through I2CGetInfo, type 1 through CcGetInfo with soparg as the
+            // device type and type 2 through BbGetInfo.
             if (_dllBusy)
             {
                 return false;
             }
 
+            _dllBusy = true;
             Thread t1 = new Thread(() =>
                 {
-                    _dllBusy = true;
                     try
                     {
                         switch_running_fw(type, dev_id, port_id, soparg);
@@ -340,11 +350,13 @@ namespace SyriRel.HAL
                     switch (type)
                     {
                         case 0:
-                        case 2:
                             I2CGetInfo(dev_id);
                             break;
                         case 1:
                             CcGetInfo(dev_id, (int) port_id, soparg);
+                            break;
+                        case 2:
+                            BbGetInfo(dev_id);
                             break;
                     }
                 });
@@ -819,9 +831,7 @@ namespace SyriRel.HAL
                     }
                     else
                     {
-                        // The success popup uses the error popup type, just like the failure
-                        // popup.
-                        SyriRelMessageHandler.PopUpMessage(Resources.FlashSuccessPopMsg, CyPopupMessageType.EN_MsgError);
+                        SyriRelMessageHandler.PopUpMessage(Resources.FlashSuccessPopMsg, CyPopupMessageType.MT_OK);
                         _progUpdateCb(255); //Stop the progress bar
                     }
 
@@ -870,7 +880,7 @@ namespace SyriRel.HAL
                     }
                     else
                     {
-                        SyriRelMessageHandler.PopUpMessage(Resources.FlashSuccessPopMsg, CyPopupMessageType.EN_MsgError);
+                        SyriRelMessageHandler.PopUpMessage(Resources.FlashSuccessPopMsg, CyPopupMessageType.MT_OK);
                         _progUpdateCb(255); //Stop the progress bar
                     }
 
@@ -918,7 +928,7 @@ namespace SyriRel.HAL
                     }
                     else
                     {
-                        SyriRelMessageHandler.PopUpMessage(Resources.FlashSuccessPopMsg, CyPopupMessageType.EN_MsgError);
+                        SyriRelMessageHandler.PopUpMessage(Resources.FlashSuccessPopMsg, CyPopupMessageType.MT_OK);
                         _progUpdateCb(255); //Stop the progress bar
                     }
 
@@ -966,7 +976,7 @@ namespace SyriRel.HAL
                     }
                     else
                     {
-                        SyriRelMessageHandler.PopUpMessage(Resources.FlashSuccessPopMsg, CyPopupMessageType.EN_MsgError);
+                        SyriRelMessageHandler.PopUpMessage(Resources.FlashSuccessPopMsg, CyPopupMessageType.MT_OK);
                         _progUpdateCb(255); //Stop the progress bar
                     }
 
@@ -1014,7 +1024,7 @@ namespace SyriRel.HAL
                     }
                     else
                     {
-                        SyriRelMessageHandler.PopUpMessage(Resources.FlashSuccessPopMsg, CyPopupMessageType.EN_MsgError);
+                        SyriRelMessageHandler.PopUpMessage(Resources.FlashSuccessPopMsg, CyPopupMessageType.MT_OK);
                         _progUpdateCb(255); //Stop the progress bar
                     }
                     _dllBusy = false;
@@ -1173,10 +1183,16 @@ namespace SyriRel.HAL
 
             string strDrvGUID = string.Empty;
 
-            //Traverse all subkeys
-            foreach (string deviceKeyLevel1 in Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SYSTEM\\CurrentControlSet\\Enum\\" + pd.Value).GetSubKeyNames())
+            //Traverse all subkeys; a device without its key, or whose key is already gone, has none
+            using (Microsoft.Win32.RegistryKey deviceKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SYSTEM\\CurrentControlSet\\Enum\\" + pd.Value))
             {
-                strDrvGUID = (string) Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SYSTEM\\CurrentControlSet\\Enum\\" + pd.Value + "\\Device Parameters").GetValue("DriverGUID");
+                foreach (string deviceKeyLevel1 in deviceKey?.GetSubKeyNames() ?? new string[0])
+                {
+                    using (Microsoft.Win32.RegistryKey paramKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SYSTEM\\CurrentControlSet\\Enum\\" + pd.Value + "\\Device Parameters"))
+                    {
+                        strDrvGUID = (string) paramKey?.GetValue("DriverGUID");
+                    }
+                }
             }
 
             // A scan starts only for the listed driver GUID or for HID devices. It is not queued,
@@ -1285,10 +1301,9 @@ namespace SyriRel.HAL
             }
 
             CyDeviceTreeNode dNode = new CyDeviceTreeNode(temp[0].TrimStart("?#".ToCharArray()), type);
-            // The device number is the single character right after the first '('. Example: "...
-            // (3)" gives 3, but "(12)" gives 1. A name without '(' throws inside the library
-            // callback.
-            string devNoStr = dNode._name.Split('(')[1][0].ToString();
+            // The device number is written in brackets after the name. Example: "... (12)" gives
+            // 12. A name without '(' throws inside the library callback.
+            string devNoStr = dNode._name.Split('(')[1].Split(')')[0];
             dNode._devId = Convert.ToUInt16(devNoStr);
 
             for (int i = 1; i < temp.Length; i++)
@@ -1312,9 +1327,8 @@ namespace SyriRel.HAL
                     type = CyCcgDeviceType.EN_CCG_DEVICE_NA;
                 }
 
-                // Trim removes any '*', ':' or '1' characters from both ends of the name, not only
-                // the marker.
-                CyDeviceTreeNode pNode = new CyDeviceTreeNode(temp1[0].Trim("*:1".ToCharArray()), type);
+                // The name is the text between the '*' marker and the ':' before the status.
+                CyDeviceTreeNode pNode = new CyDeviceTreeNode(temp1[0].TrimStart('*').Split(':')[0], type);
                 pNode._devId = dNode._devId;
 
                 for (int j = 1; j < temp1.Length; j++)

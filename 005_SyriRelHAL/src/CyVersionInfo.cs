@@ -140,7 +140,7 @@ namespace SyriRel.HAL
             {
                 CompareVer = true;
             }
-            else if(altBaseVer.LessThan(runBaseVer))
+            else if(!runBaseVer.LessThan(altBaseVer) && altAppVer.LessThan(runAppVer))
             {
                 CompareVer = true;
             }

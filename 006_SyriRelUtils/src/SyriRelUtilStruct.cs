@@ -61,12 +61,11 @@ namespace SyriRel.Utils
         }
 
         /// <summary>
-        /// The hash stays per instance, so two items that Equals calls equal can still land in
-        /// different hash buckets.
+        /// Hashes the Id, so items that Equals calls equal land in the same hash bucket.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Id.GetHashCode();
         }
     }
 
