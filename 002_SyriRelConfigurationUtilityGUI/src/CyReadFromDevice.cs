@@ -10,6 +10,7 @@ namespace SyriRel.ConfigurationUtilityGUI
     public class CyReadFromDevice : Form
     {
         private bool _isSelected = false;
+        private Form _helpOwner;
         private CyDeviceListGui devList;
         private CheckBox chkBootRead;
         private IContainer components;
@@ -206,12 +207,15 @@ namespace SyriRel.ConfigurationUtilityGUI
         /// </summary>
         private void OpenChm()
         {
-            // A maximized owner form is created so the help window opens large instead of
-            // inheriting the dialog's small size.
-            Form f = new Form();
-            f.WindowState = FormWindowState.Maximized;
+            // A maximized owner form is created once so the help window opens large instead of
+            // inheriting the dialog's small size; later requests reuse it.
+            if (_helpOwner == null)
+            {
+                _helpOwner = new Form();
+                _helpOwner.WindowState = FormWindowState.Maximized;
+            }
 
-            Help.ShowHelp(f, CyFileManagerInf.GetChmHelpPath(), HelpNavigator.KeywordIndex, Properties.Resources.ChmKeyReadDevice);
+            Help.ShowHelp(_helpOwner, CyFileManagerInf.GetChmHelpPath(), HelpNavigator.KeywordIndex, Properties.Resources.ChmKeyReadDevice);
         }
 
         private void ReadFromDevice_FormClosing(object sender, FormClosingEventArgs e)

@@ -530,11 +530,11 @@ namespace SyriRel.ConfigurationUtilityGUI
                 _activePage = new CyConfigurationGUI(application, path, sid, table, false);
 
                 // The tab control holds at most the Start Page plus one configuration page. The
-                // old configuration page at index 1 is removed before the new one is added, so
-                // index 1 below is always the new page.
+                // old configuration page at index 1 is disposed, which also removes it, before the
+                // new one is added, so index 1 below is always the new page.
                 if (tabUsbPdConfig.TabPages.Count == 2)
                 {
-                    tabUsbPdConfig.TabPages.RemoveAt(1);
+                    tabUsbPdConfig.TabPages[1].Dispose();
                 }
                 string tabName;
                 if (application != null)
@@ -834,10 +834,10 @@ namespace SyriRel.ConfigurationUtilityGUI
                 msgLog.SelectionColor = System.Drawing.Color.Black;
                 msgLog.SelectionFont = new Font(msgLog.Font.FontFamily, msgLog.Font.Size, FontStyle.Regular);
             }
-            // Moving the caret to the end keeps later appends and scrolling at the bottom of the
-            // log.
-            msgLog.ScrollToCaret();
+            // Moving the caret to the end, then scrolling to it, keeps later appends and the view
+            // at the bottom of the log.
             msgLog.SelectionStart = msgLog.Text.Length;
+            msgLog.ScrollToCaret();
         }
 
         void SetProgressBar(byte val)
