@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Xml;
 using SyriRel.DOMObjects;
 using SyriRel.Utils;
 using Xunit;
@@ -148,6 +149,21 @@ namespace SyriRel.Tests
             return BitConverter.ToString(table.GetAsByteArray()).Replace("-", "");
         }
 
+        /// <summary>The data base the program reads from the data XML text, as a saved file or as a template.</summary>
+        static CyConfigDataBase Open(string text, bool createNew = false)
+        {
+            string path = Path.GetTempFileName();
+            File.WriteAllText(path, text);
+            try
+            {
+                return CyConfigDataBase.ReadFromFile(path, createNew, false);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
         [Theory]
         [MemberData(nameof(Kinds))]
         public void TableEncodedAndDecodedKeepsTheValues(byte major, string familyKey)
@@ -191,6 +207,103 @@ namespace SyriRel.Tests
                     Assert.Equal("Configuration Mismatch, Check your XML.", ex.Message);
                 }
             }
+        }
+
+        [Fact]
+        public void AppOfUnlistedSubTypeInFamilyWithoutGenericEntryIsNull()
+        {
+            CyAppListGuiXml.deviceFamiliesField[0].name = "Family";
+            Assert.Null(CyAppListGuiXml.GetAppUsingFamilyName("Family", 9));
+        }
+
+        [Fact]
+        public void BillboardTableKeepsItsBytesWhenDecodedAndClearsGpioWhenSaved()
+        {
+            byte[] image = CyUtility.CreateByteArrayFromHexString(Encode(Make(0, "usb_serial"), 0, "usb_serial"));
+            // A byte after the manufacturer descriptor in its 66-byte field (offsets 238-303),
+            // with the checksum kept right.
+            image[300] = 1;
+            BitConverter.GetBytes(BitConverter.ToUInt32(image, 8) + 1).CopyTo(image, 8);
+            string hex = BitConverter.ToString(image).Replace("-", "");
+            CyConfigTable table = CyConfigTable.CreateFromTable(hex, "usb_serial");
+            CyConfigDataBase db = table.ConvertToDataBase();
+            // Make gives a VCONN power of 255, which the table holds as 0x8000.
+            Assert.Equal(hex, BitConverter.ToString(table.GetAsByteArray()).Replace("-", ""));
+
+            db.bbGpioConfig.enable = 0;
+            table.SaveFromDataBase(db);
+            string saved = BitConverter.ToString(table.GetAsByteArray()).Replace("-", "");
+            Assert.Equal(0, CyConfigTable.CreateFromTable(saved, "usb_serial").ConvertToDataBase().bbGpioConfig.enable);
+        }
+
+        [Fact]
+        public void ManufacturerBlockLongerThan255BytesKeepsItsLength()
+        {
+            CyConfigDataBase db = Make(1, "ccg_3");
+            db.devParam.manufacturerStr = new string('M', 300);
+            CyConfigDataBase back = CyConfigTable.CreateFromTable(Encode(db, 1, "ccg_3"), "ccg_3").ConvertToDataBase();
+            Assert.Equal(db.devParam.manufacturerStr, back.devParam.manufacturerStr);
+        }
+
+        [Fact]
+        public void OtpDebounceAbove255IsSavedAndOpened()
+        {
+            CyConfigDataBase db = Make(2, "ccg_3");
+            CyPowerProtectionDb protection = db.portTable[0].powerProtection;
+            protection.nodeExist = protection.otp.nodeExist = true;
+            protection.otp.DebouncePeriod = 300;
+            Assert.Equal(300, Open(Xml(db)).portTable[0].powerProtection.otp.DebouncePeriod);
+        }
+
+        [Fact]
+        public void SinkCurrentGivesGiveBackFlagAndMinimumCurrent()
+        {
+            CyConfigDataBase db = Make(3, "ccg_2");
+            db.portTable[0].portInfo.sinkMinMaxCurrent = new ushort[] { 0x80C8 };
+            CyPortInfoDb back = Open(Xml(db)).portTable[0].portInfo;
+            Assert.Equal(1, back.sinkGiveBack);
+            Assert.Equal(200, back.minOpCurPower);
+        }
+
+        [Fact]
+        public void IdFieldsReplaceTheirBitsAndUnsetResponsesAreEmpty()
+        {
+            CyVdmInfoDb vdm = new CyVdmInfoDb();
+            Assert.Empty(vdm.didResp);
+            Assert.Empty(vdm.svidResp);
+            vdm.discover_id_response = "[[0xFF00A041, 0x18001A2B, 0x00000000, 0x56780100]]";
+            vdm.vid = "0x04B4";
+            vdm.id_header_2 = "0x00";
+            vdm.id_header_3 = "0x6C";
+            vdm.bcd_dev = "0x0200";
+            vdm.pid = "0x1234";
+            Assert.Equal("[[0xFF00A041, 0x6C0004B4, 0x00000000, 0x12340200]]", vdm.discover_id_response);
+        }
+
+        [Fact]
+        public void TemplateWithoutPortsIsRefusedWithItsMessage()
+        {
+            string text = "<config_table xmlns=\"http://vendor.example/xsd/ezpdconfiguration\"><device_info family=\"F\"/>"
+                + "<table_info major_version=\"1\" minor_version=\"3\"/><dev_param/></config_table>";
+            Exception ex = Assert.Throws<SyriRelExceptionToBePopedUp>(() => Open(text, true));
+            Assert.Equal("Xml definition file is corupted, reinstall the product.", ex.Message);
+        }
+
+        [Fact]
+        public void SelfClosingConfigNodeHasNoChildrenWhenReadOrCopied()
+        {
+            XmlReader reader = XmlReader.Create(new StringReader(
+                "<ConfigNode Keyword=\"a\"><ConfigNode Keyword=\"b\"/><TextParameter Key=\"p\" Name=\"P\"/></ConfigNode>"));
+            reader.MoveToContent();
+            CyConfigNodeXml node = new CyConfigNodeXml(reader);
+            Assert.Equal(new[] { "p" }, node.parameters.ConvertAll(p => p.key));
+
+            reader = XmlReader.Create(new StringReader(
+                "<ConfigNode Keyword=\"a\"><ConfigNode Keyword=\"b\" Name=\"B\"/><TextParameter Key=\"p\" Name=\"Q\"/></ConfigNode>"));
+            reader.MoveToContent();
+            node.CopyNode(reader);
+            Assert.Equal("B", node.subNodes[0].name);
+            Assert.Equal("Q", node.parameters[0].name);
         }
     }
 }

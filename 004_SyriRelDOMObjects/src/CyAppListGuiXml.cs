@@ -205,7 +205,9 @@ namespace SyriRel.DOMObjects
                     }
                 }
 
-                generic.subType = appType;
+                // A family without a generic entry gives null, as an unknown family does.
+                if (generic != null)
+                    generic.subType = appType;
                 return generic;
             }
             else

@@ -208,6 +208,10 @@ namespace SyriRel.DOMObjects
                 _defConfig.GpioConfig = dataBase.bbGpioConfig.GetGpioConfigAsByteArray();
 
             }
+            else
+            {
+                _defConfig.CustomGpioEnaled = 0;
+            }
             _defConfig.Scb1Mode = dataBase.bbExtInfo.scb1Config;
             _defConfig.FlashingVid = dataBase.bbFlashingInfo.Vid;
             _defConfig.FlashingPid = dataBase.bbFlashingInfo.Pid;
@@ -345,14 +349,17 @@ namespace SyriRel.DOMObjects
             }
             
             // Byte 0 of a USB string descriptor is its total length, for example 0x0A for a
-            // 4-character string. The array is cut to that length before decoding.
+            // 4-character string. A copy cut to that length is decoded, so the stored 66-byte
+            // field stays whole.
             int i = _defConfig.ManufacturerString[0];
-            Array.Resize(ref _defConfig.ManufacturerString, i);
-            data.bbFlashingInfo.mnfctStr = CyBbInfoDb.GetStringDescriptor(_defConfig.ManufacturerString);
+            byte[] descriptor = (byte[])_defConfig.ManufacturerString.Clone();
+            Array.Resize(ref descriptor, i);
+            data.bbFlashingInfo.mnfctStr = CyBbInfoDb.GetStringDescriptor(descriptor);
 
             i = _defConfig.ProductString[0];
-            Array.Resize(ref _defConfig.ProductString, i);
-            data.bbFlashingInfo.prodStr = CyBbInfoDb.GetStringDescriptor(_defConfig.ProductString);
+            descriptor = (byte[])_defConfig.ProductString.Clone();
+            Array.Resize(ref descriptor, i);
+            data.bbFlashingInfo.prodStr = CyBbInfoDb.GetStringDescriptor(descriptor);
 
             
             data.bbExtInfo.Vid = _bbConfig.BillBoardVid;
@@ -362,9 +369,12 @@ namespace SyriRel.DOMObjects
             // Reverses the save mapping, so 0x8000 is shown as 255 in the settings store.
             if (_bbConfig.VconnPower == 0x8000)
             {
-                _bbConfig.VconnPower = 0xFF;
+                data.bbExtInfo.vconnPower = 0xFF;
             }
-            data.bbExtInfo.vconnPower = (byte)_bbConfig.VconnPower;
+            else
+            {
+                data.bbExtInfo.vconnPower = (byte)_bbConfig.VconnPower;
+            }
             data.bbExtInfo.containerId = _bbConfig.ContainerID;
             data.bbExtInfo.modeVid = new UInt16[8];
             data.bbExtInfo.modeValue = new UInt32[8];

@@ -325,7 +325,7 @@ namespace SyriRel.DOMObjects
             // Each offset is taken before its block is written, so it points at the start of that
             // block. The matching Write call must follow immediately, or the offsets shift.
             _lowTable.MfgInfoOffset = GetDataPointer(true);
-            _lowTable.MfgInfoSize = (byte)Write1dArrayToUpperTable(data.devParam.mfgStrComplete);
+            _lowTable.MfgInfoSize = Write1dArrayToUpperTable(data.devParam.mfgStrComplete);
             // Always allocated as two entries so the marshaller finds an array of the declared
             // size. A model with more than two ports makes portIndex run past the end of this
             // array.

@@ -208,10 +208,9 @@ namespace SyriRel.DOMObjects
                 _lowTable.ECPresent = po.bbInfo.bbEcPresent;
             }
 
-            // The manufacturer block is always appended, even when empty. Its size is cast to a
-            // byte before it is stored in the 16-bit field.
+            // The manufacturer block is always appended, even when empty.
             _lowTable.MfgInfoOffset = GetDataPointer(true);
-            _lowTable.MfgInfoSize = (byte)Write1dArrayToUpperTable(data.devParam.mfgStrComplete);
+            _lowTable.MfgInfoSize = Write1dArrayToUpperTable(data.devParam.mfgStrComplete);
 
             // The extended source capability block is appended only when non-empty. Otherwise
             // ExtSrcCapOffset and ExtSrcCapSize keep their previous values.

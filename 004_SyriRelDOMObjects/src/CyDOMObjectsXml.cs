@@ -85,6 +85,10 @@ namespace SyriRel.DOMObjects
             //---------------------------------
             SetOwnAttribute(reader);
 
+            // A self-closing node has no children and no end tag.
+            if (reader.IsEmptyElement)
+                return;
+
             //---------------------------------
             // read all node from xml
             //---------------------------------
@@ -185,6 +189,9 @@ namespace SyriRel.DOMObjects
             //---------------------------------
             CopyOwnAttribute(reader);
 
+            if (reader.IsEmptyElement)
+                return;
+
             //---------------------------------
             // read all node from xml
             //---------------------------------
@@ -204,7 +211,10 @@ namespace SyriRel.DOMObjects
                         case "ResizableNode2":
                         case "RemovableNode":
                             // Subnodes are looked up by their Keyword attribute.
-                            Node(reader["Keyword"]).CopyNode(reader);
+                            CyConfigNodeXml subNode = Node(reader["Keyword"]);
+                            if (subNode == null)
+                                throw (new Exception(Resources.ExcInvalidDescriptorXml));
+                            subNode.CopyNode(reader);
                             break;
 
                         case "ConfigParameter":
@@ -213,7 +223,10 @@ namespace SyriRel.DOMObjects
                         case "CheckParameter":
                             // Parameters are matched by Key, not by Keyword. This mirrors the
                             // attribute the parameter constructor stores into key.
-                            Parameter(reader["Key"]).CopyParameter(reader);
+                            CyConfigParameterXml parameter = Parameter(reader["Key"]);
+                            if (parameter == null)
+                                throw (new Exception(Resources.ExcInvalidDescriptorXml));
+                            parameter.CopyParameter(reader);
                             break;
 
                         default:

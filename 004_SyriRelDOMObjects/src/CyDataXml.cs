@@ -116,13 +116,12 @@ namespace SyriRel.DOMObjects
                     }
                 }
             }
-            // The data reader is opened only after the format is chosen. Every branch of the
-            // switch below closes it.
-            xmlreader = CyFileReadWrite.GetDataXmlReader(path, createNew); //Open Xml File
-           
+            // The data reader is opened only after the format is chosen. The using closes it
+            // whichever branch of the switch below is taken, also when reading fails.
             // The index values here must match the ones produced by validation or by the
             // create-new version mapping above. 0, 10, 20 and 40 are column 0 of rows 0, 1, 2 and
             // 4, 30 is the billboard format, and 50 is major version 4.
+            using (xmlreader = CyFileReadWrite.GetDataXmlReader(path, createNew)) //Open Xml File
             switch (index)
             {
                 case 0:
@@ -198,8 +197,9 @@ namespace SyriRel.DOMObjects
                     }
                 }
             }
-            // A file whose major_version is empty is reported as corrupted definition files.
-            if (majorverinString == "")
+            // A file whose major_version is empty or missing is reported as corrupted definition
+            // files.
+            if (String.IsNullOrEmpty(majorverinString))
             throw new SyriRelExceptionToBePopedUp(Properties.Resources.ErrorDefXmlsCorrupted);
 
             int majVersionNum;

@@ -105,7 +105,7 @@ namespace SyriRel.DOMObjects
             {
                 try
                 {
-                    DebouncePeriod = System.Convert.ToByte(value);
+                    DebouncePeriod = System.Convert.ToUInt16(value);
                 }
                 catch (Exception ex)
                 {
@@ -212,8 +212,7 @@ namespace SyriRel.DOMObjects
                 // B8 0B at offsets 2 and 3.
                 System.Buffer.BlockCopy(BitConverter.GetBytes(CutoffVolt), 0, eachTable, 2, 2);
                 System.Buffer.BlockCopy(BitConverter.GetBytes(RestartVolt), 0, eachTable, 2 + 2, 2);
-                // DebouncePeriod is 16 bits wide here, but the text setter only accepts values
-                // from 0 to 255.
+                // DebouncePeriod is 16 bits wide here, as in its text setter.
                 System.Buffer.BlockCopy(BitConverter.GetBytes(DebouncePeriod), 0, eachTable, 2 + 2 + 2, 2);
                 eachTable[2 + 2 + 2 + 2] = PollPeriod;
 

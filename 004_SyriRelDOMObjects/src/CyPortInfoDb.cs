@@ -340,11 +340,10 @@ namespace SyriRel.DOMObjects
                     // An empty list leaves sinkGiveBack and minOpCurPower unchanged.
                     if (sinkMinMaxCurrent.Length != 0)
                     {
-                        // Masking with zero always yields 0 here, whatever the first entry holds.
-                        sinkGiveBack = (byte)(sinkMinMaxCurrent[0] & 0b0000_0000);
-                        // Only the low 7 bits of the first entry are kept; for example, 0x00C8
-                        // (200) gives 0x48 (72).
-                        minOpCurPower = (byte)(sinkMinMaxCurrent[0] & 0b0111_1111);
+                        // Bit 15 of the first entry is the give-back flag and bits 0-14 the
+                        // current; for example, 0x80C8 gives the flag and 200.
+                        sinkGiveBack = (byte)(sinkMinMaxCurrent[0] >> 15);
+                        minOpCurPower = (ushort)(sinkMinMaxCurrent[0] & 0x7FFF);
                     }
                 }
                 catch (Exception exception) { throw new CyDecodingFailedException("sink mim max current", exception); }

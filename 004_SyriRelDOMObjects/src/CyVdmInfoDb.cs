@@ -20,6 +20,8 @@ namespace SyriRel.DOMObjects
         {
             scedbResponse = new byte[0];
 
+            discoverIdResponse = new UInt32[0][];
+            discoverSvidResponse = new UInt32[0][];
             discoverModeResponse = new UInt32[0][];
         }
 
@@ -229,9 +231,8 @@ namespace SyriRel.DOMObjects
             set
             {
                 // The setters create a 5-VDO group on demand, so the first field that is set also
-                // creates the response. They index group 0, so a response that is present but has
-                // no groups still throws.
-                if (discoverIdResponse == null)
+                // creates the response, also when it is present but has no groups.
+                if (discoverIdResponse == null || discoverIdResponse.Length == 0)
                 {
                     discoverIdResponse = new uint[1][];
                 }
@@ -239,10 +240,8 @@ namespace SyriRel.DOMObjects
                 {
                     discoverIdResponse[0] = new uint[5];
                 }
-                // The new value is ORed into the existing bits, never replaced. Setting the VID
-                // twice therefore merges both values, for example 0x04B4 | 0x1234 = 0x16B4, so the
-                // field must be zero before it is set.
-                discoverIdResponse[0][1] |= value;
+                // Only the field's own bits are replaced; the rest of the VDO is kept.
+                discoverIdResponse[0][1] = (discoverIdResponse[0][1] & 0xFFFF0000u) | value;
                 didPresent = true;
             }
         }
@@ -279,7 +278,7 @@ namespace SyriRel.DOMObjects
             }
             set
             {
-                if (discoverIdResponse == null)
+                if (discoverIdResponse == null || discoverIdResponse.Length == 0)
                 {
                     discoverIdResponse = new uint[1][];
                 }
@@ -288,8 +287,8 @@ namespace SyriRel.DOMObjects
                     discoverIdResponse[0] = new uint[5];
                 }
                 // The byte is shifted into bits 16 to 23, and idHeader3 below takes bits 24 to 31.
-                // Bits set earlier are kept in the same way.
-                discoverIdResponse[0][1] |= (UInt32)(value << 16);
+                // The other bits are kept in the same way.
+                discoverIdResponse[0][1] = (discoverIdResponse[0][1] & 0xFF00FFFFu) | (UInt32)(value << 16);
                 didPresent = true;
             }
         }
@@ -327,7 +326,7 @@ namespace SyriRel.DOMObjects
             set
             {
 
-                if (discoverIdResponse == null)
+                if (discoverIdResponse == null || discoverIdResponse.Length == 0)
                 {
                     discoverIdResponse = new uint [1] [];
                 }
@@ -335,7 +334,7 @@ namespace SyriRel.DOMObjects
                 {
                     discoverIdResponse[0] = new uint [5];
                 }
-                discoverIdResponse[0][1] |= (UInt32)(value << 24);
+                discoverIdResponse[0][1] = (discoverIdResponse[0][1] & 0x00FFFFFFu) | (UInt32)(value << 24);
                 didPresent = true;
             }
         }
@@ -372,7 +371,7 @@ namespace SyriRel.DOMObjects
             set
             {
 
-                if (discoverIdResponse == null)
+                if (discoverIdResponse == null || discoverIdResponse.Length == 0)
                 {
                     discoverIdResponse = new uint[1] [];
                 }
@@ -381,7 +380,7 @@ namespace SyriRel.DOMObjects
                     discoverIdResponse[0] = new uint [5];
                 }
                 // The whole-VDO fields, cert and cable, are assigned directly, unlike the
-                // OR-merged sub-fields.
+                // masked sub-fields.
                 discoverIdResponse[0][2] = value;
                 didPresent = true;
             }
@@ -419,7 +418,7 @@ namespace SyriRel.DOMObjects
             set
             {
 
-                if (discoverIdResponse == null)
+                if (discoverIdResponse == null || discoverIdResponse.Length == 0)
                 {
                     discoverIdResponse = new uint [1] [];
                 }
@@ -427,7 +426,7 @@ namespace SyriRel.DOMObjects
                 {
                     discoverIdResponse[0] = new uint [5];
                 }
-                discoverIdResponse[0] [3] |= value;
+                discoverIdResponse[0] [3] = (discoverIdResponse[0] [3] & 0xFFFF0000u) | value;
                 didPresent = true;
             }
         }
@@ -464,7 +463,7 @@ namespace SyriRel.DOMObjects
             set
             {
 
-                if (discoverIdResponse == null)
+                if (discoverIdResponse == null || discoverIdResponse.Length == 0)
                 {
                     discoverIdResponse = new uint [1] [];
                 }
@@ -474,7 +473,7 @@ namespace SyriRel.DOMObjects
                 }
                 // The PID shares VDO 3 with bcdDev, taking the upper half while bcdDev takes the
                 // lower 16 bits.
-                discoverIdResponse[0][3] |= (UInt32)(value << 16);
+                discoverIdResponse[0][3] = (discoverIdResponse[0][3] & 0x0000FFFFu) | (UInt32)(value << 16);
                 didPresent = true;
             }
         }
@@ -510,7 +509,7 @@ namespace SyriRel.DOMObjects
             }
             set
             {
-                if (discoverIdResponse == null)
+                if (discoverIdResponse == null || discoverIdResponse.Length == 0)
                 {
                     discoverIdResponse = new uint [1] [];
                 }

@@ -207,12 +207,13 @@ namespace SyriRel.DOMObjects
             get { return CyUtility.ConvertToString(AfcSrcCap, true); }
             set
             {
-                try { AfcSrcCap = CyUtility.ConvertToByteArray(value, true); }
+                byte[] caps;
+                try { caps = CyUtility.ConvertToByteArray(value, true); }
                 catch (Exception exception) { throw new CyDecodingFailedException("afc_src_caps", exception); }
                 // Limited to 16 bytes because the packed block has room for exactly 16 bytes from
-                // offset 8 to 23. As with the PDO lists, an over-long value is stored before the
-                // check throws.
-                if (AfcSrcCap.Length > 16) throw new SyriRelExceptionToBePopedUp(Properties.Resources.ErrorAfcSourceCapsInvalid);
+                // offset 8 to 23. An over-long value is refused and the stored one kept.
+                if (caps.Length > 16) throw new SyriRelExceptionToBePopedUp(Properties.Resources.ErrorAfcSourceCapsInvalid);
+                AfcSrcCap = caps;
             }
         }
 

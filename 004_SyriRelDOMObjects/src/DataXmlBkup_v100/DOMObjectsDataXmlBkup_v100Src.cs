@@ -40,7 +40,7 @@ namespace SyriRel.DOMObjects.DataXmlBkup_v100 {
         public CyUserParameterXml user_parameter;
 
         public CyConfigDataBase ConvertToDataBase() {
-    			if (port.Length == 0) {
+    			if (port == null || port.Length == 0) {
     				throw new SyriRelExceptionToBePopedUp (Resources.ErrorNoPortInXml);	
     			}
     			

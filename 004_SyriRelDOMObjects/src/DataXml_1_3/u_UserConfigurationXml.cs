@@ -26,7 +26,7 @@ namespace SyriRel.DOMObjects.DataXml_1_3 {
         public CyUserParameterXml user_parameter;
 
         public CyConfigDataBase ConvertToDataBase() {
-            if (this.port.Length == 0) {
+            if (this.port == null || this.port.Length == 0) {
                 throw new Utils.SyriRelExceptionToBePopedUp(Properties.Resources.ErrorNoPortInXml);
             }
             var data = new CyConfigDataBase(this.port.Length);
