@@ -118,6 +118,18 @@ namespace SyriRel.Tests
         }
 
         /// <summary>
+        /// A new CCG3 configuration page, shown in the form.
+        /// </summary>
+        static CyConfigurationGUI ShowNewCcg3(Form form)
+        {
+            CyWAppType app = CyAppListXmlInf.GetFamilyList().First(f => f.ToString() == "CCG3").GetAppTypes()[0];
+            CyConfigurationGUI gui = new CyConfigurationGUI(app);
+            form.Controls.Add(gui);
+            form.Show();
+            return gui;
+        }
+
+        /// <summary>
         /// Types the key into the cell editor that the grid shows; true when a handler refused it.
         /// </summary>
         static bool RefusedByEditor(DataGridView grid, char key)
@@ -130,11 +142,8 @@ namespace SyriRel.Tests
         [Fact]
         public void CellEditorsAndTreeKeysFollowTheCellAndNodeTheyReach()
         {
-            CyWAppType app = CyAppListXmlInf.GetFamilyList().First(f => f.ToString() == "CCG3").GetAppTypes()[0];
             Form form = new Form();
-            CyConfigurationGUI gui = new CyConfigurationGUI(app);
-            form.Controls.Add(gui);
-            form.Show();
+            CyConfigurationGUI gui = ShowNewCcg3(form);
 
             // A hex cell edited after a decimal and a drop-down cell filters its keys as hex alone.
             Open(gui, "Port 0", "Source Capabilities Extended");
@@ -154,11 +163,8 @@ namespace SyriRel.Tests
         [Fact]
         public void EachKindOfPageTakesItsEditsIntoTheSavedFile()
         {
-            CyWAppType app = CyAppListXmlInf.GetFamilyList().First(f => f.ToString() == "CCG3").GetAppTypes()[0];
             Form form = new Form();
-            CyConfigurationGUI gui = new CyConfigurationGUI(app);
-            form.Controls.Add(gui);
-            form.Show();
+            CyConfigurationGUI gui = ShowNewCcg3(form);
 
             Open(gui, "Port 1", "VBUS UVP");
             Assert.Equal(1, Grid(gui).RowCount);
