@@ -6,7 +6,7 @@
  * this library, or the file named by the environment variable SYRIREL_DEVICES; see that file for
  * the format). Each device's flash starts from the configuration file the description names and
  * keeps what is programmed into it while the process runs.
- * It exports every function that CyPdHal and CyHalMtk (005_SyriRelHAL) import, with their
+ * It exports every function that CyPdHal and CyHalMtk (SyriRel.HAL) import, with their
  * signatures, and answers through their callbacks in the formats those classes parse.
  */
 #define _GNU_SOURCE
