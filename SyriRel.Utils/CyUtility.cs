@@ -71,7 +71,7 @@ namespace SyriRel.Utils
         /// Only the "ccg_1" and "ccg_2" keys return false; any other key, including an unknown one,
         /// returns true.
         /// </summary>
-        public static bool VectorTableBeforConfiguration(string ccgFamilyKey)
+        public static bool VectorTableBeforeConfiguration(string ccgFamilyKey)
         {
             if (ccgFamilyKey == "ccg_1" || ccgFamilyKey == "ccg_2")
             {
