@@ -22,7 +22,7 @@ namespace SyriRel.Utils
         /// Every callback is called without a null check, so all five must be set here before any
         /// other method on this class is used.
         /// </summary>
-        public static void Initiallize(delSetFootLable footLabelCb, delSetHelpmessage helpMsgCb, delMessageLogger msgLogCb,
+        public static void Initialize(delSetFootLable footLabelCb, delSetHelpmessage helpMsgCb, delMessageLogger msgLogCb,
             delPopupMessage popMsgCb, delChangeTab changeTabCb)
         {
             _syncRoot = new Object();

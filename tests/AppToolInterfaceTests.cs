@@ -27,7 +27,7 @@ namespace SyriRel.Tests
         public AppToolInterfaceTests()
         {
             Directory.CreateDirectory(_dir);
-            SyriRelMessageHandler.Initiallize(t => { }, t => { }, (t, k) => { }, (t, k) => { _popups.Add(t); return _answer; }, i => { });
+            SyriRelMessageHandler.Initialize(t => { }, t => { }, (t, k) => { }, (t, k) => { _popups.Add(t); return _answer; }, i => { });
             CyAppListGuiXml.LoadAppList();
             CyAppListGuiXml.SetParentProperties();
         }

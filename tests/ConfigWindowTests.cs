@@ -18,7 +18,7 @@ namespace SyriRel.Tests
     {
         public ConfigWindowTests()
         {
-            SyriRelMessageHandler.Initiallize(t => { }, t => { }, (t, k) => { }, (t, k) => 0, i => { });
+            SyriRelMessageHandler.Initialize(t => { }, t => { }, (t, k) => { }, (t, k) => 0, i => { });
         }
 
         static CyGridTextBox TextCell(string valueType, out CyTextParameter param)

@@ -25,7 +25,7 @@ namespace SyriRel.Tests
         public void EveryApplicationOpensAndReopensInEachTableVersion()
         {
             List<string> messages = new List<string>();
-            SyriRelMessageHandler.Initiallize(t => { }, t => { }, (t, k) => { if (k != CyLogMessageType.Information) messages.Add(t); },
+            SyriRelMessageHandler.Initialize(t => { }, t => { }, (t, k) => { if (k != CyLogMessageType.Information) messages.Add(t); },
                 (t, k) => { messages.Add(t); return 0; }, i => { });
             CyAppListGuiXml.LoadAppList();
             CyAppListGuiXml.SetParentProperties();

@@ -25,7 +25,7 @@ namespace SyriRel.Tests
         public DeviceDialogTests()
         {
             // Configurations are made before the main window takes the messages over.
-            SyriRelMessageHandler.Initiallize(t => { }, t => { }, (t, k) => { }, (t, k) => 0, i => { });
+            SyriRelMessageHandler.Initialize(t => { }, t => { }, (t, k) => { }, (t, k) => 0, i => { });
             // The shipped application list, which other tests may have replaced.
             CyAppListGuiXml.LoadAppList();
             CyAppListGuiXml.SetParentProperties();

@@ -45,7 +45,7 @@ namespace SyriRel.Tests
             // Unit 202 programs every second cable wrongly, so its second cable fails its test.
             File.WriteAllText(Path.Combine(dir, "devices.txt"), "mtk 201 0\nmtk 202 2\n");
             Environment.SetEnvironmentVariable("SYRIREL_DEVICES", Path.Combine(dir, "devices.txt"));
-            SyriRelMessageHandler.Initiallize(t => { }, t => { }, (t, k) => { }, (t, k) => 0, i => { });
+            SyriRelMessageHandler.Initialize(t => { }, t => { }, (t, k) => { }, (t, k) => 0, i => { });
 
             // The cable configuration as New and Save make it from the shipped cmg_1 template.
             CyAppListXmlInf.GetFamilyList();

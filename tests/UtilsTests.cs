@@ -60,7 +60,7 @@ namespace SyriRel.Tests
         public void LogMessagesReachTheWindowAsTypesItPrints()
         {
             var logged = new List<KeyValuePair<string, CyLogMessageType>>();
-            SyriRelMessageHandler.Initiallize(t => { }, t => { }, (t, k) => logged.Add(new KeyValuePair<string, CyLogMessageType>(t, k)),
+            SyriRelMessageHandler.Initialize(t => { }, t => { }, (t, k) => logged.Add(new KeyValuePair<string, CyLogMessageType>(t, k)),
                 (t, k) => 0, i => { });
             SyriRelMessageHandler._verbose = true;
             SyriRelMessageHandler.LogMessage("@raw line", CyLogMessageType.CY_MSG_INFO);
