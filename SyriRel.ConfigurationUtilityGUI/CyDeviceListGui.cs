@@ -41,7 +41,7 @@ namespace SyriRel.ConfigurationUtilityGUI
         {
             _bridgeOnly = bridgeOnly;
             _switchFw = switchFw;
-            _info.Initiallize();
+            _info.Initialize();
             InitializeComponent();
         }
         #endregion
@@ -237,7 +237,7 @@ namespace SyriRel.ConfigurationUtilityGUI
         private void ClearInfo()
         {
             _info = new CyDeviceInfo();
-            _info.Initiallize();
+            _info.Initialize();
             lstInfo.Items.Clear();
             btnSwitchFw.Enabled = false;
             if (_refresh != null)

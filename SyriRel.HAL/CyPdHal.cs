@@ -498,7 +498,7 @@ namespace SyriRel.HAL
             // A fresh structure is created before the call, so SaveDeviceInfo fills a new object
             // and does not overwrite one a caller may still hold.
             _info = new CyDeviceInfo();
-            _info.Initiallize();
+            _info.Initialize();
             set_callback(_logCb); //DLL call back has to be set before calling any DLL functions
             set_DeviceInformation(_getInfoCb);
 
@@ -546,7 +546,7 @@ namespace SyriRel.HAL
 
             // Same sequence as I2CGetInfo, with the port and device type passed on to the library.
             _info = new CyDeviceInfo();
-            _info.Initiallize();
+            _info.Initialize();
             set_callback(_logCb); //DLL call back has to be set before calling any DLL functions
             set_DeviceInformation(_getInfoCb);
 
@@ -590,7 +590,7 @@ namespace SyriRel.HAL
 
             // Same sequence as I2CGetInfo for a blackbody device.
             _info = new CyDeviceInfo();
-            _info.Initiallize();
+            _info.Initialize();
             set_callback(_logCb); //DLL call back has to be set before calling any DLL functions
             set_DeviceInformation(_getInfoCb);
 
@@ -1466,7 +1466,7 @@ namespace SyriRel.HAL
             _info.configWithFirmware = (_info.dualImg || (_info.family == "CCG3PA"));
 
             // altImg is set only for dual-image parts. For other parts it keeps the value from
-            // Initiallize.
+            // Initialize.
             if (_info.dualImg)
             {
                 string altFw = "Invalid";

@@ -93,7 +93,7 @@ namespace SyriRel.Utils
         /// <summary>
         /// Only the two strings are reset; every other field keeps its value.
         /// </summary>
-        public void Initiallize()
+        public void Initialize()
         {
             partNum = "";
             family = "";
