@@ -404,13 +404,13 @@ namespace SyriRel.Utils
         /// </summary>
         public static uint ConvertFromLittleString(string input)
         {
-            string temp = "";
+            string bigEndian = "";
             while (input != "")
             {
-                temp += input.Substring(input.Length - 2);
+                bigEndian += input.Substring(input.Length - 2);
                 input = input.Remove(input.Length - 2);
             }
-            return Convert.ToUInt32(temp, 16);
+            return Convert.ToUInt32(bigEndian, 16);
         }
 
         /// <summary>
