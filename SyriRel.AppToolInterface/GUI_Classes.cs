@@ -51,7 +51,7 @@ namespace SyriRel.AppToolInterface
                 {
                     // The handler keeps static file state; the finally block clears it even when
                     // the family check throws.
-                    siliconId = CyacdReadWrite.Initiallize(path);
+                    siliconId = CyacdReadWrite.Initialize(path);
                     CyDeviceFamily deviceFamily = CyAppListXmlInf.GetFamilyFromSiliconId(siliconId);
                     // Images of these two families are refused before their table is read.
                     if (deviceFamily.key == "ccg_1" || deviceFamily.key == "ccg_2")
@@ -67,7 +67,7 @@ namespace SyriRel.AppToolInterface
             {
                 try
                 {
-                    siliconId = CyHexFileHandler.Initiallize(path);
+                    siliconId = CyHexFileHandler.Initialize(path);
                     CyDeviceFamily deviceFamily = CyAppListXmlInf.GetFamilyFromSiliconId(siliconId);
                     // For .hex the image index chooses which image's table is read; any non-.cyacd
                     // extension goes this way.
@@ -297,7 +297,7 @@ namespace SyriRel.AppToolInterface
 			{
 				try
 				{
-					UInt32 siliconId = CyHexFileHandler.Initiallize(path);
+					UInt32 siliconId = CyHexFileHandler.Initialize(path);
 					// A different silicon ID is allowed only if the user confirms; cancelling
 					// aborts before the image is modified, and the finally block still clears the
 					// handler state.
@@ -334,7 +334,7 @@ namespace SyriRel.AppToolInterface
 			{
 				try
 				{
-					UInt32 siliconId = CyacdReadWrite.Initiallize(path);
+					UInt32 siliconId = CyacdReadWrite.Initialize(path);
 					if (sid != siliconId && (int)SyriRelMessageHandler.PopUpMessage(Resources.SaveToFwDiffSiliconId, CyPopupMessageType.CONFIRM) == PopupResultCancel)
 						throw new SyriRelExceptionOperationCancelled();
 					string configTable;

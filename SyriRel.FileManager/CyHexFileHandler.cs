@@ -35,7 +35,7 @@ namespace SyriRel.FileManager
         /// Loads a .hex file.
         /// </summary>
         /// <returns>Silicon ID</returns>
-        public static UInt32 Initiallize(string path)
+        public static UInt32 Initialize(string path)
         {
             Clear();
             _records = new List<byte[]>();

@@ -52,7 +52,7 @@ namespace SyriRel.FileManager
         /// Loads a firmware .cyacd file.
         /// </summary>
         /// <returns>Silicon ID</returns>
-        public static UInt32 Initiallize(string path)
+        public static UInt32 Initialize(string path)
         {
             Clear();
             string[] lines = File.ReadAllLines(path);

@@ -65,13 +65,13 @@ namespace SyriRel.Tests
             Table(0x22).CopyTo(image, 32);
             string path = Temp(Cyacd(0, image));
             string table;
-            Assert.Equal(Sid, CyacdReadWrite.Initiallize(path));
+            Assert.Equal(Sid, CyacdReadWrite.Initialize(path));
             CyacdReadWrite.ReadConfiguration("ccg_3", out table);
             Assert.Equal(Hex(Table(0x22)), table);
 
             CyacdReadWrite.WriteAsCyacdFwFile(path, "ccg_3", Cyacd(0xF0, Table(0x33)).ToArray());
             CyacdReadWrite.Clear();
-            CyacdReadWrite.Initiallize(path);
+            CyacdReadWrite.Initialize(path);
             CyacdReadWrite.ReadConfiguration("ccg_3", out table);
             CyacdReadWrite.Clear();
             Assert.Equal(Hex(Table(0x33)), table);
@@ -93,14 +93,14 @@ namespace SyriRel.Tests
             lines.Add(Line(0, 0, 0, 1));
             string path = Temp(lines);
             string table;
-            Assert.Equal(Sid, CyHexFileHandler.Initiallize(path));
+            Assert.Equal(Sid, CyHexFileHandler.Initialize(path));
             CyHexFileHandler.ReadConfiguration(1, 0x80, 0x20, "ccg_3", out table);
             Assert.Equal(Hex(Table(0x55)), table);
 
             CyHexFileHandler.UpdateHexFile(Table(0x66), 0x80, 0x20, "ccg_3");
             CyHexFileHandler.GenerateHexFile(path);
             CyHexFileHandler.Clear();
-            CyHexFileHandler.Initiallize(path);
+            CyHexFileHandler.Initialize(path);
             CyHexFileHandler.ReadConfiguration(0, 0x80, 0x20, "ccg_3", out table);
             Assert.Equal(Hex(Table(0x66)), table);
             CyHexFileHandler.ReadConfiguration(1, 0x80, 0x20, "ccg_3", out table);
@@ -118,7 +118,7 @@ namespace SyriRel.Tests
             Assert.EndsWith("at line:3", cyacdError.Message);
 
             string hex = Temp(new[] { Line(2, 0, 0, 4, 0xF0, 0), ":0400000012345678FF" });
-            Assert.Throws<CyInvalidHexFormat>(() => CyHexFileHandler.Initiallize(hex));
+            Assert.Throws<CyInvalidHexFormat>(() => CyHexFileHandler.Initialize(hex));
         }
 
         [Fact]
