@@ -41,7 +41,7 @@ namespace SyriRel.FileManager
         /// <summary>
         /// Writes the lines to the named MTK log in the log folder and opens it.
         /// </summary>
-        public static void WriteMtkLogFileInAppdatAndOpen(string fileName, string[] lines)
+        public static void WriteMtkLogFileInAppDataAndOpen(string fileName, string[] lines)
         {
             string path = Path.Combine(CyFilePathManager.GetAppDataFolderPath(), fileName);
             File.WriteAllLines(path, lines);

@@ -137,7 +137,7 @@ namespace SyriRel.MtkPage
             string logFile = "dev_" + m_devIndex + "_log.txt";
             try
             {
-                CyFileReadWrite.WriteMtkLogFileInAppdatAndOpen(logFile, m_log.ToArray());
+                CyFileReadWrite.WriteMtkLogFileInAppDataAndOpen(logFile, m_log.ToArray());
             }
             catch (Exception ex)
             {
