@@ -1482,7 +1482,7 @@ namespace SyriRel.HAL
                         {
                             altFw += "Invalid";
                         }
-                        CyVersionInfo.CompareImageVersio(ver1Base, ver2Base, ver1App, ver2App);
+                        CyVersionInfo.CompareImageVersion(ver1Base, ver2Base, ver1App, ver2App);
                         break;
                     case CyFirmwareMode.EN_CCG_IMAGE_FW2:
                         altFw = CyUtility.FirmwareModeToString(CyFirmwareMode.EN_CCG_IMAGE_FW1);
@@ -1490,7 +1490,7 @@ namespace SyriRel.HAL
                         {
                             altFw += "Invalid";
                         }
-                        CyVersionInfo.CompareImageVersio(ver2Base, ver1Base, ver2App, ver1App);
+                        CyVersionInfo.CompareImageVersion(ver2Base, ver1Base, ver2App, ver1App);
                         break;                   
                     // An unknown running mode throws inside the library callback, and altImg is
                     // left unset.

@@ -133,7 +133,7 @@ namespace SyriRel.HAL
             return strVal;
         }
 
-        public static Boolean CompareImageVersio (CyVersionInfo runBaseVer, CyVersionInfo altBaseVer, CyVersionInfo runAppVer, CyVersionInfo altAppVer)
+        public static Boolean CompareImageVersion (CyVersionInfo runBaseVer, CyVersionInfo altBaseVer, CyVersionInfo runAppVer, CyVersionInfo altAppVer)
         {
             Boolean CompareVer = false;
             if(altBaseVer.LessThan(runBaseVer))

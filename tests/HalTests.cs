@@ -179,7 +179,7 @@ namespace SyriRel.Tests
         public void AlternateImageOfTheSameBaseIsOlderByItsAppVersion()
         {
             // Base 2.2.4.18 in both images; the running image's app version is 3.0.
-            Func<string, bool> older = alt => CyVersionInfo.CompareImageVersio(
+            Func<string, bool> older = alt => CyVersionInfo.CompareImageVersion(
                 new CyVersionInfo("2204001230000000", false, false), new CyVersionInfo(alt, false, false),
                 new CyVersionInfo("2204001230000000", true, false), new CyVersionInfo(alt, true, false));
             Assert.True(older("2204001220000000"));
