@@ -250,7 +250,7 @@ namespace SyriRel.AppToolInterface
         {
             // The delegates are unwrapped with Invoke, so a null argument throws here instead of
             // at callback time.
-            CyPdHal.Initiallize(callBack1.Invoke, callBack2.Invoke, callBack3.Invoke);
+            CyPdHal.Initialize(callBack1.Invoke, callBack2.Invoke, callBack3.Invoke);
         }
         /// <summary>
         /// Use this to connect utitliy to your call backs

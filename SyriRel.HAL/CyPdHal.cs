@@ -38,7 +38,7 @@ namespace SyriRel.HAL
         private static delFinishBatchProgramm _finishBatchCb;
 
         /// <summary>
-        /// One watcher for all plug events. It is stopped and replaced whenever InitiallizeUsbEvent
+        /// One watcher for all plug events. It is stopped and replaced whenever InitializeUsbEvent
         /// runs again.
         /// </summary>
         private static ManagementEventWatcher _eventWatcherArrival;
@@ -171,10 +171,10 @@ namespace SyriRel.HAL
         /// <summary>
         /// Level-1 API, performs initialization required for all operations
         /// </summary>
-        public static void Initiallize(delSetConnectedDevice callBack1, delCreateConfiguration callBack2, ProgBarUpdateCb callBack3)
+        public static void Initialize(delSetConnectedDevice callBack1, delCreateConfiguration callBack2, ProgBarUpdateCb callBack3)
         {
             // The log callback must be registered before any other library function is called, so
-            // this runs before InitiallizeUsbEvent can trigger a discovery.
+            // this runs before InitializeUsbEvent can trigger a discovery.
             _setDeviceNumCb = callBack1;
             _createTableCb = callBack2;
             _dllBusy = false;
@@ -191,7 +191,7 @@ namespace SyriRel.HAL
             _progUpdateCb = new ProgBarUpdateCb(callBack3);
 
             set_callback(_logCb); //DLL call back has to be set before calling any DLL functions
-            InitiallizeUsbEvent(); // Setting up insertion/removal events
+            InitializeUsbEvent(); // Setting up insertion/removal events
         }
 
         /// <summary>
@@ -221,7 +221,7 @@ namespace SyriRel.HAL
         /// </summary>
         public static void RemoveCallBacks()
         {
-            // The delegates registered with Initiallize are kept, so the library can still log and
+            // The delegates registered with Initialize are kept, so the library can still log and
             // report progress.
             _startDiscoveryCb = null;
             _populateListCb = null;
@@ -1142,7 +1142,7 @@ namespace SyriRel.HAL
         /// <summary>
         /// Set the USB insertion removal event
         /// </summary>
-        private static void InitiallizeUsbEvent()
+        private static void InitializeUsbEvent()
         {
             // Stops any watcher from an earlier initialisation so that one plug event does not
             // trigger two handlers.
@@ -1506,7 +1506,7 @@ namespace SyriRel.HAL
         /// </summary>
         public static void StopEventWatcher()
         {
-            // Stops plug-event scans. A later Initiallize creates a new watcher. Where no watcher
+            // Stops plug-event scans. A later Initialize creates a new watcher. Where no watcher
             // could be created (no WMI), there is nothing to stop.
             _eventWatcherArrival?.Stop();
         }

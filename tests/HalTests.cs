@@ -49,7 +49,7 @@ namespace SyriRel.Tests
         public HalTests()
         {
             SyriRelMessageHandler.Initiallize(t => { }, t => { }, (t, k) => { lock (_log) _log.Add(t); }, (t, k) => 0, i => { });
-            CyPdHal.Initiallize(n => _count = n, (s, t) => { _readSid = s; _table = t; }, p => { });
+            CyPdHal.Initialize(n => _count = n, (s, t) => { _readSid = s; _table = t; }, p => { });
             CyPdHal.SetCallBacks(() => { }, () => _populated.Set(), () => { });
         }
 
