@@ -18,7 +18,7 @@ namespace SyriRel.AppToolInterface
         public static bool SetReEnumarationDelay(int delay)
         {
             // The methods in this region pass their arguments unchanged to CyPdHal.
-            return CyPdHal.SetReEnumarationDelay(delay);
+            return CyPdHal.SetReEnumerationDelay(delay);
         }
         /// <summary>
         /// Set Ufp Reset Timeout

@@ -368,7 +368,7 @@ namespace SyriRel.HAL
         /// Passes delay to library
         /// </summary>
         /// <param name="delay">Delay in minute from GUI</param>
-        public static bool SetReEnumarationDelay(int delay)
+        public static bool SetReEnumerationDelay(int delay)
         {
             // Returns true whenever the call was attempted. A library error or exception is only
             // logged.
@@ -402,7 +402,7 @@ namespace SyriRel.HAL
         /// <param name="timeout">milliseconds</param>
         public static bool SetUfpResetTimeout(int timeout)
         {
-            // Same contract as SetReEnumarationDelay: false only when busy, true otherwise, with
+            // Same contract as SetReEnumerationDelay: false only when busy, true otherwise, with
             // library errors logged.
             if (_dllBusy)
             {
