@@ -158,7 +158,7 @@ namespace SyriRel.AppToolInterface
         public static bool I2CFirwareAndConfigure(int devId, string path, string fileType)
         {
             // The last argument is always passed as empty text from this wrapper.
-            return CyPdHal.I2CFirwareAndConfigure(devId, path, fileType, "");
+            return CyPdHal.I2CFirmwareAndConfigure(devId, path, fileType, "");
         }
 
         /// <summary>
@@ -181,7 +181,7 @@ namespace SyriRel.AppToolInterface
                 default:
                     return false;
             }
-            return CyPdHal.CcFirwareAndConfigure((int)node.devId, (int)node.portId, path, fileType, fwType, "");
+            return CyPdHal.CcFirmwareAndConfigure((int)node.devId, (int)node.portId, path, fileType, fwType, "");
         }
 
         public static bool I2cV2FirmwareAndConfigure(int devId, string path1, string path2, string fwArg, bool reset)
@@ -209,12 +209,12 @@ namespace SyriRel.AppToolInterface
                 default:
                     return false;
             }
-            return CyPdHal.CcV2FirwareAndConfigure((int)node.devId, (int)node.portId, path1, path2, fwType, fwArg, reset);
+            return CyPdHal.CcV2FirmwareAndConfigure((int)node.devId, (int)node.portId, path1, path2, fwType, fwArg, reset);
         }
 
         public static bool BbFirwareAndConfigure(int devId, string path, string fileType)
         {
-            return CyPdHal.BbFirwareAndConfigure(devId, path, fileType);
+            return CyPdHal.BbFirmwareAndConfigure(devId, path, fileType);
         }
 
         #region Batch function

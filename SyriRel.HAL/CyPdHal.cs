@@ -797,7 +797,7 @@ namespace SyriRel.HAL
         /// Level-2 API, Update I2C device firmware and configuration
         /// </summary>
         ///<returns>true on success | false on busy</returns>
-        public static bool I2CFirwareAndConfigure(int devId, string path, string fileType, string fwMode)
+        public static bool I2CFirmwareAndConfigure(int devId, string path, string fileType, string fwMode)
         {
             if (_dllBusy)
             {
@@ -894,7 +894,7 @@ namespace SyriRel.HAL
         /// Level-2 API, Update CCG device firmware and configuration
         /// </summary>
         ///<returns>true on success | false on busy</returns>
-        public static bool CcFirwareAndConfigure(int devId, int portId, string path, string fileType, string ccgtype, string fwMode)
+        public static bool CcFirmwareAndConfigure(int devId, int portId, string path, string fileType, string ccgtype, string fwMode)
         {
             if (_dllBusy)
             {
@@ -904,7 +904,7 @@ namespace SyriRel.HAL
             set_callback(_logCb); //DLL call back has to be set before calling any DLL functions
             set_ProgBarUpdateCb(_progUpdateCb);
 
-            // Same flow as I2CFirwareAndConfigure, through the port of a Config Corder device.
+            // Same flow as I2CFirmwareAndConfigure, through the port of a Config Corder device.
             int status = 1; //failed
 
             _dllBusy = true;
@@ -942,7 +942,7 @@ namespace SyriRel.HAL
         /// Level-2 API, Update CCG2 device firmware and configuration
         /// </summary>
         ///<returns>true on success | false on busy</returns>
-        public static bool CcV2FirwareAndConfigure(int devId, int portId, string fwpath1, string fwpath2, string ccgtype, string fwarg, bool reset)
+        public static bool CcV2FirmwareAndConfigure(int devId, int portId, string fwpath1, string fwpath2, string ccgtype, string fwarg, bool reset)
         {
             if (_dllBusy)
             {
@@ -990,7 +990,7 @@ namespace SyriRel.HAL
         /// Level-2 API, Update Blackbody device firmware and configuration
         /// </summary>
         ///<returns>true on success | false on busy</returns>
-        public static bool BbFirwareAndConfigure(int devId, string path, string fileType)
+        public static bool BbFirmwareAndConfigure(int devId, string path, string fileType)
         {
             if (_dllBusy)
             {
@@ -1000,7 +1000,7 @@ namespace SyriRel.HAL
             set_callback(_logCb); //DLL call back has to be set before calling any DLL functions
             set_ProgBarUpdateCb(_progUpdateCb);
 
-            // Same flow as I2CFirwareAndConfigure. The blackbody update takes no firmware mode.
+            // Same flow as I2CFirmwareAndConfigure. The blackbody update takes no firmware mode.
             int status = 1; //failed
 
             _dllBusy = true;

@@ -193,7 +193,7 @@ namespace SyriRel.Tests
 
             string path = Path.Combine(_dir, "new.cyacd");
             File.WriteAllLines(path, Cyacd(Sid, 0x80));
-            Assert.True(CyPdHal.I2CFirwareAndConfigure(0, path, "", ""));
+            Assert.True(CyPdHal.I2CFirmwareAndConfigure(0, path, "", ""));
             WaitWhileBusy();
 
             Assert.Equal(Table(0x80), Read());
@@ -204,7 +204,7 @@ namespace SyriRel.Tests
         {
             string path = Path.Combine(_dir, "other.cyacd");
             File.WriteAllLines(path, Cyacd(0x26002200, 0x40));
-            Assert.True(CyPdHal.I2CFirwareAndConfigure(0, path, "", ""));
+            Assert.True(CyPdHal.I2CFirmwareAndConfigure(0, path, "", ""));
             WaitWhileBusy();
             lock (_log)
                 Assert.Contains("Flash failed with error code: 1", _log);
