@@ -52,17 +52,17 @@ namespace SyriRel.HAL
             CyMtkDevices mtkDevices;
             // Starts empty so that a failed search or an exception returns a zero-length array
             // rather than null.
-            CyMtkInfo[] mtkDeviceslist = new CyMtkInfo[0];
+            CyMtkInfo[] mtkDeviceList = new CyMtkInfo[0];
 
             try
             {
                 if (find_mtk(out mtkDevices) == 0)
                 {
-                    mtkDeviceslist = mtkDevices.mtks;
+                    mtkDeviceList = mtkDevices.mtks;
                     // The native struct always carries a fixed array of MAX_MTK_DEVICES entries;
                     // trimming to count keeps only the filled ones, so with 3 units found the
                     // 10-slot array becomes 3.
-                    Array.Resize(ref mtkDeviceslist, mtkDevices.count);
+                    Array.Resize(ref mtkDeviceList, mtkDevices.count);
                 }
                 else
                 {
@@ -75,7 +75,7 @@ namespace SyriRel.HAL
                 CyFileReadWrite.WriteToErrorLogFile(exc);
             }
 
-            return mtkDeviceslist;
+            return mtkDeviceList;
         }
 
         /// <summary>

@@ -35,7 +35,7 @@ namespace SyriRel.HAL
         private static delStartDeviceDiscovery _startDiscoveryCb;
         private static delPrintDevInfo _printDevInfo;
         private static delCreateConfiguration _createTableCb;
-        private static delFinishBatchProgramm _finishBatchCb;
+        private static delFinishBatchProgram _finishBatchCb;
 
         /// <summary>
         /// One watcher for all plug events. It is stopped and replaced whenever InitializeUsbEvent
@@ -53,7 +53,7 @@ namespace SyriRel.HAL
         /// Number of the next configuration row that ReadConfiguration will accept. Rows with any
         /// other number are dropped.
         /// </summary>
-        private static uint _expctdRowNum;
+        private static uint _expectedRowNum;
         private static CyDeviceTreeNode _rootNode;
         /// <summary>
         /// Counted by GetDeviceList while discovery runs, then reported through _setDeviceNumCb.
@@ -210,7 +210,7 @@ namespace SyriRel.HAL
         /// Mainly called by EMCA Batch programmer, set the call back functions to call batch programmer finish
         /// and for real time status update
         /// </summary>
-        public static void SetBatchCallBacks(delFinishBatchProgramm callback1, StatusUpdateCb callback2)
+        public static void SetBatchCallBacks(delFinishBatchProgram callback1, StatusUpdateCb callback2)
         {
             _finishBatchCb = callback1;
             _statUpdateCb = callback2;
@@ -642,7 +642,7 @@ namespace SyriRel.HAL
             // counter would not start at 0.
             _type = CyCcgAppType.EN_CCG_APP_TYPE_UNDEFINED;
             _confTable = "";
-            _expctdRowNum = 0;
+            _expectedRowNum = 0;
             // Starts as a failure, so a library exception takes the failure branch below.
             int status = 1; //Failed
             
@@ -701,7 +701,7 @@ namespace SyriRel.HAL
             // before every read.
             _type = CyCcgAppType.EN_CCG_APP_TYPE_UNDEFINED;
             _confTable = "";
-            _expctdRowNum = 0;
+            _expectedRowNum = 0;
             int status = 1; //Failed
 
             _dllBusy = true;
@@ -756,7 +756,7 @@ namespace SyriRel.HAL
             // Same reset as in I2CRead. bb_read_configtable takes no reset flag.
             _type = CyCcgAppType.EN_CCG_APP_TYPE_UNDEFINED;
             _confTable = "";
-            _expctdRowNum = 0;
+            _expectedRowNum = 0;
             int status = 1; //Failed
 
             _dllBusy = true;
@@ -1251,14 +1251,14 @@ namespace SyriRel.HAL
                     CyFileReadWrite.WriteToErrorLogFile(ex); //Write to error log file
                 }
             }
-            else if(data.StartsWith("row:" + _expctdRowNum.ToString() + ":"))
+            else if(data.StartsWith("row:" + _expectedRowNum.ToString() + ":"))
             {
                 try
                 {
                     // Only the third field is appended, so data containing ':' is cut at that
                     // point. A row with no data field throws, and the handler then clears _siId.
                     _confTable += data.Split(':')[2];
-                    _expctdRowNum++;
+                    _expectedRowNum++;
                 }
                 catch (Exception ex)
                 {

@@ -31,7 +31,7 @@ namespace SyriRel.HAL
 
     public delegate void delPrintDevInfo();
 
-    public delegate void delFinishBatchProgramm();
+    public delegate void delFinishBatchProgram();
 
     public delegate void delCreateConfiguration(UInt32 siId, String confTable);
 
