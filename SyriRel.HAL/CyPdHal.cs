@@ -171,12 +171,12 @@ namespace SyriRel.HAL
         /// <summary>
         /// Level-1 API, performs initialization required for all operations
         /// </summary>
-        public static void Initialize(delSetConnectedDevice callBack1, delCreateConfiguration callBack2, ProgBarUpdateCb callBack3)
+        public static void Initialize(delSetConnectedDevice setDeviceNumCb, delCreateConfiguration createTableCb, ProgBarUpdateCb progUpdateCb)
         {
             // The log callback must be registered before any other library function is called, so
             // this runs before InitializeUsbEvent can trigger a discovery.
-            _setDeviceNumCb = callBack1;
-            _createTableCb = callBack2;
+            _setDeviceNumCb = setDeviceNumCb;
+            _createTableCb = createTableCb;
             _dllBusy = false;
 
             _getListCb = GetDeviceList; //Callback to GetDeviceList
@@ -188,7 +188,7 @@ namespace SyriRel.HAL
 
             // Every read, flash and batch operation sends 255 through this callback to close the
             // progress bar.
-            _progUpdateCb = new ProgBarUpdateCb(callBack3);
+            _progUpdateCb = new ProgBarUpdateCb(progUpdateCb);
 
             set_callback(_logCb); //DLL call back has to be set before calling any DLL functions
             InitializeUsbEvent(); // Setting up insertion/removal events
@@ -197,23 +197,23 @@ namespace SyriRel.HAL
         /// <summary>
         /// Sets Call back functions to call when device scan/get info functions are started
         /// </summary>
-        public static void SetCallBacks(delStartDeviceDiscovery callBack1,
-                                        delPopulateDeviceTree callBack2,
-                                        delPrintDevInfo callBack3)
+        public static void SetCallBacks(delStartDeviceDiscovery startDiscoveryCb,
+                                        delPopulateDeviceTree populateListCb,
+                                        delPrintDevInfo printDevInfo)
         {
-            _startDiscoveryCb = callBack1;
-            _populateListCb = callBack2;
-            _printDevInfo = callBack3;
+            _startDiscoveryCb = startDiscoveryCb;
+            _populateListCb = populateListCb;
+            _printDevInfo = printDevInfo;
         }
 
         /// <summary>
         /// Mainly called by EMCA Batch programmer, set the call back functions to call batch programmer finish
         /// and for real time status update
         /// </summary>
-        public static void SetBatchCallBacks(delFinishBatchProgram callback1, StatusUpdateCb callback2)
+        public static void SetBatchCallBacks(delFinishBatchProgram finishBatchCb, StatusUpdateCb statUpdateCb)
         {
-            _finishBatchCb = callback1;
-            _statUpdateCb = callback2;
+            _finishBatchCb = finishBatchCb;
+            _statUpdateCb = statUpdateCb;
         }
 
         /// <summary>
