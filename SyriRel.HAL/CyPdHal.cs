@@ -264,7 +264,7 @@ namespace SyriRel.HAL
                 _discoveryRunning = true;
             }
 
-            Thread t1 = new Thread(() =>
+            Thread worker = new Thread(() =>
                 {
                     // Records whether the operation being waited on was itself a discovery. If it
                     // was, its result is already current and this scan is dropped, so a burst of
@@ -312,7 +312,7 @@ namespace SyriRel.HAL
                         _dllBusy = false;
                     }
                 });
-            t1.Start();
+            worker.Start();
             return true;
         }
 
@@ -333,7 +333,7 @@ namespace SyriRel.HAL
             }
 
             _dllBusy = true;
-            Thread t1 = new Thread(() =>
+            Thread worker = new Thread(() =>
                 {
                     try
                     {
@@ -360,7 +360,7 @@ namespace SyriRel.HAL
                             break;
                     }
                 });
-            t1.Start();
+            worker.Start();
             return true;
         }
 
@@ -503,7 +503,7 @@ namespace SyriRel.HAL
             set_DeviceInformation(_getInfoCb);
 
             _dllBusy = true;
-            Thread t1 = new Thread(() =>
+            Thread worker = new Thread(() =>
                 {
                     try
                     {
@@ -529,7 +529,7 @@ namespace SyriRel.HAL
                     }
                     _dllBusy = false;
                 });
-            t1.Start();
+            worker.Start();
             return true;
         }
 
@@ -551,7 +551,7 @@ namespace SyriRel.HAL
             set_DeviceInformation(_getInfoCb);
 
             _dllBusy = true;
-            Thread t1 = new Thread(() =>
+            Thread worker = new Thread(() =>
                 {
                     try
                     {
@@ -573,7 +573,7 @@ namespace SyriRel.HAL
                     }
                     _dllBusy = false;
                 });
-            t1.Start();
+            worker.Start();
             return true;
         }
 
@@ -595,7 +595,7 @@ namespace SyriRel.HAL
             set_DeviceInformation(_getInfoCb);
 
             _dllBusy = true;
-            Thread t1 = new Thread(() =>
+            Thread worker = new Thread(() =>
                 {
                     try
                     {
@@ -617,7 +617,7 @@ namespace SyriRel.HAL
                     }
                     _dllBusy = false;
                 });
-            t1.Start();
+            worker.Start();
             return true;
 
         }
@@ -647,7 +647,7 @@ namespace SyriRel.HAL
             int status = 1; //Failed
             
             _dllBusy = true;
-            Thread t1 = new Thread(() =>
+            Thread worker = new Thread(() =>
                 {
                     try
                     {
@@ -678,7 +678,7 @@ namespace SyriRel.HAL
 
                     _dllBusy = false;
                 });
-            t1.Start();
+            worker.Start();
             return true;           
         }
 
@@ -705,7 +705,7 @@ namespace SyriRel.HAL
             int status = 1; //Failed
 
             _dllBusy = true;
-            Thread t1 = new Thread(() =>
+            Thread worker = new Thread(() =>
                 {
                     try
                     {
@@ -734,7 +734,7 @@ namespace SyriRel.HAL
 
                     _dllBusy = false;
                 });
-            t1.Start();
+            worker.Start();
             return true;
         }
 
@@ -760,7 +760,7 @@ namespace SyriRel.HAL
             int status = 1; //Failed
 
             _dllBusy = true;
-            Thread t1 = new Thread(() =>
+            Thread worker = new Thread(() =>
                 {
                     try
                     {
@@ -789,7 +789,7 @@ namespace SyriRel.HAL
 
                     _dllBusy = false;
                 });
-            t1.Start();
+            worker.Start();
             return true;
         }
 
@@ -811,7 +811,7 @@ namespace SyriRel.HAL
             int status = 1; //failed
 
             _dllBusy = true;
-            Thread t1 = new Thread(() =>
+            Thread worker = new Thread(() =>
                 {
                     try
                     {
@@ -837,7 +837,7 @@ namespace SyriRel.HAL
 
                     _dllBusy = false;
                 });
-            t1.Start();
+            worker.Start();
             return true;
         }
 
@@ -860,7 +860,7 @@ namespace SyriRel.HAL
             int status = 1; //failed
 
             _dllBusy = true;
-            Thread t1 = new Thread(() =>
+            Thread worker = new Thread(() =>
                 {
                     try
                     {
@@ -886,7 +886,7 @@ namespace SyriRel.HAL
 
                     _dllBusy = false;
                 });
-            t1.Start();
+            worker.Start();
             return true;
         }
 
@@ -908,7 +908,7 @@ namespace SyriRel.HAL
             int status = 1; //failed
 
             _dllBusy = true;
-            Thread t1 = new Thread(() =>
+            Thread worker = new Thread(() =>
                 {
                     try
                     {
@@ -934,7 +934,7 @@ namespace SyriRel.HAL
 
                     _dllBusy = false;
                 });
-            t1.Start();
+            worker.Start();
             return true;
         }
 
@@ -956,7 +956,7 @@ namespace SyriRel.HAL
             int status = 1; //failed
 
             _dllBusy = true;
-            Thread t1 = new Thread(() =>
+            Thread worker = new Thread(() =>
                 {
                     try
                     {
@@ -982,7 +982,7 @@ namespace SyriRel.HAL
 
                     _dllBusy = false;
                 });
-            t1.Start();
+            worker.Start();
             return true;
         }
 
@@ -1004,7 +1004,7 @@ namespace SyriRel.HAL
             int status = 1; //failed
 
             _dllBusy = true;
-            Thread t1 = new Thread(() =>
+            Thread worker = new Thread(() =>
                 {
                     try
                     {
@@ -1029,7 +1029,7 @@ namespace SyriRel.HAL
                     }
                     _dllBusy = false;
                 });
-            t1.Start();
+            worker.Start();
             return true;
         }
 
@@ -1051,7 +1051,7 @@ namespace SyriRel.HAL
             set_ProgBarUpdateCb(_progUpdateCb);
 
             _dllBusy = true;
-            Thread t1 = new Thread(() =>
+            Thread worker = new Thread(() =>
                 {
                     try
                     {
@@ -1070,7 +1070,7 @@ namespace SyriRel.HAL
                     _finishBatchCb(); //Finish the batch programmer
                     _dllBusy = false;
                 });
-            t1.Start();
+            worker.Start();
             return true;            
         }
 
@@ -1081,7 +1081,7 @@ namespace SyriRel.HAL
         {
             // There is no busy check here. A running batch holds _dllBusy, and stopping it must
             // still reach the library, so the stop call runs on its own thread.
-            Thread t1 = new Thread(() =>
+            Thread worker = new Thread(() =>
                 {
                     try
                     {
@@ -1093,7 +1093,7 @@ namespace SyriRel.HAL
                         CyFileReadWrite.WriteToErrorLogFile(ex); //Write to error log file
                     }
                 });
-            t1.Start();
+            worker.Start();
         }
 
         /// <summary>
@@ -1113,7 +1113,7 @@ namespace SyriRel.HAL
             set_ProgBarUpdateCb(_progUpdateCb);
 
             _dllBusy = true;
-            Thread t1 = new Thread(() =>
+            Thread worker = new Thread(() =>
             {
                 try
                 {
@@ -1130,7 +1130,7 @@ namespace SyriRel.HAL
                 _dllBusy = false;
                 _finishBatchCb(); //Finish the batch programmer
             });
-            t1.Start();
+            worker.Start();
             return true;
         }
 
