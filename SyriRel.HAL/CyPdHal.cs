@@ -1277,20 +1277,20 @@ namespace SyriRel.HAL
             // Parses one bridge record. Fields are separated by '$': the first field is the bridge
             // and each later field is a device under it. Within a device, ports are separated by
             // '&', and within a port, roles are separated by '!'.
-            string str;
+            string roleName;
             CyCcgDeviceType type;
 
             input = input.Trim('$');
-            string[] temp = input.Split('$');
+            string[] fields = input.Split('$');
 
             // A leading '?' marks a bridge and a leading '#' marks a CYPD3177. Both count toward
             // _deviceCount. Other first fields still get a node, but are not counted.
-            if (temp[0].StartsWith("?"))
+            if (fields[0].StartsWith("?"))
             {
                 type = CyCcgDeviceType.EN_CCG_DEVICE_BRIDGE; 
                 _deviceCount++;
             }
-            else if (temp[0].StartsWith("#"))
+            else if (fields[0].StartsWith("#"))
             {                
                 type = CyCcgDeviceType.EN_CCG_DEVICE_CYPD3177;
                 _deviceCount++;
@@ -1300,24 +1300,24 @@ namespace SyriRel.HAL
                 type = CyCcgDeviceType.EN_CCG_DEVICE_NA;
             }
 
-            CyDeviceTreeNode dNode = new CyDeviceTreeNode(temp[0].TrimStart("?#".ToCharArray()), type);
+            CyDeviceTreeNode dNode = new CyDeviceTreeNode(fields[0].TrimStart("?#".ToCharArray()), type);
             // The device number is written in brackets after the name. Example: "... (12)" gives
             // 12. A name without '(' throws inside the library callback.
             string devNoStr = dNode._name.Split('(')[1].Split(')')[0];
             dNode._devId = Convert.ToUInt16(devNoStr);
 
-            for (int i = 1; i < temp.Length; i++)
+            for (int i = 1; i < fields.Length; i++)
             {
-                string[] temp1 = temp[i].Split('&');
+                string[] deviceFields = fields[i].Split('&');
 
                 // A leading '*' marks a CCG device and "FLASHUTIL" marks a PSoC device. Both are
                 // counted.
-                if (temp1[0].StartsWith("*"))
+                if (deviceFields[0].StartsWith("*"))
                 {
                     type = CyCcgDeviceType.EN_CCG_DEVICE_CCG;
                     _deviceCount++;
                 }
-                else if (temp1[0].Contains("FLASHUTIL"))
+                else if (deviceFields[0].Contains("FLASHUTIL"))
                 {
                     type = CyCcgDeviceType.EN_CCG_DEVICE_PSOC;
                     _deviceCount++;
@@ -1328,32 +1328,32 @@ namespace SyriRel.HAL
                 }
 
                 // The name is the text between the '*' marker and the ':' before the status.
-                CyDeviceTreeNode pNode = new CyDeviceTreeNode(temp1[0].TrimStart('*').Split(':')[0], type);
+                CyDeviceTreeNode pNode = new CyDeviceTreeNode(deviceFields[0].TrimStart('*').Split(':')[0], type);
                 pNode._devId = dNode._devId;
 
-                for (int j = 1; j < temp1.Length; j++)
+                for (int j = 1; j < deviceFields.Length; j++)
                 {
-                    string[] temp2 = temp1[j].Split('!');
+                    string[] portFields = deviceFields[j].Split('!');
                     // Only the text before the first ':' becomes the port name. The port number is
                     // the position of the port, counted from 0.
-                    string[] connStatus = temp2[0].Split(':');
+                    string[] connStatus = portFields[0].Split(':');
 
                     CyDeviceTreeNode conNode = new CyDeviceTreeNode(connStatus[0], CyCcgDeviceType.EN_CCG_DEVICE_NA);
                     conNode._devId = pNode._devId;
                     conNode._portId = (uint)(j-1);
 
-                    for (int q = 1; q < temp2.Length; q++)
+                    for (int q = 1; q < portFields.Length; q++)
                     { 
                         // A role node is added only when DecodeRoleList reports the role as
                         // present. An NA role is added but not counted.
-                        if(DecodeRoleList(temp2[q], out type, out str))
+                        if(DecodeRoleList(portFields[q], out type, out roleName))
                         {
                             if (type != CyCcgDeviceType.EN_CCG_DEVICE_NA )
                             {
                                 _deviceCount++;
                             }
 
-                            CyDeviceTreeNode rNode = new CyDeviceTreeNode(str, type);
+                            CyDeviceTreeNode rNode = new CyDeviceTreeNode(roleName, type);
                             rNode._devId = conNode._devId;
                             rNode._portId = conNode._portId;
 
@@ -1374,8 +1374,8 @@ namespace SyriRel.HAL
         {
             // A role is written as "[#]name:flag". The '#' prefix marks a role that gets an SOP
             // type.
-            string[] temp = input.Trim('#').Split(':');
-            name = temp[0];
+            string[] fields = input.Trim('#').Split(':');
+            name = fields[0];
             type = CyCcgDeviceType.EN_CCG_DEVICE_NA;
 
             if (input.StartsWith("#"))
@@ -1399,7 +1399,7 @@ namespace SyriRel.HAL
             {
                 // The role counts as present only when the flag is exactly "1". A missing flag
                 // gives false.
-                return temp[1] == "1";
+                return fields[1] == "1";
             }
             catch (IndexOutOfRangeException)
             {
