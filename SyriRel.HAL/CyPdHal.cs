@@ -353,7 +353,7 @@ namespace SyriRel.HAL
                             I2CGetInfo(dev_id);
                             break;
                         case 1:
-                            CcGetInfo(dev_id, (int) port_id, soparg);
+                            CcGetInfo(dev_id, port_id, soparg);
                             break;
                         case 2:
                             BbGetInfo(dev_id);
@@ -1419,8 +1419,8 @@ namespace SyriRel.HAL
             // fields throw inside the library callback.
             string[] arrInfo = input.Split('$');
 
-            _info.partNum = (string)arrInfo[0];
-            _info.family = (string)arrInfo[1];
+            _info.partNum = arrInfo[0];
+            _info.family = arrInfo[1];
 
             // The application type is upper-cased before parsing, so its case in the input does
             // not matter. An unknown name throws.
@@ -1478,7 +1478,7 @@ namespace SyriRel.HAL
                         altFw = CyUtility.FirmwareModeToString(CyFirmwareMode.EN_CCG_IMAGE_FW2);
                         // A "-" version means the other image is not valid, and "Invalid" is
                         // appended to that image's name.
-                        if (_info.fw2BaseVersion.ToString() == "-")
+                        if (_info.fw2BaseVersion == "-")
                         {
                             altFw += "Invalid";
                         }
@@ -1486,7 +1486,7 @@ namespace SyriRel.HAL
                         break;
                     case CyFirmwareMode.EN_CCG_IMAGE_FW2:
                         altFw = CyUtility.FirmwareModeToString(CyFirmwareMode.EN_CCG_IMAGE_FW1);
-                        if (_info.fw1BaseVersion.ToString() == "-")
+                        if (_info.fw1BaseVersion == "-")
                         {
                             altFw += "Invalid";
                         }
