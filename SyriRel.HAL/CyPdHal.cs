@@ -1303,8 +1303,7 @@ namespace SyriRel.HAL
             CyDeviceTreeNode dNode = new CyDeviceTreeNode(fields[0].TrimStart("?#".ToCharArray()), type);
             // The device number is written in brackets after the name. Example: "... (12)" gives
             // 12. A name without '(' throws inside the library callback.
-            string devNoStr = dNode._name.Split('(')[1].Split(')')[0];
-            dNode._devId = Convert.ToUInt16(devNoStr);
+            dNode._devId = Convert.ToUInt16(dNode._name.Split('(')[1].Split(')')[0]);
 
             for (int i = 1; i < fields.Length; i++)
             {
@@ -1431,10 +1430,8 @@ namespace SyriRel.HAL
 
             // The same field is parsed twice, once as the base version and once as the application
             // version.
-            CyVersionInfo temp = new CyVersionInfo(arrInfo[4], false, false);
-            _info.bootBaseVersion = temp.ToString();
-            temp = new CyVersionInfo(arrInfo[4], true, false);
-            _info.bootAppVersion = temp.ToString();
+            _info.bootBaseVersion = new CyVersionInfo(arrInfo[4], false, false).ToString();
+            _info.bootAppVersion = new CyVersionInfo(arrInfo[4], true, false).ToString();
 
             // The CCG3PA flag changes how the FW1 version is read. FW2 and the boot version never
             // use it.
