@@ -231,7 +231,7 @@ namespace SyriRel.HAL
         }
 
         /// <summary>
-        /// Level-2 API, find I2C and blackbody devices
+        /// Level-2 API, find I2C and billboard devices
         /// </summary>
         /// <returns>true on success | false on busy</returns>
         public static bool FindAllDeviceList(bool wait)
@@ -578,7 +578,7 @@ namespace SyriRel.HAL
         }
 
         /// <summary>
-        /// Level-2 API, get Black body device info
+        /// Level-2 API, get Billboard device info
         /// </summary>
         /// <returns>true on success | false on busy</returns>
         public static bool BbGetInfo(int devId)
@@ -588,7 +588,7 @@ namespace SyriRel.HAL
                 return false;
             }
 
-            // Same sequence as I2CGetInfo for a blackbody device.
+            // Same sequence as I2CGetInfo for a billboard device.
             _info = new CyDeviceInfo();
             _info.Initiallize();
             set_callback(_logCb); //DLL call back has to be set before calling any DLL functions
@@ -987,7 +987,7 @@ namespace SyriRel.HAL
         }
 
         /// <summary>
-        /// Level-2 API, Update Blackbody device firmware and configuration
+        /// Level-2 API, Update Billboard device firmware and configuration
         /// </summary>
         ///<returns>true on success | false on busy</returns>
         public static bool BbFirmwareAndConfigure(int devId, string path, string fileType)
@@ -1000,7 +1000,7 @@ namespace SyriRel.HAL
             set_callback(_logCb); //DLL call back has to be set before calling any DLL functions
             set_ProgBarUpdateCb(_progUpdateCb);
 
-            // Same flow as I2CFirmwareAndConfigure. The blackbody update takes no firmware mode.
+            // Same flow as I2CFirmwareAndConfigure. The billboard update takes no firmware mode.
             int status = 1; //failed
 
             _dllBusy = true;
@@ -1433,7 +1433,7 @@ namespace SyriRel.HAL
             _info.bootBaseVersion = new CyVersionInfo(arrInfo[4], false, false).ToString();
             _info.bootAppVersion = new CyVersionInfo(arrInfo[4], true, false).ToString();
 
-            // The CCG3PA flag changes how the FW1 version is read. FW2 and the boot version never
+            // The billboard flag changes how the FW1 version is read. FW2 and the boot version never
             // use it.
             CyVersionInfo ver1Base = new CyVersionInfo(arrInfo[5], false, _info.appType == CyCcgAppType.BILLBOARD);
             _info.fw1BaseVersion = ver1Base.ToString();
