@@ -18,7 +18,7 @@ namespace SyriRel.AppToolInterface
         public static bool SetReEnumarationDelay(int delay)
         {
             // The methods in this region pass their arguments unchanged to CyPdHal.
-            return CyPdHal.SetReEnumarationDelay(delay);
+            return CyPdHal.SetReEnumerationDelay(delay);
         }
         /// <summary>
         /// Set Ufp Reset Timeout
@@ -158,7 +158,7 @@ namespace SyriRel.AppToolInterface
         public static bool I2CFirwareAndConfigure(int devId, string path, string fileType)
         {
             // The last argument is always passed as empty text from this wrapper.
-            return CyPdHal.I2CFirwareAndConfigure(devId, path, fileType, "");
+            return CyPdHal.I2CFirmwareAndConfigure(devId, path, fileType, "");
         }
 
         /// <summary>
@@ -181,7 +181,7 @@ namespace SyriRel.AppToolInterface
                 default:
                     return false;
             }
-            return CyPdHal.CcFirwareAndConfigure((int)node.devId, (int)node.portId, path, fileType, fwType, "");
+            return CyPdHal.CcFirmwareAndConfigure((int)node.devId, (int)node.portId, path, fileType, fwType, "");
         }
 
         public static bool I2cV2FirmwareAndConfigure(int devId, string path1, string path2, string fwArg, bool reset)
@@ -209,12 +209,12 @@ namespace SyriRel.AppToolInterface
                 default:
                     return false;
             }
-            return CyPdHal.CcV2FirwareAndConfigure((int)node.devId, (int)node.portId, path1, path2, fwType, fwArg, reset);
+            return CyPdHal.CcV2FirmwareAndConfigure((int)node.devId, (int)node.portId, path1, path2, fwType, fwArg, reset);
         }
 
         public static bool BbFirwareAndConfigure(int devId, string path, string fileType)
         {
-            return CyPdHal.BbFirwareAndConfigure(devId, path, fileType);
+            return CyPdHal.BbFirmwareAndConfigure(devId, path, fileType);
         }
 
         #region Batch function
@@ -250,7 +250,7 @@ namespace SyriRel.AppToolInterface
         {
             // The delegates are unwrapped with Invoke, so a null argument throws here instead of
             // at callback time.
-            CyPdHal.Initiallize(callBack1.Invoke, callBack2.Invoke, callBack3.Invoke);
+            CyPdHal.Initialize(callBack1.Invoke, callBack2.Invoke, callBack3.Invoke);
         }
         /// <summary>
         /// Use this to connect utitliy to your call backs

@@ -35,10 +35,10 @@ namespace SyriRel.HAL
         private static delStartDeviceDiscovery _startDiscoveryCb;
         private static delPrintDevInfo _printDevInfo;
         private static delCreateConfiguration _createTableCb;
-        private static delFinishBatchProgramm _finishBatchCb;
+        private static delFinishBatchProgram _finishBatchCb;
 
         /// <summary>
-        /// One watcher for all plug events. It is stopped and replaced whenever InitiallizeUsbEvent
+        /// One watcher for all plug events. It is stopped and replaced whenever InitializeUsbEvent
         /// runs again.
         /// </summary>
         private static ManagementEventWatcher _eventWatcherArrival;
@@ -53,7 +53,7 @@ namespace SyriRel.HAL
         /// Number of the next configuration row that ReadConfiguration will accept. Rows with any
         /// other number are dropped.
         /// </summary>
-        private static uint _expctdRowNum;
+        private static uint _expectedRowNum;
         private static CyDeviceTreeNode _rootNode;
         /// <summary>
         /// Counted by GetDeviceList while discovery runs, then reported through _setDeviceNumCb.
@@ -171,12 +171,12 @@ namespace SyriRel.HAL
         /// <summary>
         /// Level-1 API, performs initialization required for all operations
         /// </summary>
-        public static void Initiallize(delSetConnectedDevice callBack1, delCreateConfiguration callBack2, ProgBarUpdateCb callBack3)
+        public static void Initialize(delSetConnectedDevice setDeviceNumCb, delCreateConfiguration createTableCb, ProgBarUpdateCb progUpdateCb)
         {
             // The log callback must be registered before any other library function is called, so
-            // this runs before InitiallizeUsbEvent can trigger a discovery.
-            _setDeviceNumCb = callBack1;
-            _createTableCb = callBack2;
+            // this runs before InitializeUsbEvent can trigger a discovery.
+            _setDeviceNumCb = setDeviceNumCb;
+            _createTableCb = createTableCb;
             _dllBusy = false;
 
             _getListCb = GetDeviceList; //Callback to GetDeviceList
@@ -188,32 +188,32 @@ namespace SyriRel.HAL
 
             // Every read, flash and batch operation sends 255 through this callback to close the
             // progress bar.
-            _progUpdateCb = new ProgBarUpdateCb(callBack3);
+            _progUpdateCb = new ProgBarUpdateCb(progUpdateCb);
 
             set_callback(_logCb); //DLL call back has to be set before calling any DLL functions
-            InitiallizeUsbEvent(); // Setting up insertion/removal events
+            InitializeUsbEvent(); // Setting up insertion/removal events
         }
 
         /// <summary>
         /// Sets Call back functions to call when device scan/get info functions are started
         /// </summary>
-        public static void SetCallBacks(delStartDeviceDiscovery callBack1,
-                                        delPopulateDeviceTree callBack2,
-                                        delPrintDevInfo callBack3)
+        public static void SetCallBacks(delStartDeviceDiscovery startDiscoveryCb,
+                                        delPopulateDeviceTree populateListCb,
+                                        delPrintDevInfo printDevInfo)
         {
-            _startDiscoveryCb = callBack1;
-            _populateListCb = callBack2;
-            _printDevInfo = callBack3;
+            _startDiscoveryCb = startDiscoveryCb;
+            _populateListCb = populateListCb;
+            _printDevInfo = printDevInfo;
         }
 
         /// <summary>
         /// Mainly called by EMCA Batch programmer, set the call back functions to call batch programmer finish
         /// and for real time status update
         /// </summary>
-        public static void SetBatchCallBacks(delFinishBatchProgramm callback1, StatusUpdateCb callback2)
+        public static void SetBatchCallBacks(delFinishBatchProgram finishBatchCb, StatusUpdateCb statUpdateCb)
         {
-            _finishBatchCb = callback1;
-            _statUpdateCb = callback2;
+            _finishBatchCb = finishBatchCb;
+            _statUpdateCb = statUpdateCb;
         }
 
         /// <summary>
@@ -221,7 +221,7 @@ namespace SyriRel.HAL
         /// </summary>
         public static void RemoveCallBacks()
         {
-            // The delegates registered with Initiallize are kept, so the library can still log and
+            // The delegates registered with Initialize are kept, so the library can still log and
             // report progress.
             _startDiscoveryCb = null;
             _populateListCb = null;
@@ -231,7 +231,7 @@ namespace SyriRel.HAL
         }
 
         /// <summary>
-        /// Level-2 API, find I2C and blackbody devices
+        /// Level-2 API, find I2C and billboard devices
         /// </summary>
         /// <returns>true on success | false on busy</returns>
         public static bool FindAllDeviceList(bool wait)
@@ -264,7 +264,7 @@ namespace SyriRel.HAL
                 _discoveryRunning = true;
             }
 
-            Thread t1 = new Thread(() =>
+            Thread worker = new Thread(() =>
                 {
                     // Records whether the operation being waited on was itself a discovery. If it
                     // was, its result is already current and this scan is dropped, so a burst of
@@ -312,7 +312,7 @@ namespace SyriRel.HAL
                         _dllBusy = false;
                     }
                 });
-            t1.Start();
+            worker.Start();
             return true;
         }
 
@@ -333,7 +333,7 @@ namespace SyriRel.HAL
             }
 
             _dllBusy = true;
-            Thread t1 = new Thread(() =>
+            Thread worker = new Thread(() =>
                 {
                     try
                     {
@@ -353,14 +353,14 @@ namespace SyriRel.HAL
                             I2CGetInfo(dev_id);
                             break;
                         case 1:
-                            CcGetInfo(dev_id, (int) port_id, soparg);
+                            CcGetInfo(dev_id, port_id, soparg);
                             break;
                         case 2:
                             BbGetInfo(dev_id);
                             break;
                     }
                 });
-            t1.Start();
+            worker.Start();
             return true;
         }
 
@@ -368,7 +368,7 @@ namespace SyriRel.HAL
         /// Passes delay to library
         /// </summary>
         /// <param name="delay">Delay in minute from GUI</param>
-        public static bool SetReEnumarationDelay(int delay)
+        public static bool SetReEnumerationDelay(int delay)
         {
             // Returns true whenever the call was attempted. A library error or exception is only
             // logged.
@@ -402,7 +402,7 @@ namespace SyriRel.HAL
         /// <param name="timeout">milliseconds</param>
         public static bool SetUfpResetTimeout(int timeout)
         {
-            // Same contract as SetReEnumarationDelay: false only when busy, true otherwise, with
+            // Same contract as SetReEnumerationDelay: false only when busy, true otherwise, with
             // library errors logged.
             if (_dllBusy)
             {
@@ -503,7 +503,7 @@ namespace SyriRel.HAL
             set_DeviceInformation(_getInfoCb);
 
             _dllBusy = true;
-            Thread t1 = new Thread(() =>
+            Thread worker = new Thread(() =>
                 {
                     try
                     {
@@ -529,7 +529,7 @@ namespace SyriRel.HAL
                     }
                     _dllBusy = false;
                 });
-            t1.Start();
+            worker.Start();
             return true;
         }
 
@@ -551,7 +551,7 @@ namespace SyriRel.HAL
             set_DeviceInformation(_getInfoCb);
 
             _dllBusy = true;
-            Thread t1 = new Thread(() =>
+            Thread worker = new Thread(() =>
                 {
                     try
                     {
@@ -573,12 +573,12 @@ namespace SyriRel.HAL
                     }
                     _dllBusy = false;
                 });
-            t1.Start();
+            worker.Start();
             return true;
         }
 
         /// <summary>
-        /// Level-2 API, get Black body device info
+        /// Level-2 API, get Billboard device info
         /// </summary>
         /// <returns>true on success | false on busy</returns>
         public static bool BbGetInfo(int devId)
@@ -588,14 +588,14 @@ namespace SyriRel.HAL
                 return false;
             }
 
-            // Same sequence as I2CGetInfo for a blackbody device.
+            // Same sequence as I2CGetInfo for a billboard device.
             _info = new CyDeviceInfo();
             _info.Initialize();
             set_callback(_logCb); //DLL call back has to be set before calling any DLL functions
             set_DeviceInformation(_getInfoCb);
 
             _dllBusy = true;
-            Thread t1 = new Thread(() =>
+            Thread worker = new Thread(() =>
                 {
                     try
                     {
@@ -617,7 +617,7 @@ namespace SyriRel.HAL
                     }
                     _dllBusy = false;
                 });
-            t1.Start();
+            worker.Start();
             return true;
 
         }
@@ -642,12 +642,12 @@ namespace SyriRel.HAL
             // counter would not start at 0.
             _type = CyCcgAppType.EN_CCG_APP_TYPE_UNDEFINED;
             _confTable = "";
-            _expctdRowNum = 0;
+            _expectedRowNum = 0;
             // Starts as a failure, so a library exception takes the failure branch below.
             int status = 1; //Failed
             
             _dllBusy = true;
-            Thread t1 = new Thread(() =>
+            Thread worker = new Thread(() =>
                 {
                     try
                     {
@@ -678,7 +678,7 @@ namespace SyriRel.HAL
 
                     _dllBusy = false;
                 });
-            t1.Start();
+            worker.Start();
             return true;           
         }
 
@@ -701,11 +701,11 @@ namespace SyriRel.HAL
             // before every read.
             _type = CyCcgAppType.EN_CCG_APP_TYPE_UNDEFINED;
             _confTable = "";
-            _expctdRowNum = 0;
+            _expectedRowNum = 0;
             int status = 1; //Failed
 
             _dllBusy = true;
-            Thread t1 = new Thread(() =>
+            Thread worker = new Thread(() =>
                 {
                     try
                     {
@@ -734,7 +734,7 @@ namespace SyriRel.HAL
 
                     _dllBusy = false;
                 });
-            t1.Start();
+            worker.Start();
             return true;
         }
 
@@ -756,11 +756,11 @@ namespace SyriRel.HAL
             // Same reset as in I2CRead. bb_read_configtable takes no reset flag.
             _type = CyCcgAppType.EN_CCG_APP_TYPE_UNDEFINED;
             _confTable = "";
-            _expctdRowNum = 0;
+            _expectedRowNum = 0;
             int status = 1; //Failed
 
             _dllBusy = true;
-            Thread t1 = new Thread(() =>
+            Thread worker = new Thread(() =>
                 {
                     try
                     {
@@ -789,7 +789,7 @@ namespace SyriRel.HAL
 
                     _dllBusy = false;
                 });
-            t1.Start();
+            worker.Start();
             return true;
         }
 
@@ -797,7 +797,7 @@ namespace SyriRel.HAL
         /// Level-2 API, Update I2C device firmware and configuration
         /// </summary>
         ///<returns>true on success | false on busy</returns>
-        public static bool I2CFirwareAndConfigure(int devId, string path, string fileType, string fwMode)
+        public static bool I2CFirmwareAndConfigure(int devId, string path, string fileType, string fwMode)
         {
             if (_dllBusy)
             {
@@ -811,7 +811,7 @@ namespace SyriRel.HAL
             int status = 1; //failed
 
             _dllBusy = true;
-            Thread t1 = new Thread(() =>
+            Thread worker = new Thread(() =>
                 {
                     try
                     {
@@ -837,7 +837,7 @@ namespace SyriRel.HAL
 
                     _dllBusy = false;
                 });
-            t1.Start();
+            worker.Start();
             return true;
         }
 
@@ -860,7 +860,7 @@ namespace SyriRel.HAL
             int status = 1; //failed
 
             _dllBusy = true;
-            Thread t1 = new Thread(() =>
+            Thread worker = new Thread(() =>
                 {
                     try
                     {
@@ -886,7 +886,7 @@ namespace SyriRel.HAL
 
                     _dllBusy = false;
                 });
-            t1.Start();
+            worker.Start();
             return true;
         }
 
@@ -894,7 +894,7 @@ namespace SyriRel.HAL
         /// Level-2 API, Update CCG device firmware and configuration
         /// </summary>
         ///<returns>true on success | false on busy</returns>
-        public static bool CcFirwareAndConfigure(int devId, int portId, string path, string fileType, string ccgtype, string fwMode)
+        public static bool CcFirmwareAndConfigure(int devId, int portId, string path, string fileType, string ccgtype, string fwMode)
         {
             if (_dllBusy)
             {
@@ -904,11 +904,11 @@ namespace SyriRel.HAL
             set_callback(_logCb); //DLL call back has to be set before calling any DLL functions
             set_ProgBarUpdateCb(_progUpdateCb);
 
-            // Same flow as I2CFirwareAndConfigure, through the port of a Config Corder device.
+            // Same flow as I2CFirmwareAndConfigure, through the port of a Config Corder device.
             int status = 1; //failed
 
             _dllBusy = true;
-            Thread t1 = new Thread(() =>
+            Thread worker = new Thread(() =>
                 {
                     try
                     {
@@ -934,7 +934,7 @@ namespace SyriRel.HAL
 
                     _dllBusy = false;
                 });
-            t1.Start();
+            worker.Start();
             return true;
         }
 
@@ -942,7 +942,7 @@ namespace SyriRel.HAL
         /// Level-2 API, Update CCG2 device firmware and configuration
         /// </summary>
         ///<returns>true on success | false on busy</returns>
-        public static bool CcV2FirwareAndConfigure(int devId, int portId, string fwpath1, string fwpath2, string ccgtype, string fwarg, bool reset)
+        public static bool CcV2FirmwareAndConfigure(int devId, int portId, string fwpath1, string fwpath2, string ccgtype, string fwarg, bool reset)
         {
             if (_dllBusy)
             {
@@ -956,7 +956,7 @@ namespace SyriRel.HAL
             int status = 1; //failed
 
             _dllBusy = true;
-            Thread t1 = new Thread(() =>
+            Thread worker = new Thread(() =>
                 {
                     try
                     {
@@ -982,15 +982,15 @@ namespace SyriRel.HAL
 
                     _dllBusy = false;
                 });
-            t1.Start();
+            worker.Start();
             return true;
         }
 
         /// <summary>
-        /// Level-2 API, Update Blackbody device firmware and configuration
+        /// Level-2 API, Update Billboard device firmware and configuration
         /// </summary>
         ///<returns>true on success | false on busy</returns>
-        public static bool BbFirwareAndConfigure(int devId, string path, string fileType)
+        public static bool BbFirmwareAndConfigure(int devId, string path, string fileType)
         {
             if (_dllBusy)
             {
@@ -1000,11 +1000,11 @@ namespace SyriRel.HAL
             set_callback(_logCb); //DLL call back has to be set before calling any DLL functions
             set_ProgBarUpdateCb(_progUpdateCb);
 
-            // Same flow as I2CFirwareAndConfigure. The blackbody update takes no firmware mode.
+            // Same flow as I2CFirmwareAndConfigure. The billboard update takes no firmware mode.
             int status = 1; //failed
 
             _dllBusy = true;
-            Thread t1 = new Thread(() =>
+            Thread worker = new Thread(() =>
                 {
                     try
                     {
@@ -1029,7 +1029,7 @@ namespace SyriRel.HAL
                     }
                     _dllBusy = false;
                 });
-            t1.Start();
+            worker.Start();
             return true;
         }
 
@@ -1051,7 +1051,7 @@ namespace SyriRel.HAL
             set_ProgBarUpdateCb(_progUpdateCb);
 
             _dllBusy = true;
-            Thread t1 = new Thread(() =>
+            Thread worker = new Thread(() =>
                 {
                     try
                     {
@@ -1070,7 +1070,7 @@ namespace SyriRel.HAL
                     _finishBatchCb(); //Finish the batch programmer
                     _dllBusy = false;
                 });
-            t1.Start();
+            worker.Start();
             return true;            
         }
 
@@ -1081,7 +1081,7 @@ namespace SyriRel.HAL
         {
             // There is no busy check here. A running batch holds _dllBusy, and stopping it must
             // still reach the library, so the stop call runs on its own thread.
-            Thread t1 = new Thread(() =>
+            Thread worker = new Thread(() =>
                 {
                     try
                     {
@@ -1093,7 +1093,7 @@ namespace SyriRel.HAL
                         CyFileReadWrite.WriteToErrorLogFile(ex); //Write to error log file
                     }
                 });
-            t1.Start();
+            worker.Start();
         }
 
         /// <summary>
@@ -1113,7 +1113,7 @@ namespace SyriRel.HAL
             set_ProgBarUpdateCb(_progUpdateCb);
 
             _dllBusy = true;
-            Thread t1 = new Thread(() =>
+            Thread worker = new Thread(() =>
             {
                 try
                 {
@@ -1130,7 +1130,7 @@ namespace SyriRel.HAL
                 _dllBusy = false;
                 _finishBatchCb(); //Finish the batch programmer
             });
-            t1.Start();
+            worker.Start();
             return true;
         }
 
@@ -1142,7 +1142,7 @@ namespace SyriRel.HAL
         /// <summary>
         /// Set the USB insertion removal event
         /// </summary>
-        private static void InitiallizeUsbEvent()
+        private static void InitializeUsbEvent()
         {
             // Stops any watcher from an earlier initialisation so that one plug event does not
             // trigger two handlers.
@@ -1251,14 +1251,14 @@ namespace SyriRel.HAL
                     CyFileReadWrite.WriteToErrorLogFile(ex); //Write to error log file
                 }
             }
-            else if(data.StartsWith("row:" + _expctdRowNum.ToString() + ":"))
+            else if(data.StartsWith("row:" + _expectedRowNum.ToString() + ":"))
             {
                 try
                 {
                     // Only the third field is appended, so data containing ':' is cut at that
                     // point. A row with no data field throws, and the handler then clears _siId.
                     _confTable += data.Split(':')[2];
-                    _expctdRowNum++;
+                    _expectedRowNum++;
                 }
                 catch (Exception ex)
                 {
@@ -1277,20 +1277,20 @@ namespace SyriRel.HAL
             // Parses one bridge record. Fields are separated by '$': the first field is the bridge
             // and each later field is a device under it. Within a device, ports are separated by
             // '&', and within a port, roles are separated by '!'.
-            string str;
+            string roleName;
             CyCcgDeviceType type;
 
             input = input.Trim('$');
-            string[] temp = input.Split('$');
+            string[] fields = input.Split('$');
 
             // A leading '?' marks a bridge and a leading '#' marks a CYPD3177. Both count toward
             // _deviceCount. Other first fields still get a node, but are not counted.
-            if (temp[0].StartsWith("?"))
+            if (fields[0].StartsWith("?"))
             {
                 type = CyCcgDeviceType.EN_CCG_DEVICE_BRIDGE; 
                 _deviceCount++;
             }
-            else if (temp[0].StartsWith("#"))
+            else if (fields[0].StartsWith("#"))
             {                
                 type = CyCcgDeviceType.EN_CCG_DEVICE_CYPD3177;
                 _deviceCount++;
@@ -1300,24 +1300,23 @@ namespace SyriRel.HAL
                 type = CyCcgDeviceType.EN_CCG_DEVICE_NA;
             }
 
-            CyDeviceTreeNode dNode = new CyDeviceTreeNode(temp[0].TrimStart("?#".ToCharArray()), type);
+            CyDeviceTreeNode dNode = new CyDeviceTreeNode(fields[0].TrimStart("?#".ToCharArray()), type);
             // The device number is written in brackets after the name. Example: "... (12)" gives
             // 12. A name without '(' throws inside the library callback.
-            string devNoStr = dNode._name.Split('(')[1].Split(')')[0];
-            dNode._devId = Convert.ToUInt16(devNoStr);
+            dNode._devId = Convert.ToUInt16(dNode._name.Split('(')[1].Split(')')[0]);
 
-            for (int i = 1; i < temp.Length; i++)
+            for (int i = 1; i < fields.Length; i++)
             {
-                string[] temp1 = temp[i].Split('&');
+                string[] deviceFields = fields[i].Split('&');
 
                 // A leading '*' marks a CCG device and "FLASHUTIL" marks a PSoC device. Both are
                 // counted.
-                if (temp1[0].StartsWith("*"))
+                if (deviceFields[0].StartsWith("*"))
                 {
                     type = CyCcgDeviceType.EN_CCG_DEVICE_CCG;
                     _deviceCount++;
                 }
-                else if (temp1[0].Contains("FLASHUTIL"))
+                else if (deviceFields[0].Contains("FLASHUTIL"))
                 {
                     type = CyCcgDeviceType.EN_CCG_DEVICE_PSOC;
                     _deviceCount++;
@@ -1328,32 +1327,32 @@ namespace SyriRel.HAL
                 }
 
                 // The name is the text between the '*' marker and the ':' before the status.
-                CyDeviceTreeNode pNode = new CyDeviceTreeNode(temp1[0].TrimStart('*').Split(':')[0], type);
+                CyDeviceTreeNode pNode = new CyDeviceTreeNode(deviceFields[0].TrimStart('*').Split(':')[0], type);
                 pNode._devId = dNode._devId;
 
-                for (int j = 1; j < temp1.Length; j++)
+                for (int j = 1; j < deviceFields.Length; j++)
                 {
-                    string[] temp2 = temp1[j].Split('!');
+                    string[] portFields = deviceFields[j].Split('!');
                     // Only the text before the first ':' becomes the port name. The port number is
                     // the position of the port, counted from 0.
-                    string[] connStatus = temp2[0].Split(':');
+                    string[] connStatus = portFields[0].Split(':');
 
                     CyDeviceTreeNode conNode = new CyDeviceTreeNode(connStatus[0], CyCcgDeviceType.EN_CCG_DEVICE_NA);
                     conNode._devId = pNode._devId;
                     conNode._portId = (uint)(j-1);
 
-                    for (int q = 1; q < temp2.Length; q++)
+                    for (int q = 1; q < portFields.Length; q++)
                     { 
                         // A role node is added only when DecodeRoleList reports the role as
                         // present. An NA role is added but not counted.
-                        if(DecodeRoleList(temp2[q], out type, out str))
+                        if(DecodeRoleList(portFields[q], out type, out roleName))
                         {
                             if (type != CyCcgDeviceType.EN_CCG_DEVICE_NA )
                             {
                                 _deviceCount++;
                             }
 
-                            CyDeviceTreeNode rNode = new CyDeviceTreeNode(str, type);
+                            CyDeviceTreeNode rNode = new CyDeviceTreeNode(roleName, type);
                             rNode._devId = conNode._devId;
                             rNode._portId = conNode._portId;
 
@@ -1374,8 +1373,8 @@ namespace SyriRel.HAL
         {
             // A role is written as "[#]name:flag". The '#' prefix marks a role that gets an SOP
             // type.
-            string[] temp = input.Trim('#').Split(':');
-            name = temp[0];
+            string[] fields = input.Trim('#').Split(':');
+            name = fields[0];
             type = CyCcgDeviceType.EN_CCG_DEVICE_NA;
 
             if (input.StartsWith("#"))
@@ -1399,7 +1398,7 @@ namespace SyriRel.HAL
             {
                 // The role counts as present only when the flag is exactly "1". A missing flag
                 // gives false.
-                return temp[1] == "1";
+                return fields[1] == "1";
             }
             catch (IndexOutOfRangeException)
             {
@@ -1419,8 +1418,8 @@ namespace SyriRel.HAL
             // fields throw inside the library callback.
             string[] arrInfo = input.Split('$');
 
-            _info.partNum = (string)arrInfo[0];
-            _info.family = (string)arrInfo[1];
+            _info.partNum = arrInfo[0];
+            _info.family = arrInfo[1];
 
             // The application type is upper-cased before parsing, so its case in the input does
             // not matter. An unknown name throws.
@@ -1431,12 +1430,10 @@ namespace SyriRel.HAL
 
             // The same field is parsed twice, once as the base version and once as the application
             // version.
-            CyVersionInfo temp = new CyVersionInfo(arrInfo[4], false, false);
-            _info.bootBaseVersion = temp.ToString();
-            temp = new CyVersionInfo(arrInfo[4], true, false);
-            _info.bootAppVersion = temp.ToString();
+            _info.bootBaseVersion = new CyVersionInfo(arrInfo[4], false, false).ToString();
+            _info.bootAppVersion = new CyVersionInfo(arrInfo[4], true, false).ToString();
 
-            // The CCG3PA flag changes how the FW1 version is read. FW2 and the boot version never
+            // The billboard flag changes how the FW1 version is read. FW2 and the boot version never
             // use it.
             CyVersionInfo ver1Base = new CyVersionInfo(arrInfo[5], false, _info.appType == CyCcgAppType.BILLBOARD);
             _info.fw1BaseVersion = ver1Base.ToString();
@@ -1478,19 +1475,19 @@ namespace SyriRel.HAL
                         altFw = CyUtility.FirmwareModeToString(CyFirmwareMode.EN_CCG_IMAGE_FW2);
                         // A "-" version means the other image is not valid, and "Invalid" is
                         // appended to that image's name.
-                        if (_info.fw2BaseVersion.ToString() == "-")
+                        if (_info.fw2BaseVersion == "-")
                         {
                             altFw += "Invalid";
                         }
-                        CyVersionInfo.CompareImageVersio(ver1Base, ver2Base, ver1App, ver2App);
+                        CyVersionInfo.CompareImageVersion(ver1Base, ver2Base, ver1App, ver2App);
                         break;
                     case CyFirmwareMode.EN_CCG_IMAGE_FW2:
                         altFw = CyUtility.FirmwareModeToString(CyFirmwareMode.EN_CCG_IMAGE_FW1);
-                        if (_info.fw1BaseVersion.ToString() == "-")
+                        if (_info.fw1BaseVersion == "-")
                         {
                             altFw += "Invalid";
                         }
-                        CyVersionInfo.CompareImageVersio(ver2Base, ver1Base, ver2App, ver1App);
+                        CyVersionInfo.CompareImageVersion(ver2Base, ver1Base, ver2App, ver1App);
                         break;                   
                     // An unknown running mode throws inside the library callback, and altImg is
                     // left unset.
@@ -1506,7 +1503,7 @@ namespace SyriRel.HAL
         /// </summary>
         public static void StopEventWatcher()
         {
-            // Stops plug-event scans. A later Initiallize creates a new watcher. Where no watcher
+            // Stops plug-event scans. A later Initialize creates a new watcher. Where no watcher
             // could be created (no WMI), there is nothing to stop.
             _eventWatcherArrival?.Stop();
         }

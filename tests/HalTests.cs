@@ -49,7 +49,7 @@ namespace SyriRel.Tests
         public HalTests()
         {
             SyriRelMessageHandler.Initialize(t => { }, t => { }, (t, k) => { lock (_log) _log.Add(t); }, (t, k) => 0, i => { });
-            CyPdHal.Initiallize(n => _count = n, (s, t) => { _readSid = s; _table = t; }, p => { });
+            CyPdHal.Initialize(n => _count = n, (s, t) => { _readSid = s; _table = t; }, p => { });
             CyPdHal.SetCallBacks(() => { }, () => _populated.Set(), () => { });
         }
 
@@ -179,7 +179,7 @@ namespace SyriRel.Tests
         public void AlternateImageOfTheSameBaseIsOlderByItsAppVersion()
         {
             // Base 2.2.4.18 in both images; the running image's app version is 3.0.
-            Func<string, bool> older = alt => CyVersionInfo.CompareImageVersio(
+            Func<string, bool> older = alt => CyVersionInfo.CompareImageVersion(
                 new CyVersionInfo("2204001230000000", false, false), new CyVersionInfo(alt, false, false),
                 new CyVersionInfo("2204001230000000", true, false), new CyVersionInfo(alt, true, false));
             Assert.True(older("2204001220000000"));
@@ -193,7 +193,7 @@ namespace SyriRel.Tests
 
             string path = Path.Combine(_dir, "new.cyacd");
             File.WriteAllLines(path, Cyacd(Sid, 0x80));
-            Assert.True(CyPdHal.I2CFirwareAndConfigure(0, path, "", ""));
+            Assert.True(CyPdHal.I2CFirmwareAndConfigure(0, path, "", ""));
             WaitWhileBusy();
 
             Assert.Equal(Table(0x80), Read());
@@ -204,7 +204,7 @@ namespace SyriRel.Tests
         {
             string path = Path.Combine(_dir, "other.cyacd");
             File.WriteAllLines(path, Cyacd(0x26002200, 0x40));
-            Assert.True(CyPdHal.I2CFirwareAndConfigure(0, path, "", ""));
+            Assert.True(CyPdHal.I2CFirmwareAndConfigure(0, path, "", ""));
             WaitWhileBusy();
             lock (_log)
                 Assert.Contains("Flash failed with error code: 1", _log);
