@@ -21,7 +21,7 @@ namespace SyriRel.AppToolInterface
         /// </summary>
         public override void ReadFromDataXml(CyConfigDataBase dataBase)
         {
-            CyBbFlashinInfoDb flash = dataBase.bbFlashingInfo;
+            CyBbFlashingInfoDb flash = dataBase.bbFlashingInfo;
             if (!flash.nodeExist)
             {
                 return;

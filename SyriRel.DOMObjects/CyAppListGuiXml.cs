@@ -360,7 +360,7 @@ namespace SyriRel.DOMObjects
     /// <summary>
     /// billboard flash info table database
     /// </summary>
-    public class CyBbFlashinInfoDb
+    public class CyBbFlashingInfoDb
     {
         public bool nodeExist;      // this is to determine that node exist in xml
         public UInt16 Vid, Pid;

@@ -33,7 +33,7 @@ namespace SyriRel.DOMObjects
         /// </summary>
         public CyPortTableDb[] portTable;
         public CyUserParameterDb userParameter;
-        public CyBbFlashinInfoDb bbFlashingInfo;
+        public CyBbFlashingInfoDb bbFlashingInfo;
         public CyBbExtInfoDb bbExtInfo;
         public CyGpioConfigurationsDb bbGpioConfig;
         /// <summary>
@@ -57,7 +57,7 @@ namespace SyriRel.DOMObjects
                 portTable[i] = new CyPortTableDb();
             }
             userParameter = new CyUserParameterDb();
-            bbFlashingInfo = new CyBbFlashinInfoDb();
+            bbFlashingInfo = new CyBbFlashingInfoDb();
             bbExtInfo = new CyBbExtInfoDb();
             bbGpioConfig = new CyGpioConfigurationsDb();
         }
