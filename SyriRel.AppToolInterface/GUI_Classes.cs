@@ -26,7 +26,7 @@ namespace SyriRel.AppToolInterface
 		public CyConfigGuiInf(CyWAppType application)
 		{
 			this._application = application.app;
-			_dataBase = CyConfigDataBase.ReadFromFile(_application.datXmlPath, true, _application.key == "billboard");
+			_dataBase = CyConfigDataBase.ReadFromFile(_application.dataXmlPath, true, _application.key == "billboard");
 			LoadGuiXml();
 			CopyFromDataXml(_dataBase);        //fill in data information in the GUI
 		}

@@ -90,7 +90,7 @@ namespace SyriRel.DOMObjects
                         appTypeProp.tableSize = reader.GetAttribute("TableSize");
                         appTypeProp.dataOffset = reader.GetAttribute("DataOffset");
                         appTypeProp.guiXmlPath = reader.GetAttribute("GuiXmlPath");
-                        appTypeProp.datXmlPath = reader.GetAttribute("DataXmlPath");
+                        appTypeProp.dataXmlPath = reader.GetAttribute("DataXmlPath");
                         // SubType is parsed as a decimal byte (0..255), unlike the hex offsets.
                         appTypeProp.subType = Convert.ToByte(reader.GetAttribute("SubType"));
                         dev.appTypeField.Add(appTypeProp);
@@ -298,7 +298,7 @@ namespace SyriRel.DOMObjects
         public string tableSize;
         public string dataOffset;
         public string guiXmlPath;
-        public string datXmlPath;
+        public string dataXmlPath;
         public byte subType;
 
         private CyDeviceFamily family;
