@@ -74,7 +74,7 @@ namespace SyriRel.AppToolInterface
                 AddParameterDynamically();
                 (remParams[i - 1] as CyTextParameter).Text = temp[i].ToString("X");
                 if (parentNode.tag.Contains(",1,"))
-                    altModeDescrip[i - 1] = dataBase.ActivePort().bbInfo.GetNexAlternateString();
+                    altModeDescrip[i - 1] = dataBase.ActivePort().bbInfo.GetNextAlternateString();
             }
         }
 

@@ -71,7 +71,7 @@ namespace SyriRel.DOMObjects
         public UInt32[] altModeVdoArray;
 
         int _altBase;       // first entry of the SVID being written
-        int _altReadIndex;  // next description handed out by GetNexAlternateString
+        int _altReadIndex;  // next description handed out by GetNextAlternateString
         #endregion
 
         public CyBbInfoDb()
@@ -202,7 +202,7 @@ namespace SyriRel.DOMObjects
         /// <summary>
         /// Returns the next alternate mode description, in SVID and mode order; "" after the last.
         /// </summary>
-        public string GetNexAlternateString()
+        public string GetNextAlternateString()
         {
             if (_altReadIndex >= altStringArray.Length)
                 return "";
