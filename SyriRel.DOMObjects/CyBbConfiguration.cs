@@ -36,7 +36,7 @@ namespace SyriRel.DOMObjects
             /// are left out.
             /// </summary>
             public UInt32 TableCheckSum;
-            public UInt32 CustomGpioEnaled;
+            public UInt32 CustomGpioEnabled;
 
             /// <summary>
             /// Reserved bytes are kept as read and written back unchanged, so bytes the tool does
@@ -119,7 +119,7 @@ namespace SyriRel.DOMObjects
 
             public UInt16 LangStrOffset;
             public UInt16 MfgStrOffset;
-            public UInt16 ProdStrOffste;
+            public UInt16 ProdStrOffset;
             public UInt16 SerialStrOffset;
             public UInt16 AddInfoStrOffset;
             [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8, ArraySubType = UnmanagedType.U1)]
@@ -199,7 +199,7 @@ namespace SyriRel.DOMObjects
             {
                 // Any non-zero value means enabled when read back. All ones is what this tool
                 // writes.
-                _defConfig.CustomGpioEnaled = UInt32.MaxValue; 
+                _defConfig.CustomGpioEnabled = UInt32.MaxValue; 
                 dataBase.bbGpioConfig.GetBitMaps(
                     out _defConfig.Drive0BitMap,
                     out _defConfig.Drive1BitMap,
@@ -210,7 +210,7 @@ namespace SyriRel.DOMObjects
             }
             else
             {
-                _defConfig.CustomGpioEnaled = 0;
+                _defConfig.CustomGpioEnabled = 0;
             }
             _defConfig.Scb1Mode = dataBase.bbExtInfo.scb1Config;
             _defConfig.FlashingVid = dataBase.bbFlashingInfo.Vid;
@@ -269,7 +269,7 @@ namespace SyriRel.DOMObjects
             
             tempTable = new byte[0];
             CyBbInfoDb.AppendStringDescriptors(ref tempTable, dataBase.bbExtInfo.product);
-            _bbConfig.ProdStrOffste = GetDataPointer(true);
+            _bbConfig.ProdStrOffset = GetDataPointer(true);
             Write1dArrayToUpperTable(tempTable);
 
             tempTable = new byte[0];
@@ -333,7 +333,7 @@ namespace SyriRel.DOMObjects
             data.bbExtInfo.scb1Config = _defConfig.Scb1Mode;
             data.bbFlashingInfo.Vid = _defConfig.FlashingVid;
             data.bbFlashingInfo.Pid = _defConfig.FlashingPid;
-            if (_defConfig.CustomGpioEnaled != 0)
+            if (_defConfig.CustomGpioEnabled != 0)
             {
                 data.bbGpioConfig.enable = 0x01;
                 data.bbGpioConfig.SetBitMaps(
@@ -391,7 +391,7 @@ namespace SyriRel.DOMObjects
             Array.Resize(ref data.bbExtInfo.modeIndex, _bbConfig.NoAltModes);
 
             data.bbExtInfo.manufacturer = CyBbInfoDb.GetStringDescriptor(ReadByteArray(_bbConfig.MfgStrOffset, false, 0));
-            data.bbExtInfo.product = CyBbInfoDb.GetStringDescriptor(ReadByteArray(_bbConfig.ProdStrOffste, false, 0));
+            data.bbExtInfo.product = CyBbInfoDb.GetStringDescriptor(ReadByteArray(_bbConfig.ProdStrOffset, false, 0));
             // 0xFFFF means there is no serial string, and the field is left empty.
             if((_bbConfig.SerialStrOffset != 0xFFFF) && (_bbConfig.SerialStrOffset != 65535))
                 data.bbExtInfo.ser_num = CyBbInfoDb.GetStringDescriptor(ReadByteArray(_bbConfig.SerialStrOffset, false, 0));
