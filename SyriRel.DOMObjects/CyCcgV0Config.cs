@@ -125,7 +125,7 @@ namespace SyriRel.DOMObjects
 			_lowTable.TrySrcSink = tmp.portInfo.trySrcEn;
 
 			// Array copy
-			_lowTable.SourcePDOs = new uint[CCG_V0_MAX_PORTS];
+			_lowTable.SourcePDOs = new uint[CCG_V0_MAX_PDOS];
 			try
 			{
 				// A null array is skipped and leaves all seven slots 0. A source array longer than
@@ -136,7 +136,7 @@ namespace SyriRel.DOMObjects
 			{
 				// skip
 			}
-			_lowTable.SinkPDOs = new uint[CCG_V0_MAX_PORTS];
+			_lowTable.SinkPDOs = new uint[CCG_V0_MAX_PDOS];
 
 			try
 			{
@@ -246,9 +246,9 @@ namespace SyriRel.DOMObjects
 
 			// The count must be checked before Array.Resize. The table holds only 7 PDO slots, so
 			// a larger count would pad with zeros instead of failing.
-			if (_lowTable.SourcePDOsCount > CCG_V0_MAX_PORTS)
+			if (_lowTable.SourcePDOsCount > CCG_V0_MAX_PDOS)
 				throw new SyriRelExceptionToBePopedUp(Properties.Resources.ErrorInvalidSrcPdoCount);
-			if (_lowTable.SinkPDOsCount > CCG_V0_MAX_PORTS)
+			if (_lowTable.SinkPDOsCount > CCG_V0_MAX_PDOS)
 				throw new SyriRelExceptionToBePopedUp(Properties.Resources.ErrorInvalidSinkPdoCount);
 
 			UInt32[] tmpSourcePdo = _lowTable.SourcePDOs;
@@ -320,9 +320,9 @@ namespace SyriRel.DOMObjects
         private LowerConfigTable _lowTable;
 
         /// <summary>
-        /// Despite its name, this constant sizes the PDO arrays (7 each) and bounds the PDO counts.
+        /// Sizes the PDO arrays (7 each) and bounds the PDO counts.
         /// </summary>
-        const int CCG_V0_MAX_PORTS = 7;
+        const int CCG_V0_MAX_PDOS = 7;
 
         /// <summary>
         /// Pack = 1 stops the marshaller from inserting padding, so fields sit back to back in
@@ -410,7 +410,7 @@ namespace SyriRel.DOMObjects
 					                                //  0x00 : Will relegate back to its power role after disconnect.
 					                                //  0x01 : Will not relegate back to its power role after disconnect.
 			
-		    [MarshalAs(UnmanagedType.ByValArray, SizeConst = CCG_V0_MAX_PORTS)]
+		    [MarshalAs(UnmanagedType.ByValArray, SizeConst = CCG_V0_MAX_PDOS)]
 		    public UInt32 [] SourcePDOs;            //  This parameter is used in PDO negotiation form a Source with USB-PD specification.
 					                                //  Here 7 Source PDO's can be set primarily to advertise different sort of supported 
 					                                //  power capabilities which the Source CCG supports. Each Source PDO may have a details descriptor
@@ -420,7 +420,7 @@ namespace SyriRel.DOMObjects
 		     // This parameter is used in power negotiation from a sink with USB-PD specification.
 		     // Same as Source PDO's sink PDO's/details parameters are used to set to advertise different sort of supported 
 		     // power capabilities which the Sink supports
-		    [MarshalAs(UnmanagedType.ByValArray, SizeConst = CCG_V0_MAX_PORTS)]
+		    [MarshalAs(UnmanagedType.ByValArray, SizeConst = CCG_V0_MAX_PDOS)]
 		    public UInt32 [] SinkPDOs;  
 		    /// <summary>
 		    /// The default masks are cast to byte on save, so only their low 8 bits are stored.
