@@ -28,7 +28,7 @@ namespace SyriRel.DOMObjects
 
         #region CyConfigTable abstract methods implement
         protected override void CreateLowTable() { _lowTable = new LowerConfigTable(); }
-        protected override void SetSignature() { _lowTable.Signature = 0x4359; }
+        protected override void SetSignature() { _lowTable.Signature = _signature; }
         protected override ushort GetSignature() { return _lowTable.Signature; }
         protected override byte GetSubType() { return _lowTable.SubType; }
         protected override byte[] SerializeLowTable() { return SerializeStructure(_lowTable); }

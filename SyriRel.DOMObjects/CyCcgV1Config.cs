@@ -281,7 +281,7 @@ namespace SyriRel.DOMObjects
         {
             // A fixed marker written into every table so a read can tell that the layout belongs
             // to this class.
-            _lowTable.Signature = 0x4359;
+            _lowTable.Signature = _signature;
         }
 
         protected override ushort GetSignature()

@@ -260,7 +260,7 @@ namespace SyriRel.DOMObjects
         {
             // Version-specific magic value that identifies this table layout. The read path
             // compares against GetSignature, so the two must agree.
-            _lowTable.Signature = 0x4359;
+            _lowTable.Signature = _signature;
         }
         /// <summary>
         /// Returns a version specific signature.

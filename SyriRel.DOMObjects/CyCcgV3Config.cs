@@ -34,7 +34,7 @@ namespace SyriRel.DOMObjects
         }
         protected override void SetSignature()
         {
-            _lowTable.Signature = 17241;
+            _lowTable.Signature = _signature;
         }
         protected override ushort GetSignature()
         {
