@@ -60,13 +60,13 @@ namespace SyriRel.DOMObjects
             CyPortTableDb tmp = data.portTable[0];
 
             // did_resp
-            _lowTable.DidOffset = (ushort)GetDataPointer(true);
+            _lowTable.DidOffset = GetDataPointer(true);
             _lowTable.DidSize = Write1dArrayToUpperTable(tmp.vdmInfo.didResp);
 			// svid_resp
-			_lowTable.SvidOffset = (ushort)GetDataPointer(true);
+			_lowTable.SvidOffset = GetDataPointer(true);
 			_lowTable.SvidSize = Write1dArrayToUpperTable(tmp.vdmInfo.svidResp);
 			// mode_resp
-			_lowTable.DmodeOffset = (ushort)GetDataPointer(true);
+			_lowTable.DmodeOffset = GetDataPointer(true);
 			_lowTable.DmodeSize = Write1dArrayToUpperTable(tmp.vdmInfo.modeResp);
 	
 			// RaTimeOut

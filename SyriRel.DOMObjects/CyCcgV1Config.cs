@@ -611,9 +611,9 @@ namespace SyriRel.DOMObjects
                     // Stored value 0 means a container ID is used, so a 16-byte zero placeholder
                     // is created. Any other value gives an empty container ID.
                     portData.bbInfo.bbContainerId = (_lowTable.port[index].BillboardUniqueIDGeneration == 0) ? new byte[16] : new byte[0];
-                    portData.bbInfo.DecodeBosDescriptor(ReadByteArray((ushort)_lowTable.port[index].BOSdescriptorOffset, true, 2));
-                    portData.bbInfo.bbMfgString = CyBbInfoDb.GetStringDescriptor(ReadByteArray((ushort)_lowTable.port[index].MfgStrOffset, false, 0));
-                    portData.bbInfo.bbProdString = CyBbInfoDb.GetStringDescriptor(ReadByteArray((ushort)_lowTable.port[index].ProductStrOffset, false, 0));
+                    portData.bbInfo.DecodeBosDescriptor(ReadByteArray(_lowTable.port[index].BOSdescriptorOffset, true, 2));
+                    portData.bbInfo.bbMfgString = CyBbInfoDb.GetStringDescriptor(ReadByteArray(_lowTable.port[index].MfgStrOffset, false, 0));
+                    portData.bbInfo.bbProdString = CyBbInfoDb.GetStringDescriptor(ReadByteArray(_lowTable.port[index].ProductStrOffset, false, 0));
                     // These are the same sentinels the save path writes. 0xFFFF means unique
                     // serial, 0 means no string, and anything else is an offset to a string
                     // descriptor.
@@ -630,19 +630,19 @@ namespace SyriRel.DOMObjects
                     else
                     {
                         portData.bbInfo.bbUniqueSerial = 0;
-                        portData.bbInfo.bbSerialString = CyBbInfoDb.GetStringDescriptor(ReadByteArray((ushort)_lowTable.port[index].SerialStrOffset, false, 0));
+                        portData.bbInfo.bbSerialString = CyBbInfoDb.GetStringDescriptor(ReadByteArray(_lowTable.port[index].SerialStrOffset, false, 0));
                     }
-                    portData.bbInfo.bbConfigString = CyBbInfoDb.GetStringDescriptor(ReadByteArray((ushort)_lowTable.port[index].ConfigStrOffset, false, 0));
-                    portData.bbInfo.bbBillboardInfString = CyBbInfoDb.GetStringDescriptor(ReadByteArray((ushort)_lowTable.port[index].InterfaceStrOffset, false, 0));
-                    portData.bbInfo.bbHidInfString = CyBbInfoDb.GetStringDescriptor(ReadByteArray((ushort)_lowTable.port[index].HIDinterfaceStrOffset, false, 0));
-                    portData.bbInfo.bbAdditionalUrlString = CyBbInfoDb.GetStringDescriptor(ReadByteArray((ushort)_lowTable.port[index].InfoStrOffset, false, 0));
+                    portData.bbInfo.bbConfigString = CyBbInfoDb.GetStringDescriptor(ReadByteArray(_lowTable.port[index].ConfigStrOffset, false, 0));
+                    portData.bbInfo.bbBillboardInfString = CyBbInfoDb.GetStringDescriptor(ReadByteArray(_lowTable.port[index].InterfaceStrOffset, false, 0));
+                    portData.bbInfo.bbHidInfString = CyBbInfoDb.GetStringDescriptor(ReadByteArray(_lowTable.port[index].HIDinterfaceStrOffset, false, 0));
+                    portData.bbInfo.bbAdditionalUrlString = CyBbInfoDb.GetStringDescriptor(ReadByteArray(_lowTable.port[index].InfoStrOffset, false, 0));
                     var i = 0;
                     var stringList = new System.Collections.Generic.List<string>();
                     // Reading stops at the first zero offset or after all eight slots, whichever
                     // comes first.
                     while (i < _lowTable.port[index].ModeStrOffset.Length && _lowTable.port[index].ModeStrOffset[i] != 0)
                     {
-                        stringList.Add(CyBbInfoDb.GetStringDescriptor(ReadByteArray((ushort)_lowTable.port[index].ModeStrOffset[i], false, 0)));
+                        stringList.Add(CyBbInfoDb.GetStringDescriptor(ReadByteArray(_lowTable.port[index].ModeStrOffset[i], false, 0)));
                         ++i;
                     }
                     portData.bbInfo.altStringArray = stringList.ToArray();

@@ -361,7 +361,7 @@ namespace SyriRel.DOMObjects
             {
                 try
                 {
-                    return (UInt32)(discoverIdResponse[0][2]);
+                    return discoverIdResponse[0][2];
                 }
                 catch (Exception ex)
                 {
@@ -500,7 +500,7 @@ namespace SyriRel.DOMObjects
             {
                 try
                 {
-                    return (UInt32)(discoverIdResponse[0][4]);
+                    return discoverIdResponse[0][4];
                 }
                 catch (Exception ex)
                 {
@@ -588,7 +588,7 @@ namespace SyriRel.DOMObjects
                 // If either response is missing or shorter than shown, both outputs become 0, even
                 // if one of them could have been read.
                 svid = (UInt16)((discoverSvidResponse[0][1] >> 16) & 0x0000FFFFu);
-                mode = (UInt32)discoverModeResponse[0][1];
+                mode = discoverModeResponse[0][1];
             }catch(Exception)
             {
                 svid = 0;
