@@ -57,45 +57,45 @@ namespace SyriRel.DOMObjects
 			_lowTable.FlashingMode = data.devParam.flashingMode;
 
             // port_table
-            CyPortTableDb tmp = data.portTable[0];
+            CyPortTableDb port = data.portTable[0];
 
             // did_resp
             _lowTable.DidOffset = GetDataPointer(true);
-            _lowTable.DidSize = Write1dArrayToUpperTable(tmp.vdmInfo.didResp);
+            _lowTable.DidSize = Write1dArrayToUpperTable(port.vdmInfo.didResp);
 			// svid_resp
 			_lowTable.SvidOffset = GetDataPointer(true);
-			_lowTable.SvidSize = Write1dArrayToUpperTable(tmp.vdmInfo.svidResp);
+			_lowTable.SvidSize = Write1dArrayToUpperTable(port.vdmInfo.svidResp);
 			// mode_resp
 			_lowTable.DmodeOffset = GetDataPointer(true);
-			_lowTable.DmodeSize = Write1dArrayToUpperTable(tmp.vdmInfo.modeResp);
+			_lowTable.DmodeSize = Write1dArrayToUpperTable(port.vdmInfo.modeResp);
 	
 			// RaTimeOut
-			_lowTable.RaTimeOut = tmp.emcaInfo.raTimeout;
+			_lowTable.RaTimeOut = port.emcaInfo.raTimeout;
 
             // port_info
-			_lowTable.PortType = tmp.portInfo.portRole;
-			_lowTable.DefaultPortType = tmp.portInfo.dfltPortRole;
-            _lowTable.PortRole = tmp.portInfo.portRole;
+			_lowTable.PortType = port.portInfo.portRole;
+			_lowTable.DefaultPortType = port.portInfo.dfltPortRole;
+            _lowTable.PortRole = port.portInfo.portRole;
 
-			_lowTable.DefaultPortRole = tmp.portInfo.dfltPortRole;
-			_lowTable.TypeCCurrent = tmp.portInfo.curLevel;
-			_lowTable.SourceConnectedBattery = tmp.portInfo.isSrcBat;
-			_lowTable.SinkConnectedBattery = tmp.portInfo.isSnkBat;
+			_lowTable.DefaultPortRole = port.portInfo.dfltPortRole;
+			_lowTable.TypeCCurrent = port.portInfo.curLevel;
+			_lowTable.SourceConnectedBattery = port.portInfo.isSrcBat;
+			_lowTable.SinkConnectedBattery = port.portInfo.isSnkBat;
 		
-			_lowTable.GiveBackFlag = tmp.portInfo.sinkGiveBack;
-			_lowTable.MinimumOperatingCurrent = tmp.portInfo.minOpCurPower;
-			_lowTable.USBSuspendSupport = tmp.portInfo.sinkUsbSuspend;
-			_lowTable.USBCommunicationSupport = tmp.portInfo.sinkUsbComm;
-			_lowTable.SwapResponse = tmp.portInfo.swapResponses;
-			_lowTable.DRPToggle = tmp.portInfo.rpRdToggle;
-            _lowTable.EcInitPeriod = tmp.portInfo.ecInitDone;
+			_lowTable.GiveBackFlag = port.portInfo.sinkGiveBack;
+			_lowTable.MinimumOperatingCurrent = port.portInfo.minOpCurPower;
+			_lowTable.USBSuspendSupport = port.portInfo.sinkUsbSuspend;
+			_lowTable.USBCommunicationSupport = port.portInfo.sinkUsbComm;
+			_lowTable.SwapResponse = port.portInfo.swapResponses;
+			_lowTable.DRPToggle = port.portInfo.rpRdToggle;
+            _lowTable.EcInitPeriod = port.portInfo.ecInitDone;
 
 			// A null srcPdo array is treated as no source PDOs: the count and default mask both
 			// become 0. Casting the length to byte keeps only its low 8 bits.
 			try
 			{
-				_lowTable.SourcePDOsCount = (byte)tmp.portInfo.srcPdo.Length;
-				_lowTable.DefaultSourcePDOMask = (byte)tmp.portInfo.defaultSrcPdoMask;
+				_lowTable.SourcePDOsCount = (byte)port.portInfo.srcPdo.Length;
+				_lowTable.DefaultSourcePDOMask = (byte)port.portInfo.defaultSrcPdoMask;
 			}
 			catch (NullReferenceException) // not exist
 			{
@@ -106,8 +106,8 @@ namespace SyriRel.DOMObjects
 			// Same rule for sink PDOs: a null array gives a count and mask of 0.
 			try
 			{
-				_lowTable.SinkPDOsCount = (byte)tmp.portInfo.sinkPdo.Length;
-				_lowTable.DefaultSinkPDOMask = (byte)tmp.portInfo.defaultSinkPdoMask;
+				_lowTable.SinkPDOsCount = (byte)port.portInfo.sinkPdo.Length;
+				_lowTable.DefaultSinkPDOMask = (byte)port.portInfo.defaultSinkPdoMask;
 			}
 			catch (NullReferenceException) // not exist
 			{
@@ -115,14 +115,14 @@ namespace SyriRel.DOMObjects
 				_lowTable.DefaultSinkPDOMask = 0;
 			}
 	        // no range checks here
-			_lowTable.RpSupported = tmp.portInfo.rpSupported;
-			_lowTable.USBPDOperationSupport = tmp.portInfo.usbPdSupported;
+			_lowTable.RpSupported = port.portInfo.rpSupported;
+			_lowTable.USBPDOperationSupport = port.portInfo.usbPdSupported;
 			
 			// Convert.ToUInt16 throws OverflowException for values outside 0 to 65535, so a bad
 			// threshold stops the save here. The 0 to 800 range noted in the structure is not
 			// checked.
-			_lowTable.VCONNOCPCurrentThreshold = Convert.ToUInt16( tmp.portInfo.vconOcpThresh);
-			_lowTable.TrySrcSink = tmp.portInfo.trySrcEn;
+			_lowTable.VCONNOCPCurrentThreshold = Convert.ToUInt16( port.portInfo.vconOcpThresh);
+			_lowTable.TrySrcSink = port.portInfo.trySrcEn;
 
 			// Array copy
 			_lowTable.SourcePDOs = new uint[CCG_V0_MAX_PDOS];
@@ -130,7 +130,7 @@ namespace SyriRel.DOMObjects
 			{
 				// A null array is skipped and leaves all seven slots 0. A source array longer than
 				// 7 makes CopyTo throw ArgumentException, which this catch does not handle.
-				tmp.portInfo.srcPdo.CopyTo(_lowTable.SourcePDOs, 0);
+				port.portInfo.srcPdo.CopyTo(_lowTable.SourcePDOs, 0);
 			}
 			catch (NullReferenceException) // not exist
 			{
@@ -140,7 +140,7 @@ namespace SyriRel.DOMObjects
 
 			try
 			{
-				tmp.portInfo.sinkPdo.CopyTo(_lowTable.SinkPDOs, 0);
+				port.portInfo.sinkPdo.CopyTo(_lowTable.SinkPDOs, 0);
 			}
 			catch (NullReferenceException) // not exist
 			{
@@ -148,40 +148,40 @@ namespace SyriRel.DOMObjects
 			}
 		
 			// power protection
-			_lowTable.ProtectionEnable = tmp.powerProtection.protectionEnV0;
+			_lowTable.ProtectionEnable = port.powerProtection.protectionEnV0;
 			// When a protection node is absent, the existing OVP/OCP fields in _lowTable are left
 			// as they are rather than zeroed.
-			if (tmp.powerProtection.vbusOvp.nodeExist)
+			if (port.powerProtection.vbusOvp.nodeExist)
 			{
-				_lowTable.OVPThresholdPercentage = tmp.powerProtection.vbusOvp.Threshold;
-				_lowTable.OVPDebouncePeriod = tmp.powerProtection.vbusOvp.DebouncePeriod;
+				_lowTable.OVPThresholdPercentage = port.powerProtection.vbusOvp.Threshold;
+				_lowTable.OVPDebouncePeriod = port.powerProtection.vbusOvp.DebouncePeriod;
 			}
-			if (tmp.powerProtection.vbusOcp.nodeExist)
+			if (port.powerProtection.vbusOcp.nodeExist)
 			{
-				_lowTable.OCPThresholdPercentage = tmp.powerProtection.vbusOcp.Threshold;
-				_lowTable.OCPDebouncePeriod = tmp.powerProtection.vbusOcp.DebouncePeriod;
-				_lowTable.OCPOffTime = tmp.powerProtection.vbusOcp.Offtime;
-				_lowTable.OCPRetryCount = tmp.powerProtection.vbusOcp.RetryCount;
-				_lowTable.OCPSamplePeriod = tmp.powerProtection.vbusOcp.SamplePeriod;
+				_lowTable.OCPThresholdPercentage = port.powerProtection.vbusOcp.Threshold;
+				_lowTable.OCPDebouncePeriod = port.powerProtection.vbusOcp.DebouncePeriod;
+				_lowTable.OCPOffTime = port.powerProtection.vbusOcp.Offtime;
+				_lowTable.OCPRetryCount = port.powerProtection.vbusOcp.RetryCount;
+				_lowTable.OCPSamplePeriod = port.powerProtection.vbusOcp.SamplePeriod;
 			}
 
 			// muxel info
-			_lowTable.MuxelGpioMap = tmp.muxselInfo.gpioList;
+			_lowTable.MuxelGpioMap = port.muxselInfo.gpioList;
 
 			// DP info
-			_lowTable.DpModesSupported = tmp.dpInfo.modeSupported;
-			_lowTable.DpMuxControl = tmp.dpInfo.muxControl;
-			_lowTable.DpModeTrigger = tmp.dpInfo.modeTrigger;
-			_lowTable.DpPrefMode = tmp.dpInfo.prefMode;
+			_lowTable.DpModesSupported = port.dpInfo.modeSupported;
+			_lowTable.DpMuxControl = port.dpInfo.muxControl;
+			_lowTable.DpModeTrigger = port.dpInfo.modeTrigger;
+			_lowTable.DpPrefMode = port.dpInfo.prefMode;
 	
 			// Billboard info
-			if (tmp.bbInfo.nodeExist)
+			if (port.bbInfo.nodeExist)
 			{
-				_lowTable.BillBoardEnable = tmp.bbInfo.bbEnable;
-				_lowTable.BillBoardProgrammer = tmp.bbInfo.bbHidEnable;
-				_lowTable.BillBoardTimeOut = tmp.bbInfo.bbTimeout;
-				_lowTable.DpOperation = tmp.bbInfo.dongleModes;
-				_lowTable.ECPresent = tmp.bbInfo.bbEcPresent;
+				_lowTable.BillBoardEnable = port.bbInfo.bbEnable;
+				_lowTable.BillBoardProgrammer = port.bbInfo.bbHidEnable;
+				_lowTable.BillBoardTimeOut = port.bbInfo.bbTimeout;
+				_lowTable.DpOperation = port.bbInfo.dongleModes;
+				_lowTable.ECPresent = port.bbInfo.bbEcPresent;
 			}
 
 			// user_param
@@ -206,43 +206,43 @@ namespace SyriRel.DOMObjects
             res.devParam.flashingVid = _lowTable.FlashingVid;
             res.devParam.flashingMode = _lowTable.FlashingMode;
             
-            CyPortTableDb tmp = res.portTable[0];
+            CyPortTableDb port = res.portTable[0];
 
             // vdm_info
-            tmp.vdmInfo = new CyVdmInfoDb(); // create object
+            port.vdmInfo = new CyVdmInfoDb(); // create object
 
             // Each response is read back using the offset and size stored in the table header.
-            tmp.vdmInfo.didResp = ReadByteArray(_lowTable.DidOffset, _lowTable.DidSize);
-			tmp.vdmInfo.svidResp = ReadByteArray(_lowTable.SvidOffset, _lowTable.SvidSize);
-			tmp.vdmInfo.modeResp = ReadByteArray(_lowTable.DmodeOffset, _lowTable.DmodeSize);
+            port.vdmInfo.didResp = ReadByteArray(_lowTable.DidOffset, _lowTable.DidSize);
+			port.vdmInfo.svidResp = ReadByteArray(_lowTable.SvidOffset, _lowTable.SvidSize);
+			port.vdmInfo.modeResp = ReadByteArray(_lowTable.DmodeOffset, _lowTable.DmodeSize);
 
 			// RaTimeOut
-			tmp.emcaInfo.raTimeout = _lowTable.RaTimeOut;
+			port.emcaInfo.raTimeout = _lowTable.RaTimeOut;
 
 			// port_info
-			tmp.portInfo = new CyPortInfoDb(); // create object
+			port.portInfo = new CyPortInfoDb(); // create object
 
-			tmp.portInfo.portRole = _lowTable.PortRole;
-			tmp.portInfo.dfltPortRole = _lowTable.DefaultPortRole;
+			port.portInfo.portRole = _lowTable.PortRole;
+			port.portInfo.dfltPortRole = _lowTable.DefaultPortRole;
 			
-			tmp.portInfo.curLevel = _lowTable.TypeCCurrent;
-			tmp.portInfo.isSrcBat = _lowTable.SourceConnectedBattery;
-			tmp.portInfo.isSnkBat = _lowTable.SinkConnectedBattery;
+			port.portInfo.curLevel = _lowTable.TypeCCurrent;
+			port.portInfo.isSrcBat = _lowTable.SourceConnectedBattery;
+			port.portInfo.isSnkBat = _lowTable.SinkConnectedBattery;
 			
-			tmp.portInfo.sinkGiveBack = _lowTable.GiveBackFlag;
-			tmp.portInfo.minOpCurPower = _lowTable.MinimumOperatingCurrent;
-			tmp.portInfo.sinkUsbSuspend = _lowTable.USBSuspendSupport;
-			tmp.portInfo.sinkUsbComm = _lowTable.USBCommunicationSupport;
+			port.portInfo.sinkGiveBack = _lowTable.GiveBackFlag;
+			port.portInfo.minOpCurPower = _lowTable.MinimumOperatingCurrent;
+			port.portInfo.sinkUsbSuspend = _lowTable.USBSuspendSupport;
+			port.portInfo.sinkUsbComm = _lowTable.USBCommunicationSupport;
 			
-			tmp.portInfo.swapResponses = _lowTable.SwapResponse;
-			tmp.portInfo.rpRdToggle = _lowTable.DRPToggle;
-			tmp.portInfo.defaultSrcPdoMask = _lowTable.DefaultSourcePDOMask;
-			tmp.portInfo.defaultSinkPdoMask = _lowTable.DefaultSinkPDOMask;
-			tmp.portInfo.rpSupported = _lowTable.RpSupported;
-			tmp.portInfo.usbPdSupported = _lowTable.USBPDOperationSupport;
-			tmp.portInfo.vconOcpThresh = _lowTable.VCONNOCPCurrentThreshold;
-			tmp.portInfo.trySrcEn = _lowTable.TrySrcSink;
-            tmp.portInfo.ecInitDone = _lowTable.EcInitPeriod;
+			port.portInfo.swapResponses = _lowTable.SwapResponse;
+			port.portInfo.rpRdToggle = _lowTable.DRPToggle;
+			port.portInfo.defaultSrcPdoMask = _lowTable.DefaultSourcePDOMask;
+			port.portInfo.defaultSinkPdoMask = _lowTable.DefaultSinkPDOMask;
+			port.portInfo.rpSupported = _lowTable.RpSupported;
+			port.portInfo.usbPdSupported = _lowTable.USBPDOperationSupport;
+			port.portInfo.vconOcpThresh = _lowTable.VCONNOCPCurrentThreshold;
+			port.portInfo.trySrcEn = _lowTable.TrySrcSink;
+            port.portInfo.ecInitDone = _lowTable.EcInitPeriod;
 
 			// The count must be checked before Array.Resize. The table holds only 7 PDO slots, so
 			// a larger count would pad with zeros instead of failing.
@@ -251,55 +251,55 @@ namespace SyriRel.DOMObjects
 			if (_lowTable.SinkPDOsCount > CCG_V0_MAX_PDOS)
 				throw new SyriRelExceptionToBePopedUp(Properties.Resources.ErrorInvalidSinkPdoCount);
 
-			UInt32[] tmpSourcePdo = _lowTable.SourcePDOs;
+			UInt32[] sourcePdos = _lowTable.SourcePDOs;
 			// Resize keeps the leading entries. With SourcePDOsCount = 3 the model gets slots 0 to
 			// 2, and a count of 0 gives an empty array.
-			Array.Resize(ref tmpSourcePdo, _lowTable.SourcePDOsCount);
-			tmp.portInfo.srcPdo = tmpSourcePdo;
+			Array.Resize(ref sourcePdos, _lowTable.SourcePDOsCount);
+			port.portInfo.srcPdo = sourcePdos;
 
-			UInt32[] tmpSinkPDOs = _lowTable.SinkPDOs;
-			Array.Resize(ref tmpSinkPDOs, _lowTable.SinkPDOsCount);
-			tmp.portInfo.sinkPdo = tmpSinkPDOs;
+			UInt32[] sinkPdos = _lowTable.SinkPDOs;
+			Array.Resize(ref sinkPdos, _lowTable.SinkPDOsCount);
+			port.portInfo.sinkPdo = sinkPdos;
 
 			// power protection
-			tmp.powerProtection = new CyPowerProtectionDb(); // create object
-			tmp.powerProtection.protectionEnV0 = _lowTable.ProtectionEnable;
+			port.powerProtection = new CyPowerProtectionDb(); // create object
+			port.powerProtection.protectionEnV0 = _lowTable.ProtectionEnable;
 			
 			// This layout always contains the OVP and OCP fields, so the nodes are always marked
 			// present on read.
-			tmp.powerProtection.vbusOvp.nodeExist = true;
-			tmp.powerProtection.vbusOvp.Threshold = _lowTable.OVPThresholdPercentage;
-			tmp.powerProtection.vbusOvp.DebouncePeriod = _lowTable.OVPDebouncePeriod;
+			port.powerProtection.vbusOvp.nodeExist = true;
+			port.powerProtection.vbusOvp.Threshold = _lowTable.OVPThresholdPercentage;
+			port.powerProtection.vbusOvp.DebouncePeriod = _lowTable.OVPDebouncePeriod;
 
-			tmp.powerProtection.vbusOcp.nodeExist = true;
-			tmp.powerProtection.vbusOcp.Threshold = _lowTable.OCPThresholdPercentage;
-			tmp.powerProtection.vbusOcp.DebouncePeriod = _lowTable.OCPDebouncePeriod;
-			tmp.powerProtection.vbusOcp.Offtime = _lowTable.OCPOffTime;
-			tmp.powerProtection.vbusOcp.RetryCount = _lowTable.OCPRetryCount;
-			tmp.powerProtection.vbusOcp.SamplePeriod = _lowTable.OCPSamplePeriod;
+			port.powerProtection.vbusOcp.nodeExist = true;
+			port.powerProtection.vbusOcp.Threshold = _lowTable.OCPThresholdPercentage;
+			port.powerProtection.vbusOcp.DebouncePeriod = _lowTable.OCPDebouncePeriod;
+			port.powerProtection.vbusOcp.Offtime = _lowTable.OCPOffTime;
+			port.powerProtection.vbusOcp.RetryCount = _lowTable.OCPRetryCount;
+			port.powerProtection.vbusOcp.SamplePeriod = _lowTable.OCPSamplePeriod;
 
 			// muxel info
-			tmp.muxselInfo.gpioList = _lowTable.MuxelGpioMap;
+			port.muxselInfo.gpioList = _lowTable.MuxelGpioMap;
 
 			// DPinfo
-			tmp.dpInfo = new CyDpInfoDb(); // create object
+			port.dpInfo = new CyDpInfoDb(); // create object
 
-			tmp.dpInfo.modeSupported = _lowTable.DpModesSupported;
-			tmp.dpInfo.muxControl = _lowTable.DpMuxControl;
-			tmp.dpInfo.modeTrigger = _lowTable.DpModeTrigger;
-			tmp.dpInfo.prefMode = _lowTable.DpPrefMode;
+			port.dpInfo.modeSupported = _lowTable.DpModesSupported;
+			port.dpInfo.muxControl = _lowTable.DpMuxControl;
+			port.dpInfo.modeTrigger = _lowTable.DpModeTrigger;
+			port.dpInfo.prefMode = _lowTable.DpPrefMode;
 			
 			// Billboard info
-			tmp.bbInfo = new CyBbInfoDb(); // create object
+			port.bbInfo = new CyBbInfoDb(); // create object
 
 			// The billboard fields are always present in this layout, so the node is marked
 			// present.
-			tmp.bbInfo.nodeExist = true;
-			tmp.bbInfo.bbEnable = _lowTable.BillBoardEnable;
-			tmp.bbInfo.bbHidEnable = _lowTable.BillBoardProgrammer;
-			tmp.bbInfo.bbTimeout = _lowTable.BillBoardTimeOut;
-			tmp.bbInfo.dongleModes = _lowTable.DpOperation;
-			tmp.bbInfo.bbEcPresent = _lowTable.ECPresent;
+			port.bbInfo.nodeExist = true;
+			port.bbInfo.bbEnable = _lowTable.BillBoardEnable;
+			port.bbInfo.bbHidEnable = _lowTable.BillBoardProgrammer;
+			port.bbInfo.bbTimeout = _lowTable.BillBoardTimeOut;
+			port.bbInfo.dongleModes = _lowTable.DpOperation;
+			port.bbInfo.bbEcPresent = _lowTable.ECPresent;
 			
 			// user_param
 			res.userParameter = new CyUserParameterDb(); // create object

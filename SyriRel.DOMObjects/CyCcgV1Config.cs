@@ -331,40 +331,40 @@ namespace SyriRel.DOMObjects
             // array.
             _lowTable.port = new PortConfiguration[2];
             int portIndex = 0;
-            foreach (CyPortTableDb portInfo in data.portTable)
+            foreach (CyPortTableDb portTable in data.portTable)
             {
                 _lowTable.port[portIndex].DidOffset = GetDataPointer(true);
-                _lowTable.port[portIndex].DidSize = Write1dArrayToUpperTable(portInfo.vdmInfo.didResp);
+                _lowTable.port[portIndex].DidSize = Write1dArrayToUpperTable(portTable.vdmInfo.didResp);
 
                 _lowTable.port[portIndex].SvidOffset = GetDataPointer(true);
-                _lowTable.port[portIndex].SvidSize = Write1dArrayToUpperTable(portInfo.vdmInfo.svidResp);
+                _lowTable.port[portIndex].SvidSize = Write1dArrayToUpperTable(portTable.vdmInfo.svidResp);
 
                 _lowTable.port[portIndex].DmodeOffset = GetDataPointer(true);
-                _lowTable.port[portIndex].DmodeSize = Write1dArrayToUpperTable(portInfo.vdmInfo.modeResp);
+                _lowTable.port[portIndex].DmodeSize = Write1dArrayToUpperTable(portTable.vdmInfo.modeResp);
 
                 // An empty SCEDB response writes nothing, so its offset and size stay 0 and
                 // reading back gives an empty array.
-                if (portInfo.vdmInfo.scedbResponse.Length != 0)
+                if (portTable.vdmInfo.scedbResponse.Length != 0)
                 {
                     _lowTable.port[portIndex].ExtSrcCapOffset = GetDataPointer(true);
-                    _lowTable.port[portIndex].ExtSrcCapSize = Write1dArrayToUpperTable(portInfo.vdmInfo.scedbResponse);
+                    _lowTable.port[portIndex].ExtSrcCapSize = Write1dArrayToUpperTable(portTable.vdmInfo.scedbResponse);
                 }
 
-                _lowTable.port[portIndex].RaTimeOut = portInfo.emcaInfo.raTimeout;
-                _lowTable.port[portIndex].PortRole = portInfo.portInfo.portRole;
-                _lowTable.port[portIndex].DefaultPortRole = portInfo.portInfo.dfltPortRole;
-                _lowTable.port[portIndex].TypeCCurrent = portInfo.portInfo.curLevel;
-                _lowTable.port[portIndex].SourceConnectedBattery = portInfo.portInfo.isSrcBat;
-                _lowTable.port[portIndex].SinkConnectedBattery = portInfo.portInfo.isSnkBat;
-                _lowTable.port[portIndex].USBSuspendSupport = portInfo.portInfo.sinkUsbSuspend;
-                _lowTable.port[portIndex].USBCommunicationSupport = portInfo.portInfo.sinkUsbComm;
-                _lowTable.port[portIndex].DRPToggle = portInfo.portInfo.rpRdToggle;
+                _lowTable.port[portIndex].RaTimeOut = portTable.emcaInfo.raTimeout;
+                _lowTable.port[portIndex].PortRole = portTable.portInfo.portRole;
+                _lowTable.port[portIndex].DefaultPortRole = portTable.portInfo.dfltPortRole;
+                _lowTable.port[portIndex].TypeCCurrent = portTable.portInfo.curLevel;
+                _lowTable.port[portIndex].SourceConnectedBattery = portTable.portInfo.isSrcBat;
+                _lowTable.port[portIndex].SinkConnectedBattery = portTable.portInfo.isSnkBat;
+                _lowTable.port[portIndex].USBSuspendSupport = portTable.portInfo.sinkUsbSuspend;
+                _lowTable.port[portIndex].USBCommunicationSupport = portTable.portInfo.sinkUsbComm;
+                _lowTable.port[portIndex].DRPToggle = portTable.portInfo.rpRdToggle;
                 // Add source PDO array.
                 try
                 {
                     // A null PDO array is saved as count 0 and mask 0 instead of failing the save.
-                    _lowTable.port[portIndex].SourcePDOsCount = (byte)portInfo.portInfo.srcPdo.Length;
-                    _lowTable.port[portIndex].DefaultSourcePDOMask = portInfo.portInfo.defaultSrcPdoMask;
+                    _lowTable.port[portIndex].SourcePDOsCount = (byte)portTable.portInfo.srcPdo.Length;
+                    _lowTable.port[portIndex].DefaultSourcePDOMask = portTable.portInfo.defaultSrcPdoMask;
                 }
                 catch (System.NullReferenceException)
                 {
@@ -375,8 +375,8 @@ namespace SyriRel.DOMObjects
                 // Add sink PDO array.
                 try
                 {
-                    _lowTable.port[portIndex].SinkPDOsCount = (byte)portInfo.portInfo.sinkPdo.Length;
-                    _lowTable.port[portIndex].DefaultSinkPDOMask = portInfo.portInfo.defaultSinkPdoMask;
+                    _lowTable.port[portIndex].SinkPDOsCount = (byte)portTable.portInfo.sinkPdo.Length;
+                    _lowTable.port[portIndex].DefaultSinkPDOMask = portTable.portInfo.defaultSinkPdoMask;
                 }
                 catch (System.NullReferenceException)
                 {
@@ -384,20 +384,20 @@ namespace SyriRel.DOMObjects
                     _lowTable.port[portIndex].DefaultSinkPDOMask = 0;
                 }
 
-                _lowTable.port[portIndex].RpSupported = portInfo.portInfo.rpSupported;
-                _lowTable.port[portIndex].USBPDOperationSupport = portInfo.portInfo.usbPdSupported;
-                _lowTable.port[portIndex].TrySrcEnable = portInfo.portInfo.trySrcEn;
-                _lowTable.port[portIndex].CableDiscoveryEnable = portInfo.portInfo.cableDiscEn;
-                _lowTable.port[portIndex].DeadBatterySupport = portInfo.portInfo.deadBatEn;
-                _lowTable.port[portIndex].PdErrorRecoverySupport = portInfo.portInfo.errRecovEn;
-                _lowTable.port[portIndex].PdPortDisable = portInfo.portInfo.portDisable;
-                _lowTable.port[portIndex].FrsEnable = portInfo.portInfo.frsEnable;
-                _lowTable.port[portIndex].SwapResponse = portInfo.portInfo.swapResponses;
+                _lowTable.port[portIndex].RpSupported = portTable.portInfo.rpSupported;
+                _lowTable.port[portIndex].USBPDOperationSupport = portTable.portInfo.usbPdSupported;
+                _lowTable.port[portIndex].TrySrcEnable = portTable.portInfo.trySrcEn;
+                _lowTable.port[portIndex].CableDiscoveryEnable = portTable.portInfo.cableDiscEn;
+                _lowTable.port[portIndex].DeadBatterySupport = portTable.portInfo.deadBatEn;
+                _lowTable.port[portIndex].PdErrorRecoverySupport = portTable.portInfo.errRecovEn;
+                _lowTable.port[portIndex].PdPortDisable = portTable.portInfo.portDisable;
+                _lowTable.port[portIndex].FrsEnable = portTable.portInfo.frsEnable;
+                _lowTable.port[portIndex].SwapResponse = portTable.portInfo.swapResponses;
                 // The array is sized to the fixed seven slots. The model's PDOs fill it from index
                 // 0 and the remaining slots stay zero. If there are more than seven entries,
                 // CopyTo throws, and that exception is not caught here.
                 _lowTable.port[portIndex].SourcePDOs = new uint[7];
-                try { portInfo.portInfo.srcPdo.CopyTo(_lowTable.port[portIndex].SourcePDOs, 0); }
+                try { portTable.portInfo.srcPdo.CopyTo(_lowTable.port[portIndex].SourcePDOs, 0); }
                 catch (System.NullReferenceException) { }
                 _lowTable.port[portIndex].SinkPDOs = new uint[7];
                 // If sinkPdo is null, the copy stops before sinkMinMaxCurrent, and both arrays are
@@ -405,66 +405,66 @@ namespace SyriRel.DOMObjects
                 _lowTable.port[portIndex].SinkMinMaxCurrent = new ushort[7];
                 try
                 {
-                    portInfo.portInfo.sinkPdo.CopyTo(_lowTable.port[portIndex].SinkPDOs, 0);
-                    portInfo.portInfo.sinkMinMaxCurrent.CopyTo(_lowTable.port[portIndex].SinkMinMaxCurrent, 0);
+                    portTable.portInfo.sinkPdo.CopyTo(_lowTable.port[portIndex].SinkPDOs, 0);
+                    portTable.portInfo.sinkMinMaxCurrent.CopyTo(_lowTable.port[portIndex].SinkMinMaxCurrent, 0);
                 }
                 catch (System.NullReferenceException) { }
 
-                _lowTable.port[portIndex].ProtectionEnable = portInfo.powerProtection.protectionEnV0;
-                _lowTable.port[portIndex].OVPThresholdPercentage = portInfo.powerProtection.vbusOvp.Threshold;
-                _lowTable.port[portIndex].OVPDebouncePeriod = portInfo.powerProtection.vbusOvp.DebouncePeriod;
-                _lowTable.port[portIndex].OCPThresholdPercentage = portInfo.powerProtection.vbusOcp.Threshold;
-                _lowTable.port[portIndex].OCPDebouncePeriod = portInfo.powerProtection.vbusOcp.DebouncePeriod;
-                _lowTable.port[portIndex].OCPOffTime = portInfo.powerProtection.vbusOcp.Offtime;
-                _lowTable.port[portIndex].OCPRetryCount = portInfo.powerProtection.vbusOcp.RetryCount;
-                _lowTable.port[portIndex].OCPSamplePeriod = portInfo.powerProtection.vbusOcp.SamplePeriod;
+                _lowTable.port[portIndex].ProtectionEnable = portTable.powerProtection.protectionEnV0;
+                _lowTable.port[portIndex].OVPThresholdPercentage = portTable.powerProtection.vbusOvp.Threshold;
+                _lowTable.port[portIndex].OVPDebouncePeriod = portTable.powerProtection.vbusOvp.DebouncePeriod;
+                _lowTable.port[portIndex].OCPThresholdPercentage = portTable.powerProtection.vbusOcp.Threshold;
+                _lowTable.port[portIndex].OCPDebouncePeriod = portTable.powerProtection.vbusOcp.DebouncePeriod;
+                _lowTable.port[portIndex].OCPOffTime = portTable.powerProtection.vbusOcp.Offtime;
+                _lowTable.port[portIndex].OCPRetryCount = portTable.powerProtection.vbusOcp.RetryCount;
+                _lowTable.port[portIndex].OCPSamplePeriod = portTable.powerProtection.vbusOcp.SamplePeriod;
 
-                _lowTable.port[portIndex].MuxelGpioMap = portInfo.muxselInfo.gpioList;
+                _lowTable.port[portIndex].MuxelGpioMap = portTable.muxselInfo.gpioList;
 
-                _lowTable.port[portIndex].DpModesSupported = portInfo.dpInfo.modeSupported;
-                _lowTable.port[portIndex].DpMuxControl = portInfo.dpInfo.muxControl;
-                _lowTable.port[portIndex].DpModeTrigger = portInfo.dpInfo.modeTrigger;
-                _lowTable.port[portIndex].DpOperation = portInfo.dpInfo.Oper;
-                _lowTable.port[portIndex].DpPrefMode = portInfo.dpInfo.prefMode;
+                _lowTable.port[portIndex].DpModesSupported = portTable.dpInfo.modeSupported;
+                _lowTable.port[portIndex].DpMuxControl = portTable.dpInfo.muxControl;
+                _lowTable.port[portIndex].DpModeTrigger = portTable.dpInfo.modeTrigger;
+                _lowTable.port[portIndex].DpOperation = portTable.dpInfo.Oper;
+                _lowTable.port[portIndex].DpPrefMode = portTable.dpInfo.prefMode;
 
-                _lowTable.port[portIndex].BillBoardEnable = portInfo.bbInfo.bbEnable;
+                _lowTable.port[portIndex].BillBoardEnable = portTable.bbInfo.bbEnable;
                 // Any nonzero billboard mode stores the basic billboard settings. Only mode 2 also
                 // writes the descriptor and string blocks below.
-                if (portInfo.bbInfo.bbEnable != 0)
+                if (portTable.bbInfo.bbEnable != 0)
                 {
-                    _lowTable.port[portIndex].BillboardAlwaysOn = portInfo.bbInfo.bbAlwaysOn;
-                    _lowTable.port[portIndex].BillBoardProgrammer = portInfo.bbInfo.bbHidEnable;
-                    _lowTable.port[portIndex].BillBoardTimeOut = portInfo.bbInfo.bbTimeout;
-                    _lowTable.port[portIndex].ECPresent = portInfo.bbInfo.bbEcPresent;
+                    _lowTable.port[portIndex].BillboardAlwaysOn = portTable.bbInfo.bbAlwaysOn;
+                    _lowTable.port[portIndex].BillBoardProgrammer = portTable.bbInfo.bbHidEnable;
+                    _lowTable.port[portIndex].BillBoardTimeOut = portTable.bbInfo.bbTimeout;
+                    _lowTable.port[portIndex].ECPresent = portTable.bbInfo.bbEcPresent;
                 }
-                if (portInfo.bbInfo.bbEnable == 2)
+                if (portTable.bbInfo.bbEnable == 2)
                 {
-                    _lowTable.port[portIndex].BillboardBusPower = portInfo.bbInfo.bbBusPower;
+                    _lowTable.port[portIndex].BillboardBusPower = portTable.bbInfo.bbBusPower;
                     // When a container ID is supplied, 0 is stored. An empty container ID stores
                     // 1. The read path maps these two values back.
-                    _lowTable.port[portIndex].BillboardUniqueIDGeneration = (byte)((portInfo.bbInfo.bbContainerId.Length != 0) ? 0 : 1);
+                    _lowTable.port[portIndex].BillboardUniqueIDGeneration = (byte)((portTable.bbInfo.bbContainerId.Length != 0) ? 0 : 1);
                     _lowTable.port[portIndex].BOSdescriptorOffset = GetDataPointer(true);
                     byte[] partTable = new byte[0];
-                    portInfo.bbInfo.AppendBosDescriptor(ref partTable, false);
+                    portTable.bbInfo.AppendBosDescriptor(ref partTable, false);
                     Write1dArrayToUpperTable(partTable);
                     _lowTable.port[portIndex].MfgStrOffset = GetDataPointer(true);
                     partTable = new byte[0];
-                    CyBbInfoDb.AppendStringDescriptors(ref partTable, portInfo.bbInfo.bbMfgString);
+                    CyBbInfoDb.AppendStringDescriptors(ref partTable, portTable.bbInfo.bbMfgString);
                     Write1dArrayToUpperTable(partTable);
                     _lowTable.port[portIndex].ProductStrOffset = GetDataPointer(true);
                     partTable = new byte[0];
-                    CyBbInfoDb.AppendStringDescriptors(ref partTable, portInfo.bbInfo.bbProdString);
+                    CyBbInfoDb.AppendStringDescriptors(ref partTable, portTable.bbInfo.bbProdString);
                     Write1dArrayToUpperTable(partTable);
                     // The serial offset field also carries two sentinel values. 0xFFFF means a
                     // unique serial is used, and 0 means there is no serial string. Any other
                     // value is a real offset.
-                    if (portInfo.bbInfo.bbUniqueSerial != 0)
+                    if (portTable.bbInfo.bbUniqueSerial != 0)
                     {
                         _lowTable.port[portIndex].SerialStrOffset = 0xFFFF;
                     }
                     else
                     {
-                        if (portInfo.bbInfo.bbSerialString == "")
+                        if (portTable.bbInfo.bbSerialString == "")
                         {
                             _lowTable.port[portIndex].SerialStrOffset = 0x0;
                         }
@@ -472,35 +472,35 @@ namespace SyriRel.DOMObjects
                         {
                             _lowTable.port[portIndex].SerialStrOffset = GetDataPointer(true);
                             partTable = new byte[0];
-                            CyBbInfoDb.AppendStringDescriptors(ref partTable, portInfo.bbInfo.bbSerialString);
+                            CyBbInfoDb.AppendStringDescriptors(ref partTable, portTable.bbInfo.bbSerialString);
                             Write1dArrayToUpperTable(partTable);
                         }
                     }
                     _lowTable.port[portIndex].ConfigStrOffset = GetDataPointer(true);
                     partTable = new byte[0];
-                    CyBbInfoDb.AppendStringDescriptors(ref partTable, portInfo.bbInfo.bbConfigString);
+                    CyBbInfoDb.AppendStringDescriptors(ref partTable, portTable.bbInfo.bbConfigString);
                     Write1dArrayToUpperTable(partTable);
                     _lowTable.port[portIndex].InterfaceStrOffset = GetDataPointer(true);
                     partTable = new byte[0];
-                    CyBbInfoDb.AppendStringDescriptors(ref partTable, portInfo.bbInfo.bbBillboardInfString);
+                    CyBbInfoDb.AppendStringDescriptors(ref partTable, portTable.bbInfo.bbBillboardInfString);
                     Write1dArrayToUpperTable(partTable);
                     _lowTable.port[portIndex].HIDinterfaceStrOffset = GetDataPointer(true);
                     partTable = new byte[0];
-                    CyBbInfoDb.AppendStringDescriptors(ref partTable, portInfo.bbInfo.bbHidInfString);
+                    CyBbInfoDb.AppendStringDescriptors(ref partTable, portTable.bbInfo.bbHidInfString);
                     Write1dArrayToUpperTable(partTable);
                     _lowTable.port[portIndex].InfoStrOffset = GetDataPointer(true);
                     partTable = new byte[0];
-                    CyBbInfoDb.AppendStringDescriptors(ref partTable, portInfo.bbInfo.bbAdditionalUrlString);
+                    CyBbInfoDb.AppendStringDescriptors(ref partTable, portTable.bbInfo.bbAdditionalUrlString);
                     Write1dArrayToUpperTable(partTable);
                     // Slots for modes that are not present stay 0, which the reader treats as the
                     // end of the list. More than eight alternate strings would overrun this array.
                     _lowTable.port[portIndex].ModeStrOffset = new ushort[8];
                     int index = 0;
-                    foreach (string str in portInfo.bbInfo.altStringArray)
+                    foreach (string str in portTable.bbInfo.altStringArray)
                     {
                         _lowTable.port[portIndex].ModeStrOffset[index] = GetDataPointer(true);
                         partTable = new byte[0];
-                        CyBbInfoDb.AppendStringDescriptors(ref partTable, portInfo.bbInfo.altStringArray[index]);
+                        CyBbInfoDb.AppendStringDescriptors(ref partTable, portTable.bbInfo.altStringArray[index]);
                         Write1dArrayToUpperTable(partTable);
                         ++index;
                     }
@@ -560,19 +560,19 @@ namespace SyriRel.DOMObjects
                 portData.portInfo.portDisable = portConfig.PdPortDisable;
                 portData.portInfo.frsEnable = portConfig.FrsEnable;
                 portData.portInfo.swapResponses = portConfig.SwapResponse;
-                uint[] tempArray = portConfig.SourcePDOs;
+                uint[] sourcePdos = portConfig.SourcePDOs;
                 // Only the first SourcePDOsCount entries are meaningful. Resize drops the
                 // zero-filled tail of the fixed seven slots.
-                System.Array.Resize(ref tempArray, (int)portConfig.SourcePDOsCount);
-                portData.portInfo.srcPdo = tempArray;
-                uint[] tempArray1 = portConfig.SinkPDOs;
-                System.Array.Resize(ref tempArray1, (int)portConfig.SinkPDOsCount);
-                portData.portInfo.sinkPdo = tempArray1;
-                ushort[] tempArray2 = portConfig.SinkMinMaxCurrent;
+                System.Array.Resize(ref sourcePdos, (int)portConfig.SourcePDOsCount);
+                portData.portInfo.srcPdo = sourcePdos;
+                uint[] sinkPdos = portConfig.SinkPDOs;
+                System.Array.Resize(ref sinkPdos, (int)portConfig.SinkPDOsCount);
+                portData.portInfo.sinkPdo = sinkPdos;
+                ushort[] sinkMinMaxCurrent = portConfig.SinkMinMaxCurrent;
                 // This is trimmed by the sink PDO count because the current limits pair one-to-one
                 // with the sink PDOs.
-                System.Array.Resize(ref tempArray2, (int)portConfig.SinkPDOsCount);
-                portData.portInfo.sinkMinMaxCurrent = tempArray2;
+                System.Array.Resize(ref sinkMinMaxCurrent, (int)portConfig.SinkPDOsCount);
+                portData.portInfo.sinkMinMaxCurrent = sinkMinMaxCurrent;
                 portData.powerProtection = new CyPowerProtectionDb();
                 portData.powerProtection.nodeExist = true;
                 portData.powerProtection.vbusOvp.nodeExist = true;

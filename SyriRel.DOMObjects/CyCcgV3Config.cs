@@ -82,68 +82,68 @@ namespace SyriRel.DOMObjects
             _lowTable.FlashingVid = data.devParam.flashingVid;
             _lowTable.FlashingMode = data.devParam.flashingMode;
 
-            CyPortTableDb po = data.portTable[0];
+            CyPortTableDb port = data.portTable[0];
 
             // Each Offset is taken from GetDataPointer before the matching write, so it points at
             // where that block starts. The write's return value becomes the Size. Changing the
             // order of these pairs moves the blocks in the output.
             _lowTable.DidOffset = GetDataPointer(true);
-            _lowTable.DidSize = Write1dArrayToUpperTable(po.vdmInfo.didResp);
+            _lowTable.DidSize = Write1dArrayToUpperTable(port.vdmInfo.didResp);
 
             _lowTable.SvidOffset = GetDataPointer(true);
-            _lowTable.SvidSize = Write1dArrayToUpperTable(po.vdmInfo.svidResp);
+            _lowTable.SvidSize = Write1dArrayToUpperTable(port.vdmInfo.svidResp);
 
             _lowTable.DmodeOffset = GetDataPointer(true);
-            _lowTable.DmodeSize = Write1dArrayToUpperTable(po.vdmInfo.modeResp);
+            _lowTable.DmodeSize = Write1dArrayToUpperTable(port.vdmInfo.modeResp);
 
-            _lowTable.RaTimeOut = po.emcaInfo.raTimeout;
+            _lowTable.RaTimeOut = port.emcaInfo.raTimeout;
 
             // PortType and PortRole both receive portRole, and the two Default fields both receive
             // dfltPortRole. ConvertToDataBase reads back only PortRole and DefaultPortRole.
-            _lowTable.PortType = po.portInfo.portRole;
-            _lowTable.DefaultPortType = po.portInfo.dfltPortRole;
-            _lowTable.PortRole = po.portInfo.portRole;
-            _lowTable.DefaultPortRole = po.portInfo.dfltPortRole;
-            _lowTable.TypeCCurrent = po.portInfo.curLevel;
+            _lowTable.PortType = port.portInfo.portRole;
+            _lowTable.DefaultPortType = port.portInfo.dfltPortRole;
+            _lowTable.PortRole = port.portInfo.portRole;
+            _lowTable.DefaultPortRole = port.portInfo.dfltPortRole;
+            _lowTable.TypeCCurrent = port.portInfo.curLevel;
 
-            _lowTable.SourceConnectedBattery = po.portInfo.isSrcBat;
-            _lowTable.SinkConnectedBattery = po.portInfo.isSnkBat;
-            _lowTable.GiveBackFlag = po.portInfo.sinkGiveBack;
-            _lowTable.MinimumOperatingCurrent = po.portInfo.minOpCurPower;
-            _lowTable.USBSuspendSupport = po.portInfo.sinkUsbSuspend;
-            _lowTable.USBCommunicationSupport = po.portInfo.sinkUsbComm;
+            _lowTable.SourceConnectedBattery = port.portInfo.isSrcBat;
+            _lowTable.SinkConnectedBattery = port.portInfo.isSnkBat;
+            _lowTable.GiveBackFlag = port.portInfo.sinkGiveBack;
+            _lowTable.MinimumOperatingCurrent = port.portInfo.minOpCurPower;
+            _lowTable.USBSuspendSupport = port.portInfo.sinkUsbSuspend;
+            _lowTable.USBCommunicationSupport = port.portInfo.sinkUsbComm;
 
-            _lowTable.SwapResponse = po.portInfo.swapResponses;
-            _lowTable.DRPToggle = po.portInfo.rpRdToggle;
+            _lowTable.SwapResponse = port.portInfo.swapResponses;
+            _lowTable.DRPToggle = port.portInfo.rpRdToggle;
 
-            _lowTable.EcInitPeriod = po.portInfo.ecInitDone;
+            _lowTable.EcInitPeriod = port.portInfo.ecInitDone;
 
-            _lowTable.DefaultSourcePDOMask = po.portInfo.defaultSrcPdoMask;
+            _lowTable.DefaultSourcePDOMask = port.portInfo.defaultSrcPdoMask;
             // A null srcPdo array gives a count of 0 rather than an exception. The count is stored
             // as a byte.
             try
             {
-                _lowTable.SourcePDOsCount = (byte)po.portInfo.srcPdo.Length;
+                _lowTable.SourcePDOsCount = (byte)port.portInfo.srcPdo.Length;
             }
             catch (NullReferenceException)
             {
                 _lowTable.SourcePDOsCount = 0;
             }
 
-            _lowTable.DefaultSinkPDOMask = po.portInfo.defaultSinkPdoMask;
+            _lowTable.DefaultSinkPDOMask = port.portInfo.defaultSinkPdoMask;
             try
             {
-                _lowTable.SinkPDOsCount = (byte)po.portInfo.sinkPdo.Length;
+                _lowTable.SinkPDOsCount = (byte)port.portInfo.sinkPdo.Length;
             }
             catch (NullReferenceException)
             {
                 _lowTable.SinkPDOsCount = 0;
             }
 
-            _lowTable.RpSupported = po.portInfo.rpSupported;
-            _lowTable.USBPDOperationSupport = po.portInfo.usbPdSupported;
-            _lowTable.VCONNOCPCurrentThreshold = po.portInfo.vconOcpThresh;
-            _lowTable.TrySrcSink = po.portInfo.trySrcEn;
+            _lowTable.RpSupported = port.portInfo.rpSupported;
+            _lowTable.USBPDOperationSupport = port.portInfo.usbPdSupported;
+            _lowTable.VCONNOCPCurrentThreshold = port.portInfo.vconOcpThresh;
+            _lowTable.TrySrcSink = port.portInfo.trySrcEn;
 
             // Always a fresh 7-element array, matching the marshalled SizeConst. Unused slots stay
             // 0, and an input longer than 7 makes CopyTo throw ArgumentException, which is not
@@ -151,7 +151,7 @@ namespace SyriRel.DOMObjects
             _lowTable.SourcePDOs = new uint[7];
             try
             {
-                po.portInfo.srcPdo.CopyTo(_lowTable.SourcePDOs, 0);
+                port.portInfo.srcPdo.CopyTo(_lowTable.SourcePDOs, 0);
             }
             catch(NullReferenceException){}
 
@@ -161,51 +161,51 @@ namespace SyriRel.DOMObjects
             // and both arrays stay all zero.
             try
             {
-                po.portInfo.sinkPdo.CopyTo(_lowTable.SinkPDOs, 0);
-                po.portInfo.sinkMinMaxCurrent.CopyTo(_lowTable.SinkMinMaxCurrent, 0);
+                port.portInfo.sinkPdo.CopyTo(_lowTable.SinkPDOs, 0);
+                port.portInfo.sinkMinMaxCurrent.CopyTo(_lowTable.SinkMinMaxCurrent, 0);
             }
             catch (NullReferenceException) { }
 
-            _lowTable.ProtectionEnable = po.powerProtection.protectionEnV0;
-            if (po.powerProtection.vbusOvp.nodeExist)
+            _lowTable.ProtectionEnable = port.powerProtection.protectionEnV0;
+            if (port.powerProtection.vbusOvp.nodeExist)
             {
-                _lowTable.OVPThresholdPercentage = po.powerProtection.vbusOvp.Threshold;
-                _lowTable.OVPDebouncePeriod = po.powerProtection.vbusOvp.DebouncePeriod;
+                _lowTable.OVPThresholdPercentage = port.powerProtection.vbusOvp.Threshold;
+                _lowTable.OVPDebouncePeriod = port.powerProtection.vbusOvp.DebouncePeriod;
             }
-            if (po.powerProtection.vbusOcp.nodeExist)
+            if (port.powerProtection.vbusOcp.nodeExist)
             {
-                _lowTable.OCPSamplePeriod = po.powerProtection.vbusOcp.SamplePeriod;
-                _lowTable.OCPSampleCount = po.powerProtection.vbusOcp.SampleCount;
-                _lowTable.OCPOffTime = po.powerProtection.vbusOcp.Offtime;
-                _lowTable.OCPRetryCount = po.powerProtection.vbusOcp.RetryCount;
+                _lowTable.OCPSamplePeriod = port.powerProtection.vbusOcp.SamplePeriod;
+                _lowTable.OCPSampleCount = port.powerProtection.vbusOcp.SampleCount;
+                _lowTable.OCPOffTime = port.powerProtection.vbusOcp.Offtime;
+                _lowTable.OCPRetryCount = port.powerProtection.vbusOcp.RetryCount;
             }
-            if (po.powerProtection.vbusUvp.nodeExist)
+            if (port.powerProtection.vbusUvp.nodeExist)
             {
-                _lowTable.UVPThresholdPercentage = po.powerProtection.vbusUvp.Threshold;
-                _lowTable.UVPDebouncePeriod = po.powerProtection.vbusUvp.DebouncePeriod;
-                _lowTable.UVPTimerPeriod = po.powerProtection.vbusUvp.TimerPeriod;
+                _lowTable.UVPThresholdPercentage = port.powerProtection.vbusUvp.Threshold;
+                _lowTable.UVPDebouncePeriod = port.powerProtection.vbusUvp.DebouncePeriod;
+                _lowTable.UVPTimerPeriod = port.powerProtection.vbusUvp.TimerPeriod;
             }
-            if (po.powerProtection.otp.nodeExist)
+            if (port.powerProtection.otp.nodeExist)
             {
-                _lowTable.OTPSamplePeriod = po.powerProtection.otp.SamplePeriod;
-                _lowTable.OTPSampleCount = po.powerProtection.otp.SampleCount;
-                _lowTable.OTPOffTime = po.powerProtection.otp.Offtime;
-                _lowTable.OTPRetryCount = po.powerProtection.otp.RetryCount;
+                _lowTable.OTPSamplePeriod = port.powerProtection.otp.SamplePeriod;
+                _lowTable.OTPSampleCount = port.powerProtection.otp.SampleCount;
+                _lowTable.OTPOffTime = port.powerProtection.otp.Offtime;
+                _lowTable.OTPRetryCount = port.powerProtection.otp.RetryCount;
             }
-            _lowTable.MuxelGpioMap = po.muxselInfo.gpioList;
+            _lowTable.MuxelGpioMap = port.muxselInfo.gpioList;
 
-            _lowTable.DpModesSupported = po.dpInfo.modeSupported;
-            _lowTable.DpMuxControl = po.dpInfo.muxControl;
-            _lowTable.DpModeTrigger = po.dpInfo.modeTrigger;
-            _lowTable.DpPrefMode = po.dpInfo.prefMode;
+            _lowTable.DpModesSupported = port.dpInfo.modeSupported;
+            _lowTable.DpMuxControl = port.dpInfo.muxControl;
+            _lowTable.DpModeTrigger = port.dpInfo.modeTrigger;
+            _lowTable.DpPrefMode = port.dpInfo.prefMode;
 
-            if (po.bbInfo.nodeExist)
+            if (port.bbInfo.nodeExist)
             {
-                _lowTable.BillBoardEnable = po.bbInfo.bbEnable;
-                _lowTable.BillBoardProgrammer = po.bbInfo.bbHidEnable;
-                _lowTable.BillBoardTimeOut = po.bbInfo.bbTimeout;
-                _lowTable.DpOperation = po.bbInfo.dongleModes;
-                _lowTable.ECPresent = po.bbInfo.bbEcPresent;
+                _lowTable.BillBoardEnable = port.bbInfo.bbEnable;
+                _lowTable.BillBoardProgrammer = port.bbInfo.bbHidEnable;
+                _lowTable.BillBoardTimeOut = port.bbInfo.bbTimeout;
+                _lowTable.DpOperation = port.bbInfo.dongleModes;
+                _lowTable.ECPresent = port.bbInfo.bbEcPresent;
             }
 
             // The manufacturer block is always appended, even when empty.
@@ -214,10 +214,10 @@ namespace SyriRel.DOMObjects
 
             // The extended source capability block is appended only when non-empty. Otherwise
             // ExtSrcCapOffset and ExtSrcCapSize keep their previous values.
-            if (po.vdmInfo.scedbResponse.Length != 0)
+            if (port.vdmInfo.scedbResponse.Length != 0)
             {
                 _lowTable.ExtSrcCapOffset = GetDataPointer(true);
-                _lowTable.ExtSrcCapSize = Write1dArrayToUpperTable(po.vdmInfo.scedbResponse);
+                _lowTable.ExtSrcCapSize = Write1dArrayToUpperTable(port.vdmInfo.scedbResponse);
             }
             _userParam = data.userParameter.parameter;
         }
@@ -237,34 +237,34 @@ namespace SyriRel.DOMObjects
             data.devParam.flashingVid = _lowTable.FlashingVid;
             data.devParam.flashingMode = _lowTable.FlashingMode;
 
-            CyPortTableDb po = data.portTable[0];
+            CyPortTableDb port = data.portTable[0];
 
-            po.vdmInfo = new CyVdmInfoDb();
-            po.vdmInfo.didResp = ReadByteArray(_lowTable.DidOffset, _lowTable.DidSize);
-            po.vdmInfo.svidResp = ReadByteArray(_lowTable.SvidOffset, _lowTable.SvidSize);
-            po.vdmInfo.modeResp = ReadByteArray(_lowTable.DmodeOffset, _lowTable.DmodeSize);
-            po.emcaInfo.raTimeout = _lowTable.RaTimeOut;
+            port.vdmInfo = new CyVdmInfoDb();
+            port.vdmInfo.didResp = ReadByteArray(_lowTable.DidOffset, _lowTable.DidSize);
+            port.vdmInfo.svidResp = ReadByteArray(_lowTable.SvidOffset, _lowTable.SvidSize);
+            port.vdmInfo.modeResp = ReadByteArray(_lowTable.DmodeOffset, _lowTable.DmodeSize);
+            port.emcaInfo.raTimeout = _lowTable.RaTimeOut;
 
-            po.portInfo = new CyPortInfoDb();
-            po.portInfo.portRole = _lowTable.PortRole;
-            po.portInfo.dfltPortRole = _lowTable.DefaultPortRole;
-            po.portInfo.curLevel = _lowTable.TypeCCurrent;
-            po.portInfo.isSrcBat = _lowTable.SourceConnectedBattery;
-            po.portInfo.isSnkBat = _lowTable.SinkConnectedBattery;
-            po.portInfo.sinkGiveBack = _lowTable.GiveBackFlag;
-            po.portInfo.minOpCurPower = _lowTable.MinimumOperatingCurrent;
-            po.portInfo.sinkUsbSuspend = _lowTable.USBSuspendSupport;
-            po.portInfo.sinkUsbComm = _lowTable.USBCommunicationSupport;
-            po.portInfo.swapResponses = _lowTable.SwapResponse;
-            po.portInfo.rpRdToggle = _lowTable.DRPToggle;
+            port.portInfo = new CyPortInfoDb();
+            port.portInfo.portRole = _lowTable.PortRole;
+            port.portInfo.dfltPortRole = _lowTable.DefaultPortRole;
+            port.portInfo.curLevel = _lowTable.TypeCCurrent;
+            port.portInfo.isSrcBat = _lowTable.SourceConnectedBattery;
+            port.portInfo.isSnkBat = _lowTable.SinkConnectedBattery;
+            port.portInfo.sinkGiveBack = _lowTable.GiveBackFlag;
+            port.portInfo.minOpCurPower = _lowTable.MinimumOperatingCurrent;
+            port.portInfo.sinkUsbSuspend = _lowTable.USBSuspendSupport;
+            port.portInfo.sinkUsbComm = _lowTable.USBCommunicationSupport;
+            port.portInfo.swapResponses = _lowTable.SwapResponse;
+            port.portInfo.rpRdToggle = _lowTable.DRPToggle;
 
-            po.portInfo.defaultSrcPdoMask = _lowTable.DefaultSourcePDOMask;
-            po.portInfo.defaultSinkPdoMask = _lowTable.DefaultSinkPDOMask;
-            po.portInfo.rpSupported = _lowTable.RpSupported;
-            po.portInfo.usbPdSupported = _lowTable.USBPDOperationSupport;
-            po.portInfo.vconOcpThresh = _lowTable.VCONNOCPCurrentThreshold;
-            po.portInfo.trySrcEn = _lowTable.TrySrcSink;
-            po.portInfo.ecInitDone = _lowTable.EcInitPeriod;
+            port.portInfo.defaultSrcPdoMask = _lowTable.DefaultSourcePDOMask;
+            port.portInfo.defaultSinkPdoMask = _lowTable.DefaultSinkPDOMask;
+            port.portInfo.rpSupported = _lowTable.RpSupported;
+            port.portInfo.usbPdSupported = _lowTable.USBPDOperationSupport;
+            port.portInfo.vconOcpThresh = _lowTable.VCONNOCPCurrentThreshold;
+            port.portInfo.trySrcEn = _lowTable.TrySrcSink;
+            port.portInfo.ecInitDone = _lowTable.EcInitPeriod;
 
             // Counts above 7 are rejected because the PDO arrays hold exactly 7 entries.
             // Array.Resize would otherwise pad them with zeros instead of failing.
@@ -278,67 +278,67 @@ namespace SyriRel.DOMObjects
             }
             // Truncates the fixed 7-entry array to the stored count. For example, a count of 3
             // keeps entries 0 to 2, and a count of 0 gives an empty array.
-            uint[] ts = _lowTable.SourcePDOs;
-            Array.Resize(ref ts, _lowTable.SourcePDOsCount);
-            po.portInfo.srcPdo = ts;
-            uint[] ts1 = _lowTable.SinkPDOs;
-            Array.Resize(ref ts1, _lowTable.SinkPDOsCount);
-            po.portInfo.sinkPdo = ts1;
+            uint[] sourcePdos = _lowTable.SourcePDOs;
+            Array.Resize(ref sourcePdos, _lowTable.SourcePDOsCount);
+            port.portInfo.srcPdo = sourcePdos;
+            uint[] sinkPdos = _lowTable.SinkPDOs;
+            Array.Resize(ref sinkPdos, _lowTable.SinkPDOsCount);
+            port.portInfo.sinkPdo = sinkPdos;
             // Sink min/max currents are paired with sink PDOs, so they are cut to SinkPDOsCount as
             // well.
-            ushort[] ts2 = _lowTable.SinkMinMaxCurrent;
-            Array.Resize(ref ts2, _lowTable.SinkPDOsCount);
-            po.portInfo.sinkMinMaxCurrent = ts2;
+            ushort[] sinkMinMaxCurrent = _lowTable.SinkMinMaxCurrent;
+            Array.Resize(ref sinkMinMaxCurrent, _lowTable.SinkPDOsCount);
+            port.portInfo.sinkMinMaxCurrent = sinkMinMaxCurrent;
 
-            po.powerProtection = new CyPowerProtectionDb();
-            po.powerProtection.protectionEnV0 = _lowTable.ProtectionEnable;
+            port.powerProtection = new CyPowerProtectionDb();
+            port.powerProtection.protectionEnV0 = _lowTable.ProtectionEnable;
 
-            po.powerProtection.vbusOvp.nodeExist = true;
-            po.powerProtection.vbusOvp.Threshold = _lowTable.OVPThresholdPercentage;
-            po.powerProtection.vbusOvp.DebouncePeriod = _lowTable.OVPDebouncePeriod;
+            port.powerProtection.vbusOvp.nodeExist = true;
+            port.powerProtection.vbusOvp.Threshold = _lowTable.OVPThresholdPercentage;
+            port.powerProtection.vbusOvp.DebouncePeriod = _lowTable.OVPDebouncePeriod;
 
-            po.powerProtection.vbusOcp.nodeExist = true;
-            po.powerProtection.vbusOcp.SamplePeriod = _lowTable.OCPSamplePeriod;
-            po.powerProtection.vbusOcp.SampleCount = _lowTable.OCPSampleCount;
-            po.powerProtection.vbusOcp.Offtime = _lowTable.OCPOffTime;
-            po.powerProtection.vbusOcp.RetryCount = _lowTable.OCPRetryCount;
+            port.powerProtection.vbusOcp.nodeExist = true;
+            port.powerProtection.vbusOcp.SamplePeriod = _lowTable.OCPSamplePeriod;
+            port.powerProtection.vbusOcp.SampleCount = _lowTable.OCPSampleCount;
+            port.powerProtection.vbusOcp.Offtime = _lowTable.OCPOffTime;
+            port.powerProtection.vbusOcp.RetryCount = _lowTable.OCPRetryCount;
 
-            po.powerProtection.vbusUvp.nodeExist = true;
-            po.powerProtection.vbusUvp.Threshold = _lowTable.UVPThresholdPercentage;
-            po.powerProtection.vbusUvp.DebouncePeriod = _lowTable.UVPDebouncePeriod;
-            po.powerProtection.vbusUvp.TimerPeriod = _lowTable.UVPTimerPeriod;
+            port.powerProtection.vbusUvp.nodeExist = true;
+            port.powerProtection.vbusUvp.Threshold = _lowTable.UVPThresholdPercentage;
+            port.powerProtection.vbusUvp.DebouncePeriod = _lowTable.UVPDebouncePeriod;
+            port.powerProtection.vbusUvp.TimerPeriod = _lowTable.UVPTimerPeriod;
 
-            po.powerProtection.otp.nodeExist = true;
-            po.powerProtection.otp.SamplePeriod = _lowTable.OTPSamplePeriod;
-            po.powerProtection.otp.SampleCount = _lowTable.OTPSampleCount;
-            po.powerProtection.otp.Offtime = _lowTable.OTPOffTime;
-            po.powerProtection.otp.RetryCount = _lowTable.OTPRetryCount;
+            port.powerProtection.otp.nodeExist = true;
+            port.powerProtection.otp.SamplePeriod = _lowTable.OTPSamplePeriod;
+            port.powerProtection.otp.SampleCount = _lowTable.OTPSampleCount;
+            port.powerProtection.otp.Offtime = _lowTable.OTPOffTime;
+            port.powerProtection.otp.RetryCount = _lowTable.OTPRetryCount;
 
-            po.muxselInfo.gpioList = _lowTable.MuxelGpioMap;
-            po.dpInfo = new CyDpInfoDb();
+            port.muxselInfo.gpioList = _lowTable.MuxelGpioMap;
+            port.dpInfo = new CyDpInfoDb();
 
-            po.dpInfo.modeSupported = _lowTable.DpModesSupported;
-            po.dpInfo.muxControl = _lowTable.DpMuxControl;
-            po.dpInfo.modeTrigger = _lowTable.DpModeTrigger;
-            po.dpInfo.prefMode = _lowTable.DpPrefMode;
+            port.dpInfo.modeSupported = _lowTable.DpModesSupported;
+            port.dpInfo.muxControl = _lowTable.DpMuxControl;
+            port.dpInfo.modeTrigger = _lowTable.DpModeTrigger;
+            port.dpInfo.prefMode = _lowTable.DpPrefMode;
 
 
-            po.bbInfo = new CyBbInfoDb();
-            po.bbInfo.nodeExist = true;
-            po.bbInfo.bbEnable = _lowTable.BillBoardEnable;
-            po.bbInfo.bbHidEnable = _lowTable.BillBoardProgrammer;
-            po.bbInfo.bbTimeout = _lowTable.BillBoardTimeOut;
-            po.bbInfo.dongleModes = _lowTable.DpOperation;
-            po.bbInfo.bbEcPresent = _lowTable.ECPresent;
+            port.bbInfo = new CyBbInfoDb();
+            port.bbInfo.nodeExist = true;
+            port.bbInfo.bbEnable = _lowTable.BillBoardEnable;
+            port.bbInfo.bbHidEnable = _lowTable.BillBoardProgrammer;
+            port.bbInfo.bbTimeout = _lowTable.BillBoardTimeOut;
+            port.bbInfo.dongleModes = _lowTable.DpOperation;
+            port.bbInfo.bbEcPresent = _lowTable.ECPresent;
 
             data.devParam.mfgStrComplete
                 = ReadByteArray(_lowTable.MfgInfoOffset, _lowTable.MfgInfoSize);
-            po.vdmInfo.scedbResponse
+            port.vdmInfo.scedbResponse
                 = ReadByteArray(_lowTable.ExtSrcCapOffset, _lowTable.ExtSrcCapSize);
             // A 23-byte response is extended to 24 bytes. Array.Resize appends a single zero byte.
-            if (po.vdmInfo.scedbResponse.Length == 23)//Padding first
+            if (port.vdmInfo.scedbResponse.Length == 23)//Padding first
             {
-                Array.Resize(ref po.vdmInfo.scedbResponse, 24);
+                Array.Resize(ref port.vdmInfo.scedbResponse, 24);
             }
             data.userParameter = new CyUserParameterDb();
             data.userParameter.nodeExist = true;
