@@ -129,8 +129,8 @@ namespace SyriRel.DOMObjects
             CyCcgConfiguration config;
             // The 16-bit version is at offset 4. Only its major part selects the derived class and
             // the allowed family.
-            byte tableVersion = new CyTableInfoDb() { Version = BitConverter.ToUInt16(byteArray, 4) }.majorVersion;
-            switch (tableVersion)
+            byte majorVersion = new CyTableInfoDb() { Version = BitConverter.ToUInt16(byteArray, 4) }.majorVersion;
+            switch (majorVersion)
             {
                 case 0:
                     if ((familyKey != "ccg_1") && (familyKey != "ccg_2"))
@@ -286,9 +286,9 @@ namespace SyriRel.DOMObjects
         string[] GetAsCFormat()
         {
             byte[] array = GetAsByteArray();
-            List<string> getAsCformat = new List<string>();
+            List<string> lines = new List<string>();
             string tempString = "{";
-            getAsCformat.Add(tempString);
+            lines.Add(tempString);
             for (int j = 0; j < array.Length;)
             {
                 tempString = "\t";
@@ -298,12 +298,12 @@ namespace SyriRel.DOMObjects
                     tempString += "0x" + (array[j + i]).ToString("X2") + ",";
                 }
                 j = j + 16;
-                getAsCformat.Add(tempString);
+                lines.Add(tempString);
             }
             // Drops the trailing comma on the last data line only.
-            getAsCformat[getAsCformat.Count - 1] = getAsCformat[getAsCformat.Count - 1].TrimEnd(new char[] { ',' });
-            getAsCformat.Add("};");
-            return getAsCformat.ToArray();
+            lines[lines.Count - 1] = lines[lines.Count - 1].TrimEnd(new char[] { ',' });
+            lines.Add("};");
+            return lines.ToArray();
         }
         #endregion
         /// <summary>

@@ -154,11 +154,11 @@ namespace SyriRel.DOMObjects
             _lowTable.BcdDev = data.portTable[0].vdmInfo.bcdDev;
             _lowTable.Pid = data.devParam.pid;
             _lowTable.CableVdo = data.portTable[0].vdmInfo.cableVdo;
-            UInt16 tempSvid;
-            UInt32 tempMode;
-            data.portTable[0].vdmInfo.GetSingleSvidMode(out tempSvid, out tempMode);
-            _lowTable.Svid0 = tempSvid;
-            _lowTable.Mode0 = tempMode;
+            UInt16 svid;
+            UInt32 mode;
+            data.portTable[0].vdmInfo.GetSingleSvidMode(out svid, out mode);
+            _lowTable.Svid0 = svid;
+            _lowTable.Mode0 = mode;
         }
 
         public Boolean GetConfigLockFlag()

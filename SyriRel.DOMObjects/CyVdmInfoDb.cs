@@ -186,9 +186,9 @@ namespace SyriRel.DOMObjects
         /// </summary>
         private UInt32[] [] ReadResponseFromByteArray(Byte[] data)
         {
-            UInt32 [] [] dID = new UInt32[0] [];
+            UInt32 [] [] groups = new UInt32[0] [];
             int pos = 0;
-            int did = 0;
+            int groupCount = 0;
             for (int idx = 0; pos < data.Length; ++idx)
             {
                 UInt16 tlen = BitConverter.ToUInt16(data, pos);
@@ -200,17 +200,17 @@ namespace SyriRel.DOMObjects
                 // if tlen is zero don't make any entry
                 if (tlen != 0)
                 {
-                    Array.Resize(ref dID, did + 1);
+                    Array.Resize(ref groups, groupCount + 1);
                     // The length is assumed to be a multiple of 4. Any remainder is left out of
                     // the array size, so BlockCopy would fail on it.
-                    dID[did] = new UInt32 [tlen / 4];
-                    System.Buffer.BlockCopy(data, pos, dID[did], 0, tlen);
+                    groups[groupCount] = new UInt32 [tlen / 4];
+                    System.Buffer.BlockCopy(data, pos, groups[groupCount], 0, tlen);
                     pos += tlen;
-                    did++;
+                    groupCount++;
                 }
             }
 
-            return dID;
+            return groups;
         }
 
         public UInt16 Vid
