@@ -42,22 +42,22 @@ namespace SyriRel.DOMObjects
                     string name = reader.Name;
                     if(name == "DeviceFamily")
                     {
-                        CyDeviceFamily familySingleton = new CyDeviceFamily();
-                        familySingleton.name = reader.GetAttribute("Name");
-                        familySingleton.key = reader.GetAttribute("Key");
-                        familySingleton.flashSize = reader.GetAttribute("FlashSize");
-                        familySingleton.rowSize = reader.GetAttribute("RowSize");
-                        familySingleton.maxNoPort = reader.GetAttribute("MaxNoPort");
+                        CyDeviceFamily family = new CyDeviceFamily();
+                        family.name = reader.GetAttribute("Name");
+                        family.key = reader.GetAttribute("Key");
+                        family.flashSize = reader.GetAttribute("FlashSize");
+                        family.rowSize = reader.GetAttribute("RowSize");
+                        family.maxNoPort = reader.GetAttribute("MaxNoPort");
                         // The attribute name is matched exactly as written here. The value is
                         // parsed as hex, and if the attribute is absent Convert turns the null
                         // into 0.
-                        familySingleton.tableVersion = Convert.ToUInt16(reader.GetAttribute("tableVesrion"), 16);
-                        familySingleton.appTypeField = new List<CyAppType>();
+                        family.tableVersion = Convert.ToUInt16(reader.GetAttribute("tableVesrion"), 16);
+                        family.appTypeField = new List<CyAppType>();
 
                         // read children of DeviceFamily
-                        ReadDeviceFamily(reader, ref familySingleton);
+                        ReadDeviceFamily(reader, ref family);
 
-                        deviceFamiliesField.Add(familySingleton);
+                        deviceFamiliesField.Add(family);
                     }
                 }
                 reader.Close();
@@ -82,18 +82,18 @@ namespace SyriRel.DOMObjects
                     string nodeName = reader.Name;
                     if (nodeName == "AppType")
                     {
-                        CyAppType appTypeProp = new CyAppType();
-                        appTypeProp.name = reader.GetAttribute("Name");
-                        appTypeProp.key = reader.GetAttribute("Key");
-                        appTypeProp.specName = reader.GetAttribute("SpecName");
-                        appTypeProp.configOffset = reader.GetAttribute("ConfigOffset");
-                        appTypeProp.tableSize = reader.GetAttribute("TableSize");
-                        appTypeProp.dataOffset = reader.GetAttribute("DataOffset");
-                        appTypeProp.guiXmlPath = reader.GetAttribute("GuiXmlPath");
-                        appTypeProp.dataXmlPath = reader.GetAttribute("DataXmlPath");
+                        CyAppType appType = new CyAppType();
+                        appType.name = reader.GetAttribute("Name");
+                        appType.key = reader.GetAttribute("Key");
+                        appType.specName = reader.GetAttribute("SpecName");
+                        appType.configOffset = reader.GetAttribute("ConfigOffset");
+                        appType.tableSize = reader.GetAttribute("TableSize");
+                        appType.dataOffset = reader.GetAttribute("DataOffset");
+                        appType.guiXmlPath = reader.GetAttribute("GuiXmlPath");
+                        appType.dataXmlPath = reader.GetAttribute("DataXmlPath");
                         // SubType is parsed as a decimal byte (0..255), unlike the hex offsets.
-                        appTypeProp.subType = Convert.ToByte(reader.GetAttribute("SubType"));
-                        dev.appTypeField.Add(appTypeProp);
+                        appType.subType = Convert.ToByte(reader.GetAttribute("SubType"));
+                        dev.appTypeField.Add(appType);
                     }
                     else
                     {

@@ -59,7 +59,7 @@ namespace SyriRel.DOMObjects
             //---------------------------------
             // Store Node keyword
             //---------------------------------
-            string Key = reader.Name;
+            string elementName = reader.Name;
 
             //---------------------------------
             // Crean List
@@ -144,7 +144,7 @@ namespace SyriRel.DOMObjects
                 {
                     // The first end tag seen here must close this node. An end tag with another
                     // name means the nesting is broken.
-                    if (reader.Name != Key)
+                    if (reader.Name != elementName)
                         throw (new Exception(Resources.ExcInvalidDescriptorXml));
 
                     // Returning leaves the reader on this node's end tag, so the caller's loop
@@ -162,7 +162,7 @@ namespace SyriRel.DOMObjects
         {
             // The element name is kept so that the matching end tag can be checked when the loop
             // finishes.
-            string Key = reader.Name;
+            string elementName = reader.Name;
 
             //---------------------------------
             // incorrect node
@@ -238,7 +238,7 @@ namespace SyriRel.DOMObjects
                 //---------------------------------
                 else if (reader.NodeType == XmlNodeType.EndElement)
                 {
-                    if (reader.Name != Key)
+                    if (reader.Name != elementName)
                         throw (new Exception(Resources.ExcInvalidDescriptorXml));
 
                     return;
@@ -255,10 +255,10 @@ namespace SyriRel.DOMObjects
         {
             // Linear search that returns the first subnode whose key matches. Duplicate keywords
             // always resolve to the earliest one.
-            foreach (var Node in subNodes)
+            foreach (var node in subNodes)
             {
-                if (Node.key == keyWord)
-                    return Node;
+                if (node.key == keyWord)
+                    return node;
             }
 
             return null;
@@ -274,10 +274,10 @@ namespace SyriRel.DOMObjects
             // Linear search that returns the first parameter whose key matches, or null.
             if (parameters != null)
             {
-                foreach (var Node in parameters)
+                foreach (var parameter in parameters)
                 {
-                    if (Node.key == keyWord)
-                        return Node;
+                    if (parameter.key == keyWord)
+                        return parameter;
                 }
             }
             return null;
