@@ -393,7 +393,7 @@ namespace SyriRel.DOMObjects
             data.bbExtInfo.manufacturer = CyBbInfoDb.GetStringDescriptor(ReadByteArray(_bbConfig.MfgStrOffset, false, 0));
             data.bbExtInfo.product = CyBbInfoDb.GetStringDescriptor(ReadByteArray(_bbConfig.ProdStrOffset, false, 0));
             // 0xFFFF means there is no serial string, and the field is left empty.
-            if((_bbConfig.SerialStrOffset != 0xFFFF) && (_bbConfig.SerialStrOffset != 65535))
+            if(_bbConfig.SerialStrOffset != 0xFFFF)
                 data.bbExtInfo.ser_num = CyBbInfoDb.GetStringDescriptor(ReadByteArray(_bbConfig.SerialStrOffset, false, 0));
             else
                 data.bbExtInfo.ser_num = ""; 
