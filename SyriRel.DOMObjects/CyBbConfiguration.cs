@@ -351,14 +351,14 @@ namespace SyriRel.DOMObjects
             // Byte 0 of a USB string descriptor is its total length, for example 0x0A for a
             // 4-character string. A copy cut to that length is decoded, so the stored 66-byte
             // field stays whole.
-            int i = _defConfig.ManufacturerString[0];
+            int length = _defConfig.ManufacturerString[0];
             byte[] descriptor = (byte[])_defConfig.ManufacturerString.Clone();
-            Array.Resize(ref descriptor, i);
+            Array.Resize(ref descriptor, length);
             data.bbFlashingInfo.mnfctStr = CyBbInfoDb.GetStringDescriptor(descriptor);
 
-            i = _defConfig.ProductString[0];
+            length = _defConfig.ProductString[0];
             descriptor = (byte[])_defConfig.ProductString.Clone();
-            Array.Resize(ref descriptor, i);
+            Array.Resize(ref descriptor, length);
             data.bbFlashingInfo.prodStr = CyBbInfoDb.GetStringDescriptor(descriptor);
 
             
