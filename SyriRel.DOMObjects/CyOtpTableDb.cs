@@ -200,23 +200,23 @@ namespace SyriRel.DOMObjects
             get
             {
                 // index 0 is OTP table lenth
-                Byte[] eachTable = new Byte[0x0c];
+                Byte[] block = new Byte[0x0c];
 
                 // The length byte is fixed at 12, the size of this buffer. Only bytes 1 to 8 are
                 // filled, so the enable, sample, off-time and retry fields never reach the table
                 // and bytes 9 to 11 stay zero.
-                eachTable[0] = 12;
-                eachTable[1] = ThermistorType;
+                block[0] = 12;
+                block[1] = ThermistorType;
                 // Multi-byte fields are written with BitConverter, which uses the machine's byte
                 // order. On the usual little-endian host, a cutoff of 3000 (0x0BB8) is stored as
                 // B8 0B at offsets 2 and 3.
-                System.Buffer.BlockCopy(BitConverter.GetBytes(CutoffVolt), 0, eachTable, 2, 2);
-                System.Buffer.BlockCopy(BitConverter.GetBytes(RestartVolt), 0, eachTable, 2 + 2, 2);
+                System.Buffer.BlockCopy(BitConverter.GetBytes(CutoffVolt), 0, block, 2, 2);
+                System.Buffer.BlockCopy(BitConverter.GetBytes(RestartVolt), 0, block, 2 + 2, 2);
                 // DebouncePeriod is 16 bits wide here, as in its text setter.
-                System.Buffer.BlockCopy(BitConverter.GetBytes(DebouncePeriod), 0, eachTable, 2 + 2 + 2, 2);
-                eachTable[2 + 2 + 2 + 2] = PollPeriod;
+                System.Buffer.BlockCopy(BitConverter.GetBytes(DebouncePeriod), 0, block, 2 + 2 + 2, 2);
+                block[2 + 2 + 2 + 2] = PollPeriod;
 
-                return eachTable;
+                return block;
             }
             set
             {
