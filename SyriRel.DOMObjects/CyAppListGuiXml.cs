@@ -39,8 +39,7 @@ namespace SyriRel.DOMObjects
             {
                 while (reader.Read())
                 {
-                    string name = reader.Name;
-                    if(name == "DeviceFamily")
+                    if(reader.Name == "DeviceFamily")
                     {
                         CyDeviceFamily family = new CyDeviceFamily();
                         family.name = reader.GetAttribute("Name");
@@ -79,8 +78,7 @@ namespace SyriRel.DOMObjects
 
                 if (reader.IsStartElement())
                 {
-                    string nodeName = reader.Name;
-                    if (nodeName == "AppType")
+                    if (reader.Name == "AppType")
                     {
                         CyAppType appType = new CyAppType();
                         appType.name = reader.GetAttribute("Name");

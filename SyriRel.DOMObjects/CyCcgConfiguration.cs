@@ -191,8 +191,7 @@ namespace SyriRel.DOMObjects
             {
                 throw new SyriRelExceptionToBePopedUp(Properties.Resources.SubtypeAndSizeMismatchMsg);
             }
-            byte[] tempArray = config.GetLowTableByteArray(byteArray);
-            config.DeserializeLowTable(tempArray);
+            config.DeserializeLowTable(config.GetLowTableByteArray(byteArray));
             // The whole input array is kept, so bytes outside the lower table are written back
             // unchanged.
             config._byteTable = byteArray;
