@@ -266,9 +266,9 @@ namespace SyriRel.DOMObjects
         /// <returns></returns>
         public override byte[] GetAsByteArray()
         {
-            byte[] temp = SerializeLowTable();
+            byte[] lowTable = SerializeLowTable();
             // The lower table overwrites only its own leading bytes of _byteTable.
-            Array.Copy(temp, _byteTable, temp.Length);
+            Array.Copy(lowTable, _byteTable, lowTable.Length);
             if (_userParamOffset != 0)
             {
                 System.Buffer.BlockCopy(_userParam, 0, _byteTable, _userParamOffset, 32);
@@ -286,18 +286,18 @@ namespace SyriRel.DOMObjects
         {
             byte[] array = GetAsByteArray();
             List<string> lines = new List<string>();
-            string tempString = "{";
-            lines.Add(tempString);
+            string line = "{";
+            lines.Add(line);
             for (int j = 0; j < array.Length;)
             {
-                tempString = "\t";
+                line = "\t";
                 // Assumes the table length is a multiple of 16. Otherwise array[j + i] throws.
                 for (int i = 0; i < 16; i++)
                 {
-                    tempString += "0x" + (array[j + i]).ToString("X2") + ",";
+                    line += "0x" + (array[j + i]).ToString("X2") + ",";
                 }
                 j = j + 16;
-                lines.Add(tempString);
+                lines.Add(line);
             }
             // Drops the trailing comma on the last data line only.
             lines[lines.Count - 1] = lines[lines.Count - 1].TrimEnd(new char[] { ',' });

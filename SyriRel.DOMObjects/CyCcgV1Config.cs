@@ -304,9 +304,9 @@ namespace SyriRel.DOMObjects
         {
             // Only the first 512 bytes hold the fixed-layout structure, so only these are passed
             // to the deserializer. The input must be at least 512 bytes long.
-            byte[] newArray = new byte[512];
-            System.Array.Copy(byteArray, newArray, 512);
-            return newArray;
+            byte[] lowTable = new byte[512];
+            System.Array.Copy(byteArray, lowTable, 512);
+            return lowTable;
         }
 
         /// <summary>

@@ -129,11 +129,11 @@ namespace SyriRel.DOMObjects
         /// <returns></returns>
         protected override byte[] GetLowTableByteArray(byte[] byteArray)
         {
-            byte[] tempArray = new byte[64];
+            byte[] lowTable = new byte[64];
             // The lower table is the first 64 bytes. This relies on the input being at least 64
             // bytes long.
-            Array.Copy(byteArray, tempArray, 64);
-            return tempArray;
+            Array.Copy(byteArray, lowTable, 64);
+            return lowTable;
         }
         #endregion
 
