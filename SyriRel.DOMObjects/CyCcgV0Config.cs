@@ -95,7 +95,7 @@ namespace SyriRel.DOMObjects
 			try
 			{
 				_lowTable.SourcePDOsCount = (byte)port.portInfo.srcPdo.Length;
-				_lowTable.DefaultSourcePDOMask = (byte)port.portInfo.defaultSrcPdoMask;
+				_lowTable.DefaultSourcePDOMask = port.portInfo.defaultSrcPdoMask;
 			}
 			catch (NullReferenceException) // not exist
 			{
@@ -107,7 +107,7 @@ namespace SyriRel.DOMObjects
 			try
 			{
 				_lowTable.SinkPDOsCount = (byte)port.portInfo.sinkPdo.Length;
-				_lowTable.DefaultSinkPDOMask = (byte)port.portInfo.defaultSinkPdoMask;
+				_lowTable.DefaultSinkPDOMask = port.portInfo.defaultSinkPdoMask;
 			}
 			catch (NullReferenceException) // not exist
 			{
@@ -118,10 +118,8 @@ namespace SyriRel.DOMObjects
 			_lowTable.RpSupported = port.portInfo.rpSupported;
 			_lowTable.USBPDOperationSupport = port.portInfo.usbPdSupported;
 			
-			// Convert.ToUInt16 throws OverflowException for values outside 0 to 65535, so a bad
-			// threshold stops the save here. The 0 to 800 range noted in the structure is not
-			// checked.
-			_lowTable.VCONNOCPCurrentThreshold = Convert.ToUInt16( port.portInfo.vconOcpThresh);
+			// The 0 to 800 range noted in the structure is not checked.
+			_lowTable.VCONNOCPCurrentThreshold = port.portInfo.vconOcpThresh;
 			_lowTable.TrySrcSink = port.portInfo.trySrcEn;
 
 			// Array copy
@@ -422,9 +420,6 @@ namespace SyriRel.DOMObjects
 		     // power capabilities which the Sink supports
 		    [MarshalAs(UnmanagedType.ByValArray, SizeConst = CCG_V0_MAX_PDOS)]
 		    public UInt32 [] SinkPDOs;  
-		    /// <summary>
-		    /// The default masks are cast to byte on save, so only their low 8 bits are stored.
-		    /// </summary>
 		    public byte DefaultSourcePDOMask;
 		    public byte DefaultSinkPDOMask;
 		    public byte RpSupported;                // This parameter sets Rp value applicable when override detach 
