@@ -129,8 +129,8 @@ namespace SyriRel.DOMObjects
             CyCcgConfiguration config;
             // The 16-bit version is at offset 4. Only its major part selects the derived class and
             // the allowed family.
-            byte tableVersion = new CyTableInfoDb() { Version = BitConverter.ToUInt16(byteArray, 4) }.majorVersion;
-            switch (tableVersion)
+            byte majorVersion = new CyTableInfoDb() { Version = BitConverter.ToUInt16(byteArray, 4) }.majorVersion;
+            switch (majorVersion)
             {
                 case 0:
                     if ((familyKey != "ccg_1") && (familyKey != "ccg_2"))
@@ -191,8 +191,7 @@ namespace SyriRel.DOMObjects
             {
                 throw new SyriRelExceptionToBePopedUp(Properties.Resources.SubtypeAndSizeMismatchMsg);
             }
-            byte[] tempArray = config.GetLowTableByteArray(byteArray);
-            config.DeserializeLowTable(tempArray);
+            config.DeserializeLowTable(config.GetLowTableByteArray(byteArray));
             // The whole input array is kept, so bytes outside the lower table are written back
             // unchanged.
             config._byteTable = byteArray;
@@ -267,9 +266,9 @@ namespace SyriRel.DOMObjects
         /// <returns></returns>
         public override byte[] GetAsByteArray()
         {
-            byte[] temp = SerializeLowTable();
+            byte[] lowTable = SerializeLowTable();
             // The lower table overwrites only its own leading bytes of _byteTable.
-            Array.Copy(temp, _byteTable, temp.Length);
+            Array.Copy(lowTable, _byteTable, lowTable.Length);
             if (_userParamOffset != 0)
             {
                 System.Buffer.BlockCopy(_userParam, 0, _byteTable, _userParamOffset, 32);
@@ -286,24 +285,24 @@ namespace SyriRel.DOMObjects
         string[] GetAsCFormat()
         {
             byte[] array = GetAsByteArray();
-            List<string> getAsCformat = new List<string>();
-            string tempString = "{";
-            getAsCformat.Add(tempString);
+            List<string> lines = new List<string>();
+            string line = "{";
+            lines.Add(line);
             for (int j = 0; j < array.Length;)
             {
-                tempString = "\t";
+                line = "\t";
                 // Assumes the table length is a multiple of 16. Otherwise array[j + i] throws.
                 for (int i = 0; i < 16; i++)
                 {
-                    tempString += "0x" + (array[j + i]).ToString("X2") + ",";
+                    line += "0x" + (array[j + i]).ToString("X2") + ",";
                 }
                 j = j + 16;
-                getAsCformat.Add(tempString);
+                lines.Add(line);
             }
             // Drops the trailing comma on the last data line only.
-            getAsCformat[getAsCformat.Count - 1] = getAsCformat[getAsCformat.Count - 1].TrimEnd(new char[] { ',' });
-            getAsCformat.Add("};");
-            return getAsCformat.ToArray();
+            lines[lines.Count - 1] = lines[lines.Count - 1].TrimEnd(new char[] { ',' });
+            lines.Add("};");
+            return lines.ToArray();
         }
         #endregion
         /// <summary>
