@@ -22,9 +22,9 @@ namespace SyriRel.DOMObjects
         /// </summary>
         /// <param name="path">Input file path</param>
         /// <param name="createNew">create new if true</param>
-        /// <param name="billbaord">billboard format if true</param>
+        /// <param name="billboard">billboard format if true</param>
         /// <returns>Deserialized data object as CyConfigDataBase structure</returns>
-        public static CyConfigDataBase ReadFromFile(string path, bool createNew, Boolean billbaord)
+        public static CyConfigDataBase ReadFromFile(string path, bool createNew, Boolean billboard)
         {
             string[][] xsdpath = CyFilePathManager.GetXsdPathArray();
             int index = -1;
@@ -36,12 +36,12 @@ namespace SyriRel.DOMObjects
             if (!createNew)//Validate XML if not a CREATE NEW file mode
             {
                 int i = 0;
-                foreach (string[] x in xsdpath)
+                foreach (string[] xsdRow in xsdpath)
                 {
                     int j = 0;
-                    foreach (string y in x)
+                    foreach (string xsdFile in xsdRow)
                     {
-                        if (CyFileReadWrite.ValidateXml(path, false, y, out IsInterExc))
+                        if (CyFileReadWrite.ValidateXml(path, false, xsdFile, out IsInterExc))
                         {
                             IsValidated = true;
                             // The row i and column j of the schema table are packed into one
@@ -83,7 +83,7 @@ namespace SyriRel.DOMObjects
             {   //XML schema version check
                 int majVer = ReadMajorVersion(path);
                 // The billboard format overrides the major version read from the file.
-                if (billbaord)
+                if (billboard)
                 {
                     index = 30;
                 }
@@ -184,7 +184,7 @@ namespace SyriRel.DOMObjects
         /// </summary>
         private static int ReadMajorVersion(String path)
         {
-            string majorverinString = "";
+            string majorVersionString = "";
             using (XmlReader read = CyFileReadWrite.GetXmlReader(path, true))
             {
                 while (read.Read())
@@ -192,14 +192,14 @@ namespace SyriRel.DOMObjects
                     // Only the first table_info element is read. Any later one is ignored.
                     if (read.IsStartElement() && read.Name == "table_info")
                     {
-                        majorverinString = read["major_version"];
+                        majorVersionString = read["major_version"];
                         break;
                     }
                 }
             }
             // A file whose major_version is empty or missing is reported as corrupted definition
             // files.
-            if (String.IsNullOrEmpty(majorverinString))
+            if (String.IsNullOrEmpty(majorVersionString))
             throw new SyriRelExceptionToBePopedUp(Properties.Resources.ErrorDefXmlsCorrupted);
 
             int majVersionNum;
@@ -207,7 +207,7 @@ namespace SyriRel.DOMObjects
             {
                 // Text that is not a valid Int32, such as "2.0" or a number too large, is reported
                 // as corrupted as well.
-                majVersionNum = Convert.ToInt32(majorverinString);
+                majVersionNum = Convert.ToInt32(majorVersionString);
             }
             catch (Exception)
             {
