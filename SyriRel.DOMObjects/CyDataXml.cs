@@ -131,16 +131,16 @@ namespace SyriRel.DOMObjects
                     return data0.ConvertToDataBase();
 
                 case 10:
-                    XmlSerializer s1 = new XmlSerializer(typeof(DataXml_1_3.config_table));
-                    DataXml_1_3.config_table data1 = (DataXml_1_3.config_table)s1.Deserialize(xmlreader);
+                    XmlSerializer s10 = new XmlSerializer(typeof(DataXml_1_3.config_table));
+                    DataXml_1_3.config_table data10 = (DataXml_1_3.config_table)s10.Deserialize(xmlreader);
                     xmlreader.Close();
-                    return data1.ConvertToDataBase();
+                    return data10.ConvertToDataBase();
 
                 case 20:
-                    XmlSerializer s2 = new XmlSerializer(typeof(DataXml_0_1.config_table));
-                    DataXml_0_1.config_table data2 = (DataXml_0_1.config_table)s2.Deserialize(xmlreader);
+                    XmlSerializer s20 = new XmlSerializer(typeof(DataXml_0_1.config_table));
+                    DataXml_0_1.config_table data20 = (DataXml_0_1.config_table)s20.Deserialize(xmlreader);
                     xmlreader.Close();
-                    return data2.ConvertToDataBase();
+                    return data20.ConvertToDataBase();
 
                 case 30:
                     XmlSerializer s30 = new XmlSerializer(typeof(DataXml_bb_0_1.config_table));
@@ -149,16 +149,16 @@ namespace SyriRel.DOMObjects
                     return data30.ConvertToDataBase();
 
                 case 40:
-                    XmlSerializer s31 = new XmlSerializer(typeof(DataXml_3_0.config_table));
-                    DataXml_3_0.config_table data31 = (DataXml_3_0.config_table)s31.Deserialize(xmlreader);
+                    XmlSerializer s40 = new XmlSerializer(typeof(DataXml_3_0.config_table));
+                    DataXml_3_0.config_table data40 = (DataXml_3_0.config_table)s40.Deserialize(xmlreader);
                     xmlreader.Close();
-                    return data31.ConvertToDataBase();
+                    return data40.ConvertToDataBase();
 
                 case 50:
-                    XmlSerializer s11 = new XmlSerializer(typeof(DataXml_4_0.config_table));
-                    DataXml_4_0.config_table data11 = (DataXml_4_0.config_table)s11.Deserialize(xmlreader);
+                    XmlSerializer s50 = new XmlSerializer(typeof(DataXml_4_0.config_table));
+                    DataXml_4_0.config_table data50 = (DataXml_4_0.config_table)s50.Deserialize(xmlreader);
                     xmlreader.Close();
-                    return data11.ConvertToDataBase();
+                    return data50.ConvertToDataBase();
 
                 // Column 1 of rows 0 to 3 is read with the same backup format, whichever row it
                 // came from.
