@@ -241,11 +241,9 @@ namespace SyriRel.DOMObjects
                     return;
                 }
 
-                byte majVer = data.tableInfo.majorVersion;
-                
                 // Each major version is written in the same format ReadFromFile uses for it, so a
                 // saved file reads back through the same mapping.
-                switch (majVer)
+                switch (data.tableInfo.majorVersion)
                 {
                     case 0:
                         DataXml_0_1.config_table data0 = new DataXml_0_1.config_table();                        
