@@ -47,7 +47,7 @@ namespace SyriRel.DOMObjects.DataXmlBkup_v100 {
     			CyConfigDataBase cfgDb = new CyConfigDataBase (port.Length);
     			
     			cfgDb.deviceInfo.family = this.device_info.family;
-    			string tmp = this.device_info.family;
+    			string family = this.device_info.family;
     			cfgDb.deviceInfo.partNumber = this.device_info.part_number;
     			cfgDb.deviceInfo.deviceType = this.device_info.device_type;
     			
@@ -66,7 +66,7 @@ namespace SyriRel.DOMObjects.DataXmlBkup_v100 {
     				cfgDb.devParam.manufacturer_info = this.dev_param.manufacturer_info;
     			}
     
-    			if (tmp == "USB Serial") {
+    			if (family == "USB Serial") {
     				port = new CyPortTableXml[0];
     			}
     			int idx = 0;			
