@@ -482,7 +482,7 @@ namespace SyriRel.DOMObjects.DataXml_2_0 {
                     xml.bb_info.bb_timeout = p.bbInfo.timeout;
                     xml.bb_info.bb_ec_present = p.bbInfo.ec_present;
                    
-                    if((int)p.bbInfo.bbEnable == 2)
+                    if(p.bbInfo.bbEnable == 2)
                     {                       
                         xml.bb_info.bb_bus_power = p.bbInfo.bus_power;
                         xml.bb_info.bb_vconn_power = p.bbInfo.vconn_power;
