@@ -96,65 +96,65 @@ namespace SyriRel.DOMObjects.DataXml_2_0 {
                 cmonPort.dpInfo.pref_mode = p.dp_info.dp_pref_mode;
 
                 // Power Protection
-                CyPowerProtectionDb cmonDb = cmonPort.powerProtection;
-                CyPowerProtectionXml xml = p.power_protection;
+                CyPowerProtectionDb cmonProtection = cmonPort.powerProtection;
+                CyPowerProtectionXml xmlProtection = p.power_protection;
 
-                if (xml != null)
+                if (xmlProtection != null)
                 {
-                    cmonDb.nodeExist = true;
+                    cmonProtection.nodeExist = true;
                     if (p.power_protection.vbus_ovp != null)
                     {
-                        cmonDb.vbusOvp.nodeExist = true;
-                        cmonDb.vbusOvp.enable = xml.vbus_ovp.enable;
-                        cmonDb.vbusOvp.threshold = xml.vbus_ovp.threshold;
-                        cmonDb.vbusOvp.debounce = xml.vbus_ovp.debounce;
-                        cmonDb.vbusOvp.retry = xml.vbus_ovp.retry_cnt;
+                        cmonProtection.vbusOvp.nodeExist = true;
+                        cmonProtection.vbusOvp.enable = xmlProtection.vbus_ovp.enable;
+                        cmonProtection.vbusOvp.threshold = xmlProtection.vbus_ovp.threshold;
+                        cmonProtection.vbusOvp.debounce = xmlProtection.vbus_ovp.debounce;
+                        cmonProtection.vbusOvp.retry = xmlProtection.vbus_ovp.retry_cnt;
                     }
                     if (p.power_protection.vbus_uvp != null)
                     {
-                        cmonDb.vbusUvp.nodeExist = true;
-                        cmonDb.vbusUvp.enable = xml.vbus_uvp.enable;
-                        cmonDb.vbusUvp.threshold = xml.vbus_uvp.threshold;
-                        cmonDb.vbusUvp.debounce = xml.vbus_uvp.debounce;
-                        cmonDb.vbusUvp.retry = xml.vbus_uvp.retry_cnt;
+                        cmonProtection.vbusUvp.nodeExist = true;
+                        cmonProtection.vbusUvp.enable = xmlProtection.vbus_uvp.enable;
+                        cmonProtection.vbusUvp.threshold = xmlProtection.vbus_uvp.threshold;
+                        cmonProtection.vbusUvp.debounce = xmlProtection.vbus_uvp.debounce;
+                        cmonProtection.vbusUvp.retry = xmlProtection.vbus_uvp.retry_cnt;
                     }
                     if (p.power_protection.vbus_ocp != null)
                     {
-                        cmonDb.vbusOcp.nodeExist = true;
-                        cmonDb.vbusOcp.enable = xml.vbus_ocp.enable;
-                        cmonDb.vbusOcp.threshold = xml.vbus_ocp.threshold;
-                        cmonDb.vbusOcp.debounce = xml.vbus_ocp.debounce;
-                        cmonDb.vbusOcp.retry = xml.vbus_ocp.retry_cnt;
-                        cmonDb.vbusOcp.threshold2 = xml.vbus_ocp.threshold2;
-                        cmonDb.vbusOcp.debounce2 = xml.vbus_ocp.debounce2;
-                        cmonDb.vbusOcp.offtime = "10";
-                        cmonDb.vbusOcp.sample_period = "5";
+                        cmonProtection.vbusOcp.nodeExist = true;
+                        cmonProtection.vbusOcp.enable = xmlProtection.vbus_ocp.enable;
+                        cmonProtection.vbusOcp.threshold = xmlProtection.vbus_ocp.threshold;
+                        cmonProtection.vbusOcp.debounce = xmlProtection.vbus_ocp.debounce;
+                        cmonProtection.vbusOcp.retry = xmlProtection.vbus_ocp.retry_cnt;
+                        cmonProtection.vbusOcp.threshold2 = xmlProtection.vbus_ocp.threshold2;
+                        cmonProtection.vbusOcp.debounce2 = xmlProtection.vbus_ocp.debounce2;
+                        cmonProtection.vbusOcp.offtime = "10";
+                        cmonProtection.vbusOcp.sample_period = "5";
                     }
                     if (p.power_protection.vbus_scp != null)
                     {
-                        cmonDb.vbusScp.nodeExist = true;
-                        cmonDb.vbusScp.enable = xml.vbus_scp.enable;
-                        cmonDb.vbusScp.threshold = xml.vbus_scp.threshold;
-                        cmonDb.vbusScp.debounce = xml.vbus_scp.debounce;
-                        cmonDb.vbusScp.retry = xml.vbus_scp.retry_cnt;
+                        cmonProtection.vbusScp.nodeExist = true;
+                        cmonProtection.vbusScp.enable = xmlProtection.vbus_scp.enable;
+                        cmonProtection.vbusScp.threshold = xmlProtection.vbus_scp.threshold;
+                        cmonProtection.vbusScp.debounce = xmlProtection.vbus_scp.debounce;
+                        cmonProtection.vbusScp.retry = xmlProtection.vbus_scp.retry_cnt;
                     }
 
                     if (p.power_protection.vconn_ocp != null)
                     {
-                        cmonDb.vconnOcp.nodeExist = true;
-                        cmonDb.vconnOcp.enable = xml.vconn_ocp.enable;
-                        cmonDb.vconnOcp.threshold = xml.vconn_ocp.threshold;
-                        cmonDb.vconnOcp.debounce = xml.vconn_ocp.debounce;
+                        cmonProtection.vconnOcp.nodeExist = true;
+                        cmonProtection.vconnOcp.enable = xmlProtection.vconn_ocp.enable;
+                        cmonProtection.vconnOcp.threshold = xmlProtection.vconn_ocp.threshold;
+                        cmonProtection.vconnOcp.debounce = xmlProtection.vconn_ocp.debounce;
                     }
                     if (p.power_protection.otp != null)
                     {
-                        cmonDb.otp.nodeExist = true;
-                        cmonDb.otp.enable = xml.otp.enable;
-                        cmonDb.otp.therm_type = xml.otp.therm_type;
-                        cmonDb.otp.cutoff_volt = xml.otp.cutoff_volt;
-                        cmonDb.otp.restart_volt = xml.otp.restart_volt;
-                        cmonDb.otp.debounce = xml.otp.debounce;
-                        cmonDb.otp.poll_interval = xml.otp.poll_interval;
+                        cmonProtection.otp.nodeExist = true;
+                        cmonProtection.otp.enable = xmlProtection.otp.enable;
+                        cmonProtection.otp.therm_type = xmlProtection.otp.therm_type;
+                        cmonProtection.otp.cutoff_volt = xmlProtection.otp.cutoff_volt;
+                        cmonProtection.otp.restart_volt = xmlProtection.otp.restart_volt;
+                        cmonProtection.otp.debounce = xmlProtection.otp.debounce;
+                        cmonProtection.otp.poll_interval = xmlProtection.otp.poll_interval;
                     }
                 }
 
@@ -346,63 +346,63 @@ namespace SyriRel.DOMObjects.DataXml_2_0 {
                 xml.dp_info.dp_pref_mode = p.dpInfo.pref_mode;
 
                 //Power Protection
-                CyPowerProtectionDb cmonDb = p.powerProtection;
-                if(cmonDb.nodeExist)
+                CyPowerProtectionDb cmonProtection = p.powerProtection;
+                if(cmonProtection.nodeExist)
                 {
                     xml.power_protection = new CyPowerProtectionXml();
 
-                    CyPowerProtectionXml cmonXml = xml.power_protection;
+                    CyPowerProtectionXml xmlProtection = xml.power_protection;
 
-                    if (cmonDb.vbusOvp.nodeExist)
+                    if (cmonProtection.vbusOvp.nodeExist)
                     {
-                        cmonXml.vbus_ovp = new CyProtectionGenTableXml();
-                        cmonXml.vbus_ovp.enable = cmonDb.vbusOvp.enable;
-                        cmonXml.vbus_ovp.threshold = cmonDb.vbusOvp.threshold;
-                        cmonXml.vbus_ovp.debounce = cmonDb.vbusOvp.debounce;
-                        cmonXml.vbus_ovp.retry_cnt = cmonDb.vbusOvp.retry;
+                        xmlProtection.vbus_ovp = new CyProtectionGenTableXml();
+                        xmlProtection.vbus_ovp.enable = cmonProtection.vbusOvp.enable;
+                        xmlProtection.vbus_ovp.threshold = cmonProtection.vbusOvp.threshold;
+                        xmlProtection.vbus_ovp.debounce = cmonProtection.vbusOvp.debounce;
+                        xmlProtection.vbus_ovp.retry_cnt = cmonProtection.vbusOvp.retry;
                     }
-                    if (cmonDb.vbusUvp.nodeExist)
+                    if (cmonProtection.vbusUvp.nodeExist)
                     {
-                        cmonXml.vbus_uvp = new CyProtectionGenTableXml();
-                        cmonXml.vbus_uvp.enable = cmonDb.vbusUvp.enable;
-                        cmonXml.vbus_uvp.threshold = cmonDb.vbusUvp.threshold;
-                        cmonXml.vbus_uvp.debounce = cmonDb.vbusUvp.debounce;
-                        cmonXml.vbus_uvp.retry_cnt = cmonDb.vbusUvp.retry;
+                        xmlProtection.vbus_uvp = new CyProtectionGenTableXml();
+                        xmlProtection.vbus_uvp.enable = cmonProtection.vbusUvp.enable;
+                        xmlProtection.vbus_uvp.threshold = cmonProtection.vbusUvp.threshold;
+                        xmlProtection.vbus_uvp.debounce = cmonProtection.vbusUvp.debounce;
+                        xmlProtection.vbus_uvp.retry_cnt = cmonProtection.vbusUvp.retry;
                     }
-                    if (cmonDb.vbusOcp.nodeExist)
+                    if (cmonProtection.vbusOcp.nodeExist)
                     {
-                        cmonXml.vbus_ocp = new CyOcpTableXml();
-                        cmonXml.vbus_ocp.enable = cmonDb.vbusOcp.enable;
-                        cmonXml.vbus_ocp.threshold = cmonDb.vbusOcp.threshold;
-                        cmonXml.vbus_ocp.debounce = cmonDb.vbusOcp.debounce;
-                        cmonXml.vbus_ocp.retry_cnt = cmonDb.vbusOcp.retry;
-                        cmonXml.vbus_ocp.threshold2 = cmonDb.vbusOcp.threshold2;
-                        cmonXml.vbus_ocp.debounce2 = cmonDb.vbusOcp.debounce2;
+                        xmlProtection.vbus_ocp = new CyOcpTableXml();
+                        xmlProtection.vbus_ocp.enable = cmonProtection.vbusOcp.enable;
+                        xmlProtection.vbus_ocp.threshold = cmonProtection.vbusOcp.threshold;
+                        xmlProtection.vbus_ocp.debounce = cmonProtection.vbusOcp.debounce;
+                        xmlProtection.vbus_ocp.retry_cnt = cmonProtection.vbusOcp.retry;
+                        xmlProtection.vbus_ocp.threshold2 = cmonProtection.vbusOcp.threshold2;
+                        xmlProtection.vbus_ocp.debounce2 = cmonProtection.vbusOcp.debounce2;
                     }
-                    if (cmonDb.vbusScp.nodeExist)
+                    if (cmonProtection.vbusScp.nodeExist)
                     {
-                        cmonXml.vbus_scp = new CyProtectionGenTableXml();
-                        cmonXml.vbus_scp.enable = cmonDb.vbusScp.enable;
-                        cmonXml.vbus_scp.threshold = cmonDb.vbusScp.threshold;
-                        cmonXml.vbus_scp.debounce = cmonDb.vbusScp.debounce;
-                        cmonXml.vbus_scp.retry_cnt = cmonDb.vbusScp.retry;
+                        xmlProtection.vbus_scp = new CyProtectionGenTableXml();
+                        xmlProtection.vbus_scp.enable = cmonProtection.vbusScp.enable;
+                        xmlProtection.vbus_scp.threshold = cmonProtection.vbusScp.threshold;
+                        xmlProtection.vbus_scp.debounce = cmonProtection.vbusScp.debounce;
+                        xmlProtection.vbus_scp.retry_cnt = cmonProtection.vbusScp.retry;
                     }
-                    if (cmonDb.vconnOcp.nodeExist)
+                    if (cmonProtection.vconnOcp.nodeExist)
                     {
-                        cmonXml.vconn_ocp = new CyProtectionGenTableXml();
-                        cmonXml.vconn_ocp.enable = cmonDb.vconnOcp.enable;
-                        cmonXml.vconn_ocp.threshold = cmonDb.vconnOcp.threshold;
-                        cmonXml.vconn_ocp.debounce = cmonDb.vconnOcp.debounce;
+                        xmlProtection.vconn_ocp = new CyProtectionGenTableXml();
+                        xmlProtection.vconn_ocp.enable = cmonProtection.vconnOcp.enable;
+                        xmlProtection.vconn_ocp.threshold = cmonProtection.vconnOcp.threshold;
+                        xmlProtection.vconn_ocp.debounce = cmonProtection.vconnOcp.debounce;
                     }
-                    if (cmonDb.otp.nodeExist)
+                    if (cmonProtection.otp.nodeExist)
                     {
-                        cmonXml.otp = new CyOtpTableXml();
-                        cmonXml.otp.enable = cmonDb.otp.enable;
-                        cmonXml.otp.therm_type = cmonDb.otp.therm_type;
-                        cmonXml.otp.cutoff_volt = cmonDb.otp.cutoff_volt;
-                        cmonXml.otp.restart_volt = cmonDb.otp.restart_volt;
-                        cmonXml.otp.debounce = cmonDb.otp.debounce;
-                        cmonXml.otp.poll_interval = cmonDb.otp.poll_interval;
+                        xmlProtection.otp = new CyOtpTableXml();
+                        xmlProtection.otp.enable = cmonProtection.otp.enable;
+                        xmlProtection.otp.therm_type = cmonProtection.otp.therm_type;
+                        xmlProtection.otp.cutoff_volt = cmonProtection.otp.cutoff_volt;
+                        xmlProtection.otp.restart_volt = cmonProtection.otp.restart_volt;
+                        xmlProtection.otp.debounce = cmonProtection.otp.debounce;
+                        xmlProtection.otp.poll_interval = cmonProtection.otp.poll_interval;
                     }
                 }
                
