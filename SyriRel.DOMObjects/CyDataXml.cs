@@ -22,9 +22,9 @@ namespace SyriRel.DOMObjects
         /// </summary>
         /// <param name="path">Input file path</param>
         /// <param name="createNew">create new if true</param>
-        /// <param name="billbaord">billboard format if true</param>
+        /// <param name="billboard">billboard format if true</param>
         /// <returns>Deserialized data object as CyConfigDataBase structure</returns>
-        public static CyConfigDataBase ReadFromFile(string path, bool createNew, Boolean billbaord)
+        public static CyConfigDataBase ReadFromFile(string path, bool createNew, Boolean billboard)
         {
             string[][] xsdpath = CyFilePathManager.GetXsdPathArray();
             int index = -1;
@@ -36,12 +36,12 @@ namespace SyriRel.DOMObjects
             if (!createNew)//Validate XML if not a CREATE NEW file mode
             {
                 int i = 0;
-                foreach (string[] x in xsdpath)
+                foreach (string[] xsdRow in xsdpath)
                 {
                     int j = 0;
-                    foreach (string y in x)
+                    foreach (string xsdFile in xsdRow)
                     {
-                        if (CyFileReadWrite.ValidateXml(path, false, y, out IsInterExc))
+                        if (CyFileReadWrite.ValidateXml(path, false, xsdFile, out IsInterExc))
                         {
                             IsValidated = true;
                             // The row i and column j of the schema table are packed into one
@@ -83,7 +83,7 @@ namespace SyriRel.DOMObjects
             {   //XML schema version check
                 int majVer = ReadMajorVersion(path);
                 // The billboard format overrides the major version read from the file.
-                if (billbaord)
+                if (billboard)
                 {
                     index = 30;
                 }
@@ -131,16 +131,16 @@ namespace SyriRel.DOMObjects
                     return data0.ConvertToDataBase();
 
                 case 10:
-                    XmlSerializer s1 = new XmlSerializer(typeof(DataXml_1_3.config_table));
-                    DataXml_1_3.config_table data1 = (DataXml_1_3.config_table)s1.Deserialize(xmlreader);
+                    XmlSerializer s10 = new XmlSerializer(typeof(DataXml_1_3.config_table));
+                    DataXml_1_3.config_table data10 = (DataXml_1_3.config_table)s10.Deserialize(xmlreader);
                     xmlreader.Close();
-                    return data1.ConvertToDataBase();
+                    return data10.ConvertToDataBase();
 
                 case 20:
-                    XmlSerializer s2 = new XmlSerializer(typeof(DataXml_0_1.config_table));
-                    DataXml_0_1.config_table data2 = (DataXml_0_1.config_table)s2.Deserialize(xmlreader);
+                    XmlSerializer s20 = new XmlSerializer(typeof(DataXml_0_1.config_table));
+                    DataXml_0_1.config_table data20 = (DataXml_0_1.config_table)s20.Deserialize(xmlreader);
                     xmlreader.Close();
-                    return data2.ConvertToDataBase();
+                    return data20.ConvertToDataBase();
 
                 case 30:
                     XmlSerializer s30 = new XmlSerializer(typeof(DataXml_bb_0_1.config_table));
@@ -149,16 +149,16 @@ namespace SyriRel.DOMObjects
                     return data30.ConvertToDataBase();
 
                 case 40:
-                    XmlSerializer s31 = new XmlSerializer(typeof(DataXml_3_0.config_table));
-                    DataXml_3_0.config_table data31 = (DataXml_3_0.config_table)s31.Deserialize(xmlreader);
+                    XmlSerializer s40 = new XmlSerializer(typeof(DataXml_3_0.config_table));
+                    DataXml_3_0.config_table data40 = (DataXml_3_0.config_table)s40.Deserialize(xmlreader);
                     xmlreader.Close();
-                    return data31.ConvertToDataBase();
+                    return data40.ConvertToDataBase();
 
                 case 50:
-                    XmlSerializer s11 = new XmlSerializer(typeof(DataXml_4_0.config_table));
-                    DataXml_4_0.config_table data11 = (DataXml_4_0.config_table)s11.Deserialize(xmlreader);
+                    XmlSerializer s50 = new XmlSerializer(typeof(DataXml_4_0.config_table));
+                    DataXml_4_0.config_table data50 = (DataXml_4_0.config_table)s50.Deserialize(xmlreader);
                     xmlreader.Close();
-                    return data11.ConvertToDataBase();
+                    return data50.ConvertToDataBase();
 
                 // Column 1 of rows 0 to 3 is read with the same backup format, whichever row it
                 // came from.
@@ -184,7 +184,7 @@ namespace SyriRel.DOMObjects
         /// </summary>
         private static int ReadMajorVersion(String path)
         {
-            string majorverinString = "";
+            string majorVersionString = "";
             using (XmlReader read = CyFileReadWrite.GetXmlReader(path, true))
             {
                 while (read.Read())
@@ -192,14 +192,14 @@ namespace SyriRel.DOMObjects
                     // Only the first table_info element is read. Any later one is ignored.
                     if (read.IsStartElement() && read.Name == "table_info")
                     {
-                        majorverinString = read["major_version"];
+                        majorVersionString = read["major_version"];
                         break;
                     }
                 }
             }
             // A file whose major_version is empty or missing is reported as corrupted definition
             // files.
-            if (String.IsNullOrEmpty(majorverinString))
+            if (String.IsNullOrEmpty(majorVersionString))
             throw new SyriRelExceptionToBePopedUp(Properties.Resources.ErrorDefXmlsCorrupted);
 
             int majVersionNum;
@@ -207,7 +207,7 @@ namespace SyriRel.DOMObjects
             {
                 // Text that is not a valid Int32, such as "2.0" or a number too large, is reported
                 // as corrupted as well.
-                majVersionNum = Convert.ToInt32(majorverinString);
+                majVersionNum = Convert.ToInt32(majorVersionString);
             }
             catch (Exception)
             {
@@ -241,11 +241,9 @@ namespace SyriRel.DOMObjects
                     return;
                 }
 
-                byte majVer = data.tableInfo.majorVersion;
-                
                 // Each major version is written in the same format ReadFromFile uses for it, so a
                 // saved file reads back through the same mapping.
-                switch (majVer)
+                switch (data.tableInfo.majorVersion)
                 {
                     case 0:
                         DataXml_0_1.config_table data0 = new DataXml_0_1.config_table();                        
