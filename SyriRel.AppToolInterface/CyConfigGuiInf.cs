@@ -10,7 +10,7 @@ namespace SyriRel.AppToolInterface
 {
 	public class CyConfigGuiInf
 	{
-		private const int PopupResultCancel = 3;
+		private const int PopupResultNo = 3;
 
 		public List<CyConfigNode> configNodes;
 		public string name;
@@ -298,10 +298,10 @@ namespace SyriRel.AppToolInterface
 				try
 				{
 					UInt32 siliconId = CyHexFileHandler.Initiallize(path);
-					// A different silicon ID is allowed only if the user confirms; cancelling
+					// A different silicon ID is allowed only if the user confirms; answering No
 					// aborts before the image is modified, and the finally block still clears the
 					// handler state.
-					if (sid != siliconId && (int)SyriRelMessageHandler.PopUpMessage(Resources.SaveToFwDiffSiliconId, CyPopupMessageType.CONFIRM) == PopupResultCancel)
+					if (sid != siliconId && (int)SyriRelMessageHandler.PopUpMessage(Resources.SaveToFwDiffSiliconId, CyPopupMessageType.CONFIRM) == PopupResultNo)
 						throw new SyriRelExceptionOperationCancelled();
 					string configTable;
 					// The family comes from the selected part, not from the ID read from the file,
@@ -335,7 +335,7 @@ namespace SyriRel.AppToolInterface
 				try
 				{
 					UInt32 siliconId = CyacdReadWrite.Initiallize(path);
-					if (sid != siliconId && (int)SyriRelMessageHandler.PopUpMessage(Resources.SaveToFwDiffSiliconId, CyPopupMessageType.CONFIRM) == PopupResultCancel)
+					if (sid != siliconId && (int)SyriRelMessageHandler.PopUpMessage(Resources.SaveToFwDiffSiliconId, CyPopupMessageType.CONFIRM) == PopupResultNo)
 						throw new SyriRelExceptionOperationCancelled();
 					string configTable;
 					CyacdReadWrite.ReadConfiguration(CyAppListXmlInf.GetFamilyFromSiliconId(sid).key, out configTable);
@@ -401,16 +401,16 @@ namespace SyriRel.AppToolInterface
 		public void CheckVid(uint vid)
 		{
 			uint selVid = Node("dev_param").TextParam("usb_vend_id").Value;
-			// The value is saved only when the popup returns the cancel result; any other answer
+			// The value is saved only when the popup returns the No result; any other answer
 			// leaves the stored VID as it is.
-			if (vid != selVid && (int)SyriRelMessageHandler.PopUpMessage(String.Format(Resources.InconsistentVidValues, selVid.ToString("X4"), vid.ToString("X4")), CyPopupMessageType.CONFIRM) == PopupResultCancel)
+			if (vid != selVid && (int)SyriRelMessageHandler.PopUpMessage(String.Format(Resources.InconsistentVidValues, selVid.ToString("X4"), vid.ToString("X4")), CyPopupMessageType.CONFIRM) == PopupResultNo)
 				Node("dev_param").TextParam("usb_vend_id").Save(vid);
 		}
 
 		public void CheckPid(UInt32 pid, CyConfigDataBase data)
 		{
 			UInt16 selPid = data.ActivePort().GetPid();
-			if (pid != selPid && (int)SyriRelMessageHandler.PopUpMessage(String.Format(Resources.InconsistentPidValues, selPid.ToString("X4"), pid.ToString("X4")), CyPopupMessageType.CONFIRM) == PopupResultCancel)
+			if (pid != selPid && (int)SyriRelMessageHandler.PopUpMessage(String.Format(Resources.InconsistentPidValues, selPid.ToString("X4"), pid.ToString("X4")), CyPopupMessageType.CONFIRM) == PopupResultNo)
 			{
 				// Without a port node for the active port, the device level product ID is saved
 				// instead.
