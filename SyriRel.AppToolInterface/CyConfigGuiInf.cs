@@ -301,7 +301,7 @@ namespace SyriRel.AppToolInterface
 					// A different silicon ID is allowed only if the user confirms; answering No
 					// aborts before the image is modified, and the finally block still clears the
 					// handler state.
-					if (sid != siliconId && (int)SyriRelMessageHandler.PopUpMessage(Resources.SaveToFwDiffSiliconId, CyPopupMessageType.CONFIRM) == PopupResultNo)
+					if (sid != siliconId && SyriRelMessageHandler.PopUpMessage(Resources.SaveToFwDiffSiliconId, CyPopupMessageType.CONFIRM) == PopupResultNo)
 						throw new SyriRelExceptionOperationCancelled();
 					string configTable;
 					// The family comes from the selected part, not from the ID read from the file,
@@ -335,7 +335,7 @@ namespace SyriRel.AppToolInterface
 				try
 				{
 					UInt32 siliconId = CyacdReadWrite.Initiallize(path);
-					if (sid != siliconId && (int)SyriRelMessageHandler.PopUpMessage(Resources.SaveToFwDiffSiliconId, CyPopupMessageType.CONFIRM) == PopupResultNo)
+					if (sid != siliconId && SyriRelMessageHandler.PopUpMessage(Resources.SaveToFwDiffSiliconId, CyPopupMessageType.CONFIRM) == PopupResultNo)
 						throw new SyriRelExceptionOperationCancelled();
 					string configTable;
 					CyacdReadWrite.ReadConfiguration(CyAppListXmlInf.GetFamilyFromSiliconId(sid).key, out configTable);
@@ -403,14 +403,14 @@ namespace SyriRel.AppToolInterface
 			uint selVid = Node("dev_param").TextParam("usb_vend_id").Value;
 			// The value is saved only when the popup returns the No result; any other answer
 			// leaves the stored VID as it is.
-			if (vid != selVid && (int)SyriRelMessageHandler.PopUpMessage(String.Format(Resources.InconsistentVidValues, selVid.ToString("X4"), vid.ToString("X4")), CyPopupMessageType.CONFIRM) == PopupResultNo)
+			if (vid != selVid && SyriRelMessageHandler.PopUpMessage(String.Format(Resources.InconsistentVidValues, selVid.ToString("X4"), vid.ToString("X4")), CyPopupMessageType.CONFIRM) == PopupResultNo)
 				Node("dev_param").TextParam("usb_vend_id").Save(vid);
 		}
 
 		public void CheckPid(UInt32 pid, CyConfigDataBase data)
 		{
 			UInt16 selPid = data.ActivePort().GetPid();
-			if (pid != selPid && (int)SyriRelMessageHandler.PopUpMessage(String.Format(Resources.InconsistentPidValues, selPid.ToString("X4"), pid.ToString("X4")), CyPopupMessageType.CONFIRM) == PopupResultNo)
+			if (pid != selPid && SyriRelMessageHandler.PopUpMessage(String.Format(Resources.InconsistentPidValues, selPid.ToString("X4"), pid.ToString("X4")), CyPopupMessageType.CONFIRM) == PopupResultNo)
 			{
 				// Without a port node for the active port, the device level product ID is saved
 				// instead.
