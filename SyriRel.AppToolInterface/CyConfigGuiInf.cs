@@ -637,7 +637,7 @@ namespace SyriRel.AppToolInterface
 				{
                     // Same rule for parameters; they are kept as templates in a CyResizableNode2.
                     if (paramInput.tag.Contains(",2,")) //resizable, not custom parameters will have "2"
-						(this as CyResizableNode2).AddDefaultPram(CyConfigParameter.CreateNew(paramInput));
+						(this as CyResizableNode2).AddDefaultParam(CyConfigParameter.CreateNew(paramInput));
 					else
 						parameters.Add(CyConfigParameter.CreateNew(paramInput));
 				}
@@ -931,7 +931,7 @@ namespace SyriRel.AppToolInterface
 			}
 		}
 
-		public void AddDefaultPram(CyConfigParameter param)
+		public void AddDefaultParam(CyConfigParameter param)
 		{
 			if (defaultParam == null) defaultParam = new List<CyConfigParameter>();
 			defaultParam.Add(param);
