@@ -16,7 +16,7 @@ namespace SyriRel.AppToolInterface
 		public string name;
 		uint[] _sidArray;
 		uint[] _sRevArray;
-		uint[] _CheckSumArray;
+		uint[] _checkSumArray;
 
 		CyAppType _application;
 		CyConfigDataBase _dataBase;
@@ -130,7 +130,7 @@ namespace SyriRel.AppToolInterface
 			this.name = xmlInf.name;
 			_sidArray = xmlInf._sidArray;
 			_sRevArray = xmlInf._sRevArray;
-			_CheckSumArray = xmlInf._CheckSumArray;
+			_checkSumArray = xmlInf._CheckSumArray;
 
 			//this will fill the nodes and parameters
 			foreach (CyConfigNodeXml node in xmlInf.configNodes)
@@ -149,7 +149,7 @@ namespace SyriRel.AppToolInterface
 			uint selected = (this.Node("dev_param").Parameter("part_num") as CyDropParameter).Selected;
 			sid = _sidArray[selected];
 			srev = _sRevArray[selected];
-			checkSum = _CheckSumArray[selected];
+			checkSum = _checkSumArray[selected];
 		}
 
 		private string GetPartNumber(uint sid)
@@ -748,14 +748,14 @@ namespace SyriRel.AppToolInterface
 		}
 		public virtual List<CyConfigParameter> GetGridParameterList()
 		{
-			List<CyConfigParameter> nonGridParams = new List<CyConfigParameter>();
+			List<CyConfigParameter> gridParams = new List<CyConfigParameter>();
 			if (parameters != null)
 			{
 				foreach (CyConfigParameter param in parameters)
 					if (param.tag != null && !param.tag.Contains(",3,") && param.CurrentVersionSupports())
-						nonGridParams.Add(param);
+						gridParams.Add(param);
 			}
-			return nonGridParams;
+			return gridParams;
 		}
 
 		/// <summary>
@@ -953,16 +953,16 @@ namespace SyriRel.AppToolInterface
 
 		public override List<CyConfigParameter> GetGridParameterList()
 		{
-			List<CyConfigParameter> nonGridParams = new List<CyConfigParameter>();
+			List<CyConfigParameter> gridParams = new List<CyConfigParameter>();
 			// Grid lists for resizable nodes come from the added parameters, not the template, and
 			// skip the version check.
 			if (remParams != null)
 			{
 				foreach (CyConfigParameter param in remParams)
 					if (param.tag != null && !param.tag.Contains(",3,"))
-						nonGridParams.Add(param);
+						gridParams.Add(param);
 			}
-			return nonGridParams;
+			return gridParams;
 		}
 
 		/// <param name="btnClick"></param>
