@@ -846,8 +846,7 @@ namespace SyriRel.AppToolInterface
 			// and index come from its position.
 			subNodes.Add(CyUtility.Clone<CyConfigNode>(this.defaultNode));
 			int index = subNodes.Count - 1;
-			CyConfigNode newNode = subNodes[index];
-			newNode.name += " " + index.ToString();
+			subNodes[index].name += " " + index.ToString();
 			subNodes[index]._index = index;
 			subNodes[index].SetParentNode(this);
 			subNodes[index].SetSaveCallBack();
