@@ -15,7 +15,7 @@ namespace SyriRel.AppToolInterface
         /// </summary>
         /// <param name="delay">delay in milliseconds.</param>
         /// <returns>true if success else false.</returns>
-        public static bool SetReEnumarationDelay(int delay)
+        public static bool SetReEnumerationDelay(int delay)
         {
             // The methods in this region pass their arguments unchanged to CyPdHal.
             return CyPdHal.SetReEnumarationDelay(delay);
@@ -155,7 +155,7 @@ namespace SyriRel.AppToolInterface
             return CyPdHal.BbRead(devId);
         }
 
-        public static bool I2CFirwareAndConfigure(int devId, string path, string fileType)
+        public static bool I2CFirmwareAndConfigure(int devId, string path, string fileType)
         {
             // The last argument is always passed as empty text from this wrapper.
             return CyPdHal.I2CFirwareAndConfigure(devId, path, fileType, "");
@@ -164,7 +164,7 @@ namespace SyriRel.AppToolInterface
         /// <summary>
         /// Non-EMCA nodes return false before anything is programmed.
         /// </summary>
-        public static bool CcFirwareAndConfigure(CyWDeviceTreeNode node, string path, string fileType)
+        public static bool CcFirmwareAndConfigure(CyWDeviceTreeNode node, string path, string fileType)
         {
             string fwType;
             switch (node.type)
@@ -192,7 +192,7 @@ namespace SyriRel.AppToolInterface
         /// <summary>
         /// The SOP name is passed after both paths and before fwArg, in the order CyPdHal expects.
         /// </summary>
-        public static bool CcV2FirwareAndConfigure(CyWDeviceTreeNode node, string path1, string path2, string fwArg, bool reset)
+        public static bool CcV2FirmwareAndConfigure(CyWDeviceTreeNode node, string path1, string path2, string fwArg, bool reset)
         {
             string fwType;
             switch (node.type)
@@ -212,7 +212,7 @@ namespace SyriRel.AppToolInterface
             return CyPdHal.CcV2FirwareAndConfigure((int)node.devId, (int)node.portId, path1, path2, fwType, fwArg, reset);
         }
 
-        public static bool BbFirwareAndConfigure(int devId, string path, string fileType)
+        public static bool BbFirmwareAndConfigure(int devId, string path, string fileType)
         {
             return CyPdHal.BbFirwareAndConfigure(devId, path, fileType);
         }

@@ -97,17 +97,17 @@ namespace SyriRel.ConfigurationUtilityGUI
                 case CyCcgDeviceType.FlahUtil:
                     started = dualImg
                         ? CyHALInterface.I2cV2FirmwareAndConfigure((int)selected.devId, fw1, fw2, "", true)
-                        : CyHALInterface.I2CFirwareAndConfigure((int)selected.devId, fw1, fileType);
+                        : CyHALInterface.I2CFirmwareAndConfigure((int)selected.devId, fw1, fileType);
                     break;
                 case CyCcgDeviceType.SopPrime:
                 case CyCcgDeviceType.SopDoublePrime:
                 case CyCcgDeviceType.Sop:
                     started = dualImg
-                        ? CyHALInterface.CcV2FirwareAndConfigure(selected, fw1, fw2, "", true)
-                        : CyHALInterface.CcFirwareAndConfigure(selected, fw1, fileType);
+                        ? CyHALInterface.CcV2FirmwareAndConfigure(selected, fw1, fw2, "", true)
+                        : CyHALInterface.CcFirmwareAndConfigure(selected, fw1, fileType);
                     break;
                 case CyCcgDeviceType.BILLBOARD:
-                    started = CyHALInterface.BbFirwareAndConfigure((int)selected.devId, fw1, fileType);
+                    started = CyHALInterface.BbFirmwareAndConfigure((int)selected.devId, fw1, fileType);
                     break;
             }
             if (!started)

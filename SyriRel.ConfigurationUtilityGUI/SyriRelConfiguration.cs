@@ -136,7 +136,7 @@ namespace SyriRel.ConfigurationUtilityGUI
             // Each setting is retried every 500 ms until the interface accepts it. A setting that
             // is never accepted keeps this loop spinning on the UI thread during Load, and the
             // window never shows.
-            while (!CyHALInterface.SetReEnumarationDelay(reEnumDelay))
+            while (!CyHALInterface.SetReEnumerationDelay(reEnumDelay))
             {
                 System.Threading.Thread.Sleep(500);
             }
