@@ -244,28 +244,28 @@ namespace SyriRel.AppToolInterface
         /// <summary>
         /// Use this to register for async call backs
         /// </summary>
-        /// <param name="callBack1">Overloaded call back.</param>
+        /// <param name="setConnectedDeviceCb">Overloaded call back.</param>
         public static void Initialize
-            (wDelSetConnectedDevice callBack1, wDelCreateConfig callBack2, wDelSetProgressBar callBack3)
+            (wDelSetConnectedDevice setConnectedDeviceCb, wDelCreateConfig createConfigCb, wDelSetProgressBar setProgressBarCb)
         {
             // The delegates are unwrapped with Invoke, so a null argument throws here instead of
             // at callback time.
-            CyPdHal.Initiallize(callBack1.Invoke, callBack2.Invoke, callBack3.Invoke);
+            CyPdHal.Initiallize(setConnectedDeviceCb.Invoke, createConfigCb.Invoke, setProgressBarCb.Invoke);
         }
         /// <summary>
         /// Use this to connect utitliy to your call backs
         /// </summary>
-        public static void SetCallBacks(wDelStartDeviceDiscovery callBack1,
-            wDelPopulateDeviceTree callBack2, wDelPrintDevInfo callBack3)
+        public static void SetCallBacks(wDelStartDeviceDiscovery startDeviceDiscoveryCb,
+            wDelPopulateDeviceTree populateDeviceTreeCb, wDelPrintDevInfo printDevInfoCb)
         {
             // As in Initialize, every delegate must be non-null.
-            CyPdHal.SetCallBacks(callBack1.Invoke, callBack2.Invoke, callBack3.Invoke);
+            CyPdHal.SetCallBacks(startDeviceDiscoveryCb.Invoke, populateDeviceTreeCb.Invoke, printDevInfoCb.Invoke);
         }
 
-        public static void SetBatchCallBacks(wDelFinishBatchProgramm callback1,
-            wStatusUpdateCb callback2)
+        public static void SetBatchCallBacks(wDelFinishBatchProgramm finishBatchProgramCb,
+            wStatusUpdateCb statusUpdateCb)
         {
-            CyPdHal.SetBatchCallBacks(callback1.Invoke, callback2.Invoke);
+            CyPdHal.SetBatchCallBacks(finishBatchProgramCb.Invoke, statusUpdateCb.Invoke);
         }
         /// <summary>
         /// Use this to unregister call backs
