@@ -135,19 +135,19 @@ namespace SyriRel.AppToolInterface
                 switch (param.key)
                 {
                     case "usb_host_supp":
-                        idHeader |= (uint)(param as CyDropParameter).Selected << 31;
+                        idHeader |= (param as CyDropParameter).Selected << 31;
                         break;
                     case "usb_dev_supp":
-                        idHeader |= (uint)(param as CyDropParameter).Selected << 30;
+                        idHeader |= (param as CyDropParameter).Selected << 30;
                         break;
                     case "modal_op_supp":
-                        idHeader |= (uint)(param as CyDropParameter).Selected << 26;
+                        idHeader |= (param as CyDropParameter).Selected << 26;
                         break;
                     case "prod_type_ufp":
-                        idHeader |= (uint)(param as CyDropParameter).Selected << 27;
+                        idHeader |= (param as CyDropParameter).Selected << 27;
                         break;
                     case "prod_type_dfp":
-                        idHeader |= (uint)(param as CyDropParameter).Selected << 23;
+                        idHeader |= (param as CyDropParameter).Selected << 23;
                         break;
                     case "usb_vend_id":
                         // The vendor id goes into the low bits with no mask, so a value above 16
@@ -221,18 +221,18 @@ namespace SyriRel.AppToolInterface
             uint cableVdo = 0;
             cableVdo |= (Parameter("hw_version") as CyTextParameter).Value<<28;
             cableVdo |= (Parameter("fw_version") as CyTextParameter).Value<<24;
-            cableVdo |= (uint)(Parameter("cable_type") as CyDropParameter).Selected<<18;
-            cableVdo |= (uint)(Parameter("conn_type") as CyDropParameter).Selected<<17;
-            cableVdo |= (uint)(Parameter("cable_latency") as CyDropParameter).Selected << 13;
-            cableVdo |= (uint)(Parameter("termin_type") as CyDropParameter).Selected << 11;
-            cableVdo |= (uint)(Parameter("sstx1_supp") as CyDropParameter).Selected << 10;
-            cableVdo |= (uint)(Parameter("sstx2_supp") as CyDropParameter).Selected<<9;
-            cableVdo |= (uint)(Parameter("ssrx1_supp") as CyDropParameter).Selected<<8;
-            cableVdo |= (uint)(Parameter("ssrx2_supp") as CyDropParameter).Selected<<7;
-            cableVdo |= (uint)(Parameter("vbus_cur_cap") as CyDropParameter).Selected<<5;
-            cableVdo |= (uint)(Parameter("vbus_thro_cable") as CyDropParameter).Selected<<4;
-            cableVdo |= (uint)(Parameter("sop_dp_contr") as CyDropParameter).Selected<<3;
-            cableVdo |= (uint)(Parameter("usb_version") as CyDropParameter).Selected;
+            cableVdo |= (Parameter("cable_type") as CyDropParameter).Selected<<18;
+            cableVdo |= (Parameter("conn_type") as CyDropParameter).Selected<<17;
+            cableVdo |= (Parameter("cable_latency") as CyDropParameter).Selected << 13;
+            cableVdo |= (Parameter("termin_type") as CyDropParameter).Selected << 11;
+            cableVdo |= (Parameter("sstx1_supp") as CyDropParameter).Selected << 10;
+            cableVdo |= (Parameter("sstx2_supp") as CyDropParameter).Selected<<9;
+            cableVdo |= (Parameter("ssrx1_supp") as CyDropParameter).Selected<<8;
+            cableVdo |= (Parameter("ssrx2_supp") as CyDropParameter).Selected<<7;
+            cableVdo |= (Parameter("vbus_cur_cap") as CyDropParameter).Selected<<5;
+            cableVdo |= (Parameter("vbus_thro_cable") as CyDropParameter).Selected<<4;
+            cableVdo |= (Parameter("sop_dp_contr") as CyDropParameter).Selected<<3;
+            cableVdo |= (Parameter("usb_version") as CyDropParameter).Selected;
             dataBase.ActivePort().vdmInfo.discoverIdResponse[0][4] = cableVdo;
         }
     }
@@ -281,14 +281,14 @@ namespace SyriRel.AppToolInterface
             uint amaVdo = 0;
             amaVdo |= (Parameter("hw_version") as CyTextParameter).Value << 28;
             amaVdo |= (Parameter("fw_version") as CyTextParameter).Value << 24;
-            amaVdo |= (uint)(Parameter("sstx1_supp") as CyDropParameter).Selected << 11;
-            amaVdo |= (uint)(Parameter("sstx2_supp") as CyDropParameter).Selected << 10;
-            amaVdo |= (uint)(Parameter("ssrx1_supp") as CyDropParameter).Selected << 9;
-            amaVdo |= (uint)(Parameter("ssrx2_supp") as CyDropParameter).Selected << 8;
-            amaVdo |= (uint)(Parameter("vconn_power") as CyDropParameter).Selected << 5;
-            amaVdo |= (uint)(Parameter("vconn_reqd") as CyDropParameter).Selected << 4;
-            amaVdo |= (uint)(Parameter("vbus_reqd") as CyDropParameter).Selected << 3;
-            amaVdo |= (uint)(Parameter("usb_version") as CyDropParameter).Selected;
+            amaVdo |= (Parameter("sstx1_supp") as CyDropParameter).Selected << 11;
+            amaVdo |= (Parameter("sstx2_supp") as CyDropParameter).Selected << 10;
+            amaVdo |= (Parameter("ssrx1_supp") as CyDropParameter).Selected << 9;
+            amaVdo |= (Parameter("ssrx2_supp") as CyDropParameter).Selected << 8;
+            amaVdo |= (Parameter("vconn_power") as CyDropParameter).Selected << 5;
+            amaVdo |= (Parameter("vconn_reqd") as CyDropParameter).Selected << 4;
+            amaVdo |= (Parameter("vbus_reqd") as CyDropParameter).Selected << 3;
+            amaVdo |= (Parameter("usb_version") as CyDropParameter).Selected;
             dataBase.ActivePort().vdmInfo.discoverIdResponse[0][4] = amaVdo;
 
         }

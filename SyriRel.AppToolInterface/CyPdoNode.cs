@@ -280,7 +280,7 @@ namespace SyriRel.AppToolInterface
           // The bit positions read here differ from the positions WriteToDataXml uses for this
           // value.
           case "sink_give_back":
-            (param as CyDropParameter).Selected = ExtractBit((UInt32)minMaxCurr, 16, 16);
+            (param as CyDropParameter).Selected = ExtractBit(minMaxCurr, 16, 16);
             break;
 
           case "pps_pow_ltd":
@@ -288,7 +288,7 @@ namespace SyriRel.AppToolInterface
             break;
 
           case "min_max_cur":
-            (param as CyTextParameter).Text = ((ExtractBit((UInt32)minMaxCurr, 17, 31)) * 10).ToString();
+            (param as CyTextParameter).Text = ((ExtractBit(minMaxCurr, 17, 31)) * 10).ToString();
             break;
         }
       }
@@ -313,7 +313,7 @@ namespace SyriRel.AppToolInterface
         {
           case "type":
             // Type goes in the top two bits, 30-31.
-            res |= (UInt32)(param as CyDropParameter).Selected << 30;
+            res |= (param as CyDropParameter).Selected << 30;
             break;
 
           case "enable":
@@ -321,36 +321,36 @@ namespace SyriRel.AppToolInterface
             break;
 
           case "drp_supp":
-            res |= (UInt32)(param as CyDropParameter).Selected << 29;
+            res |= (param as CyDropParameter).Selected << 29;
             break;
 
           case "usb_susp_supp":
           case "high_cap":
-            res |= (UInt32)(param as CyDropParameter).Selected << 28;
+            res |= (param as CyDropParameter).Selected << 28;
             break;
 
           case "usb_comm_cap":
-            res |= (UInt32)(param as CyDropParameter).Selected << 26;
+            res |= (param as CyDropParameter).Selected << 26;
             break;
 
           case "data_role_swap":
-            res |= (UInt32)(param as CyDropParameter).Selected << 25;
+            res |= (param as CyDropParameter).Selected << 25;
             break;
 
           case "unchunk_ext_msg_supp":
-            res |= (UInt32)(param as CyDropParameter).Selected << 24;
+            res |= (param as CyDropParameter).Selected << 24;
             break;
 
           case "frs_reqd_cur":
-            res |= (UInt32)(param as CyDropParameter).Selected << 23;
+            res |= (param as CyDropParameter).Selected << 23;
             break;
 
           case "peak_cur":
-            res |= (UInt32)(param as CyTextParameter).Value << 20;
+            res |= (param as CyTextParameter).Value << 20;
             break;
 
           case "pps_pow_ltd":
-            res |= (UInt32)(param as CyDropParameter).Selected << 27;
+            res |= (param as CyDropParameter).Selected << 27;
             break;
 
           case "volt":
@@ -400,7 +400,7 @@ namespace SyriRel.AppToolInterface
             break;
 
           case "sink_give_back":
-            minMaxRes |= (uint)(param as CyDropParameter).Selected << 15;
+            minMaxRes |= (param as CyDropParameter).Selected << 15;
             break;
 
           case "min_max_cur":

@@ -43,9 +43,9 @@ namespace SyriRel.AppToolInterface
             int i = GetByteOffset();
             UInt16 data = (UInt16)((dataBase.ActivePort().vdmInfo.scedbResponse[i + 1] << 8) | dataBase.ActivePort().vdmInfo.scedbResponse[i]);
 
-            (Parameter("overload_perc") as CyTextParameter).Value = (UInt32)(ExtractBit(data, 27, 31) * 10);
-            (Parameter("overload_period") as CyTextParameter).Value = (UInt32)(ExtractBit(data, 21, 26) * 20);
-            (Parameter("duty_cycle") as CyTextParameter).Value = (UInt32)(ExtractBit(data, 17, 20) * 5);
+            (Parameter("overload_perc") as CyTextParameter).Value = ExtractBit(data, 27, 31) * 10;
+            (Parameter("overload_period") as CyTextParameter).Value = ExtractBit(data, 21, 26) * 20;
+            (Parameter("duty_cycle") as CyTextParameter).Value = ExtractBit(data, 17, 20) * 5;
             (Parameter("vbus_volt_droop") as CyDropParameter).Selected = ExtractBit(data, 16, 16);
         }
 

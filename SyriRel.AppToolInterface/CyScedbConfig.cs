@@ -74,7 +74,7 @@ namespace SyriRel.AppToolInterface
             table[3] = (byte)((val & 0xFF00) >> 8);
 
             int i = 4;
-            val = (uint)(Parameter("xid") as CyTextParameter).Value;
+            val = (Parameter("xid") as CyTextParameter).Value;
             table[i++] = (byte)(val & 0x000000FF);
             table[i++] = (byte)((val & 0x0000FF00) >> 8);
             table[i++] = (byte)((val & 0x00FF0000) >> 16);
