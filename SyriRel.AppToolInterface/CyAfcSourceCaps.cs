@@ -24,7 +24,7 @@ namespace SyriRel.AppToolInterface
       // the pair number, e.g. clones at 4 and 5 are both named "... 2".
       foreach (CyDropParameter param in defaultParam)
       {
-        remParams.Add(CyUtility.Clone(param) as CyConfigParameter);
+        remParams.Add(CyUtility.Clone(param));
         var ind = remParams.Count - 1;
         remParams[ind].name = param.name + " " + (ind / 2).ToString();
         remParams[ind].SetParentNode(this);

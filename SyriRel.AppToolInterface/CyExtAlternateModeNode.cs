@@ -64,7 +64,7 @@ namespace SyriRel.AppToolInterface
                         dataBase.bbExtInfo.modeVid[_index] = (ushort)((CyTextParameter)param).Value;
                         break;
                     case "mode_value":
-                        dataBase.bbExtInfo.modeValue[_index] = (uint)((CyTextParameter)param).Value;
+                        dataBase.bbExtInfo.modeValue[_index] = ((CyTextParameter)param).Value;
                         break;
                     case "mode_index":
                         dataBase.bbExtInfo.modeIndex[_index] = (byte)((CyDropParameter)param).Selected;

@@ -162,7 +162,7 @@ namespace SyriRel.AppToolInterface
             // WriteToDataXml turns back into 0x3.
             if ((chgNode.SourceSetting & 0x3) == 0x3)
             {
-              (param as CyDropParameter).Save((uint)1);
+              (param as CyDropParameter).Save(1);
               // Only this case sets aplEn, so appl_24_en reads 1 only when both bits were set;
               // chg_mode must come before appl_24_en in the list.
               aplEn = 1;
@@ -190,7 +190,7 @@ namespace SyriRel.AppToolInterface
             break;
 
           case "apple_src_id":
-            (param as CyDropParameter).Selected = (uint)chgNode.AppleSrcId;
+            (param as CyDropParameter).Selected = chgNode.AppleSrcId;
             break;
 
           case "appl_24_en":
@@ -254,7 +254,7 @@ namespace SyriRel.AppToolInterface
             // the apple_src_id value.
             if (((param as CyDropParameter).displayable == "2")&&((param as CyDropParameter).Selected== 1))
             {
-              chgNode.SourceSetting |= (byte)(0x02);
+              chgNode.SourceSetting |= 0x02;
               chgNode.AppleSrcId = 2;
             }
             break;

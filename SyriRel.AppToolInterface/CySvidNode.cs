@@ -80,7 +80,7 @@ namespace SyriRel.AppToolInterface
 
         public override void WriteToDataXml(ref CyConfigDataBase dataBase)
         {
-            ushort ushortCode = (ushort)((UInt32)(Parameter("svid_value") as CyTextParameter).Value & 0xFFFF);
+            ushort ushortCode = (ushort)((Parameter("svid_value") as CyTextParameter).Value & 0xFFFF);
             // Two SVIDs share one 32-bit word after the header word: even indexes write the upper
             // half and clear the word, odd indexes OR into the lower half, so the even one must be
             // written first.
@@ -93,7 +93,7 @@ namespace SyriRel.AppToolInterface
             dataBase.ActivePort().vdmInfo.discoverModeResponse[_index] = new uint[remParams.Count + 1];
             // Word 0 of the mode response carries the SVID in its upper 16 bits; the lower bits
             // are the fixed 0x8043 header, e.g. SVID 0xFF01 gives 0xFF018043.
-            dataBase.ActivePort().vdmInfo.discoverModeResponse[_index][0] = (((uint)(ushortCode << 16)) | (uint)0x8043);
+            dataBase.ActivePort().vdmInfo.discoverModeResponse[_index][0] = (((uint)(ushortCode << 16)) | 0x8043);
             dataBase.ActivePort().bbInfo.ResizeAltArray(remParams.Count);
             int i = 1;
             foreach (var item in remParams)
