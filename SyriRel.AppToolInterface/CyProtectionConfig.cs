@@ -47,7 +47,7 @@ namespace SyriRel.AppToolInterface
         public override void ReadFromDataXml(CyConfigDataBase dataBase)
         {
             // Returns early when the node is absent from the data, keeping the editor defaults.
-            CyProtectionGenTableDb db = dataBase.ActivePort().powerProtection.vbusOvp as CyProtectionGenTableDb;
+            CyProtectionGenTableDb db = dataBase.ActivePort().powerProtection.vbusOvp;
             if (!db.nodeExist)
                 return;
 
@@ -62,7 +62,7 @@ namespace SyriRel.AppToolInterface
 
         public override void WriteToDataXml(ref CyConfigDataBase dataBase)
         {
-            CyProtectionGenTableDb db = dataBase.ActivePort().powerProtection.vbusOvp as CyProtectionGenTableDb;
+            CyProtectionGenTableDb db = dataBase.ActivePort().powerProtection.vbusOvp;
             db.enable = DropParam("enable").Selected.ToString();
             db.threshold = TextParam("thresh").Text;
             db.debounce = TextParam("debounce_period").Text;
@@ -113,7 +113,7 @@ namespace SyriRel.AppToolInterface
 
         public override void ReadFromDataXml(CyConfigDataBase dataBase)
         {
-            CyOcpTableDb db = dataBase.ActivePort().powerProtection.vbusOcp as CyOcpTableDb;
+            CyOcpTableDb db = dataBase.ActivePort().powerProtection.vbusOcp;
             if (!db.nodeExist)
                 return;
 
@@ -165,7 +165,7 @@ namespace SyriRel.AppToolInterface
         /// </summary>
         public override void WriteToDataXml(ref CyConfigDataBase dataBase)
         {
-            CyOcpTableDb db = dataBase.ActivePort().powerProtection.vbusOcp as CyOcpTableDb;
+            CyOcpTableDb db = dataBase.ActivePort().powerProtection.vbusOcp;
             foreach (CyConfigParameter param in parameters)
             {
                 switch (param.key)
@@ -246,7 +246,7 @@ namespace SyriRel.AppToolInterface
 
         public override void ReadFromDataXml(CyConfigDataBase dataBase)
         {
-            CyUvpTableDb db = dataBase.ActivePort().powerProtection.vbusUvp as CyUvpTableDb;
+            CyUvpTableDb db = dataBase.ActivePort().powerProtection.vbusUvp;
             if (!db.nodeExist)
                 return;
 
@@ -279,7 +279,7 @@ namespace SyriRel.AppToolInterface
         /// </summary>
         public override void WriteToDataXml(ref CyConfigDataBase dataBase)
         {
-            CyUvpTableDb db = dataBase.ActivePort().powerProtection.vbusUvp as CyUvpTableDb;
+            CyUvpTableDb db = dataBase.ActivePort().powerProtection.vbusUvp;
             foreach (CyConfigParameter param in parameters)
             {
                 switch (param.key)
@@ -344,7 +344,7 @@ namespace SyriRel.AppToolInterface
 
         public override void ReadFromDataXml(CyConfigDataBase dataBase)
         {
-            CyProtectionGenTableDb db = dataBase.ActivePort().powerProtection.vbusScp as CyProtectionGenTableDb;
+            CyProtectionGenTableDb db = dataBase.ActivePort().powerProtection.vbusScp;
             if (!db.nodeExist)
                 return;
 
