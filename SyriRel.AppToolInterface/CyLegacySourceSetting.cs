@@ -45,41 +45,29 @@ namespace SyriRel.AppToolInterface
         switch (param.key)
         {
           case "qc_en":
-            CyDropParameter qcEnParam = param as CyDropParameter;
-
-            qcEnParam.displayable = ((chgMode & 0x01) != 0 /* Quick Charge*/) ? "2" : "1";
+            (param as CyDropParameter).displayable = ((chgMode & 0x01) != 0 /* Quick Charge*/) ? "2" : "1";
             break;
 
           case "qc_src_type":
-            CyDropParameter qcSrcType = param as CyDropParameter;
-
             // Multiplying by qcEn keeps the option hidden unless bit 0 of the mode is set and
             // qc_en is nonzero.
-            qcSrcType.displayable = ((chgMode & 0x01) * qcEn != 0 /* Quick Charge Enabled*/) ? "2" : "1";
+            (param as CyDropParameter).displayable = ((chgMode & 0x01) * qcEn != 0 /* Quick Charge Enabled*/) ? "2" : "1";
             break;
 
           case "qc_4_en":
-            CyDropParameter qc4En = param as CyDropParameter;
-
-            qc4En.displayable = ((chgMode & 0x01) * qcEn != 0 /* Quick Charge Enabled*/) ? "2" : "1";
+            (param as CyDropParameter).displayable = ((chgMode & 0x01) * qcEn != 0 /* Quick Charge Enabled*/) ? "2" : "1";
             break;
 
           case "afc_en":
-            CyDropParameter afcEn = param as CyDropParameter;
-
-            afcEn.displayable = ((chgMode & 0x01) != 0 /* Quick Charge Enabled*/) ? "2" : "1";
+            (param as CyDropParameter).displayable = ((chgMode & 0x01) != 0 /* Quick Charge Enabled*/) ? "2" : "1";
             break;
 
           case "apple_src_id":
-            CyDropParameter appleSrcId = param as CyDropParameter;
-
-            appleSrcId.displayable = ((chgMode & 0x02) != 0 /* Apple Charging enabled */) ? "2" : "1";
+            (param as CyDropParameter).displayable = ((chgMode & 0x02) != 0 /* Apple Charging enabled */) ? "2" : "1";
             break;
 
           case "appl_24_en":
-            CyDropParameter apple24 = param as CyDropParameter;
-
-            apple24.displayable = ((chgMode & 0x01) != 0) ? "2" : "1";
+            (param as CyDropParameter).displayable = ((chgMode & 0x01) != 0) ? "2" : "1";
             break;
         }
       }
