@@ -298,8 +298,8 @@ namespace SyriRel.AppToolInterface
     {
       // Builds the word from the shown parameters only; the enable flag goes into the port's PDO
       // mask and not into the word.
-      UInt32 res = 0;
-      UInt32 minMaxRes = 0;
+      UInt32 pdoValue = 0;
+      UInt32 minMaxCurr = 0;
       bool enable = false;
       foreach (var param in parameters)
       {
@@ -313,7 +313,7 @@ namespace SyriRel.AppToolInterface
         {
           case "type":
             // Type goes in the top two bits, 30-31.
-            res |= (param as CyDropParameter).Selected << 30;
+            pdoValue |= (param as CyDropParameter).Selected << 30;
             break;
 
           case "enable":
@@ -321,59 +321,59 @@ namespace SyriRel.AppToolInterface
             break;
 
           case "drp_supp":
-            res |= (param as CyDropParameter).Selected << 29;
+            pdoValue |= (param as CyDropParameter).Selected << 29;
             break;
 
           case "usb_susp_supp":
           case "high_cap":
-            res |= (param as CyDropParameter).Selected << 28;
+            pdoValue |= (param as CyDropParameter).Selected << 28;
             break;
 
           case "usb_comm_cap":
-            res |= (param as CyDropParameter).Selected << 26;
+            pdoValue |= (param as CyDropParameter).Selected << 26;
             break;
 
           case "data_role_swap":
-            res |= (param as CyDropParameter).Selected << 25;
+            pdoValue |= (param as CyDropParameter).Selected << 25;
             break;
 
           case "unchunk_ext_msg_supp":
-            res |= (param as CyDropParameter).Selected << 24;
+            pdoValue |= (param as CyDropParameter).Selected << 24;
             break;
 
           case "frs_reqd_cur":
-            res |= (param as CyDropParameter).Selected << 23;
+            pdoValue |= (param as CyDropParameter).Selected << 23;
             break;
 
           case "peak_cur":
-            res |= (param as CyTextParameter).Value << 20;
+            pdoValue |= (param as CyTextParameter).Value << 20;
             break;
 
           case "pps_pow_ltd":
-            res |= (param as CyDropParameter).Selected << 27;
+            pdoValue |= (param as CyDropParameter).Selected << 27;
             break;
 
           case "volt":
           case "min_volt":
             if (PdoType() == 3) // PPS mask
             {
-              res |= ((param as CyTextParameter).Value / 100) << 8;
+              pdoValue |= ((param as CyTextParameter).Value / 100) << 8;
             }
             else
             {
               // Fixed voltage in 50 mV units from bit 10: 5000 mV gives 100, stored as 100 << 10.
-              res |= ((param as CyTextParameter).Value / 50) << 10;
+              pdoValue |= ((param as CyTextParameter).Value / 50) << 10;
             }
             break;
 
           case "max_volt":
             if (PdoType() == 3) // PPS mask
             {
-              res |= ((param as CyTextParameter).Value / 100) << 17;
+              pdoValue |= ((param as CyTextParameter).Value / 100) << 17;
             }
             else
             {
-              res |= ((param as CyTextParameter).Value / 50) << 20;
+              pdoValue |= ((param as CyTextParameter).Value / 50) << 20;
             }
             break;
 
@@ -385,33 +385,33 @@ namespace SyriRel.AppToolInterface
             {
               // Current is stored in the low bits without a shift: 50 mA units for PPS and 10 mA
               // units otherwise, e.g. 3000 mA fixed gives 300.
-              res |= (param as CyTextParameter).Value / 50;
+              pdoValue |= (param as CyTextParameter).Value / 50;
             }
             else
             {
-              res |= (param as CyTextParameter).Value / 10;
+              pdoValue |= (param as CyTextParameter).Value / 10;
             }
             break;
 
           case "max_power":
           case "op_power":
             // Power is stored in 250 mW units.
-            res |= (param as CyTextParameter).Value / 250;
+            pdoValue |= (param as CyTextParameter).Value / 250;
             break;
 
           case "sink_give_back":
-            minMaxRes |= (param as CyDropParameter).Selected << 15;
+            minMaxCurr |= (param as CyDropParameter).Selected << 15;
             break;
 
           case "min_max_cur":
-            minMaxRes |= (param as CyTextParameter).Value / 10;
+            minMaxCurr |= (param as CyTextParameter).Value / 10;
             break;
         }
       }
 
       if (key.Contains("source") == true)
       {
-        dataBase.ActivePort().portInfo.srcPdo[_index] = res;
+        dataBase.ActivePort().portInfo.srcPdo[_index] = pdoValue;
         if (enable == true)
         {
           // Enabled entries set their bit in the mask; a disabled entry never clears its bit here.
@@ -422,8 +422,8 @@ namespace SyriRel.AppToolInterface
       {
         // This array is only allocated by the sink branch of CyPdoParentNode.WriteToDataXml, which
         // must run first.
-        dataBase.ActivePort().portInfo.sinkMinMaxCurrent[_index] = (UInt16)minMaxRes;
-        dataBase.ActivePort().portInfo.sinkPdo[_index] = res;
+        dataBase.ActivePort().portInfo.sinkMinMaxCurrent[_index] = (UInt16)minMaxCurr;
+        dataBase.ActivePort().portInfo.sinkPdo[_index] = pdoValue;
         if (enable == true)
         {
           dataBase.ActivePort().portInfo.defaultSinkPdoMask |= (byte)(0x01 << _index);

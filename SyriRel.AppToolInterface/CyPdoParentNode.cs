@@ -114,20 +114,20 @@ namespace SyriRel.AppToolInterface
 
     public override void ReadFromDataXml(CyConfigDataBase dataBase)
     {
-      UInt32[] PdoArray;
+      UInt32[] pdoArray;
 
       // One node is created per stored array entry before the base class reads their values.
       if (key.Contains("source") == true)
       {
-        PdoArray = dataBase.ActivePort().portInfo.srcPdo;
+        pdoArray = dataBase.ActivePort().portInfo.srcPdo;
       }
       else
       {
-        PdoArray = dataBase.ActivePort().portInfo.sinkPdo;
+        pdoArray = dataBase.ActivePort().portInfo.sinkPdo;
       }
 
       //create nodes dynamically
-      foreach (var pdo in PdoArray)
+      foreach (var pdo in pdoArray)
       {
         AddNodeDynamically(false);
       }
