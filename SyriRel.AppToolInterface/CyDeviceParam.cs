@@ -224,28 +224,28 @@ namespace SyriRel.AppToolInterface
             // It only has two slots, so a third port would overflow it.
             bool[] exist = new bool[2] { true, true };
 
-            var pp = 0;
+            var portIndex = 0;
             foreach (CyConfigNode port in ParentGui.GetPortList())
             {
-                exist[pp] = false;
+                exist[portIndex] = false;
 
-                foreach (CyResizableNode2 resizableNode2 in port.Node("svid_config").subNodes)
+                foreach (CyResizableNode2 svidNode in port.Node("svid_config").subNodes)
                 {
-                    if (resizableNode2.TextParam("svid_value").Value == flashVid)
+                    if (svidNode.TextParam("svid_value").Value == flashVid)
                     {
                         // The SVID must also have at least as many modes as the flashing mode
                         // number; otherwise this port fails.
-                        if (mode > resizableNode2.remParams.Count)
+                        if (mode > svidNode.remParams.Count)
                         {
                             break;
                         }
 
-                        exist[pp] = true;
+                        exist[portIndex] = true;
                         break;
                     }
                 }
 
-                pp++;
+                portIndex++;
             }
 
             if (exist[0] && exist[1])
@@ -256,10 +256,10 @@ namespace SyriRel.AppToolInterface
             else if (exist[0] || exist[1])
             {
                 // Names the port that failed: when port 0 has it, port 1 is missing it.
-                string _ = exist[0] ? "1" : "0";
+                string failedPort = exist[0] ? "1" : "0";
 
                 msg = Properties.Resources.SaveErrorFlashVidNotInSvid +
-                      "svid list of port-" + _;
+                      "svid list of port-" + failedPort;
                 return false;
             }
             else

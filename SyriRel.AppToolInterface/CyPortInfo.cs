@@ -32,24 +32,24 @@ namespace SyriRel.AppToolInterface
         private void SetPortRole()
         {
             // Role 2 is the only value that keeps the role fields editable; 0 and 1 fix the role.
-            uint cbValue = ((CyDropParameter)Parameter("port_role")).Selected;
-            Parameter("def_port_role").readOnly = cbValue != 2;
+            uint portRole = ((CyDropParameter)Parameter("port_role")).Selected;
+            Parameter("def_port_role").readOnly = portRole != 2;
             // pref_role is missing from some layouts; the empty catch lets those go on.
             try
             {
-                Parameter("pref_role").readOnly = cbValue != 2;
+                Parameter("pref_role").readOnly = portRole != 2;
             }
             catch (System.NullReferenceException)
             {
             }
 
-            Parameter("rp_rd_toggle").readOnly = cbValue != 2;
+            Parameter("rp_rd_toggle").readOnly = portRole != 2;
 
             bool srcDisplayable = true;
             bool snkDisplayable = true;
-            if (cbValue != 2)
+            if (portRole != 2)
             {
-                ((CyDropParameter)Parameter("def_port_role")).Selected = cbValue;
+                ((CyDropParameter)Parameter("def_port_role")).Selected = portRole;
                 try
                 {
                     ((CyDropParameter)Parameter("pref_role")).Selected = 0;
@@ -60,8 +60,8 @@ namespace SyriRel.AppToolInterface
 
                 ((CyDropParameter)Parameter("rp_rd_toggle")).Selected = 0;
                 // Role 1 shows only source PDOs and role 0 only sink PDOs; role 2 shows both.
-                srcDisplayable = (cbValue == 1);
-                snkDisplayable = (cbValue == 0);
+                srcDisplayable = (portRole == 1);
+                snkDisplayable = (portRole == 0);
 
             }
 
