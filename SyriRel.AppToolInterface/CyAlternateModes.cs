@@ -46,16 +46,16 @@ namespace SyriRel.AppToolInterface
             int svidPos = 0;
             foreach (CySvidNode svidNode in parentNode.parentNode.Node("svid_config").subNodes)
             {
-                int desclistpos = 0;
+                int modePos = 0;
                 (defaultNode.Parameter("svid") as CyTextParameter).Text = (svidNode.Parameter("svid_value") as CyTextParameter).Text;
                 (defaultNode as CyAlternateModeNode).svidIndex = svidPos;
                 foreach (CyConfigParameter modeParam in svidNode.remParams)
                 {
-                    (defaultNode.Parameter("mode_index") as CyDropParameter).Selected = (uint)(desclistpos + 1);
-                    (defaultNode.Parameter("description") as CyTextParameter).Text = svidNode.altModeDescrip[desclistpos];
-                    (defaultNode as CyAlternateModeNode).modeIndex = desclistpos;
+                    (defaultNode.Parameter("mode_index") as CyDropParameter).Selected = (uint)(modePos + 1);
+                    (defaultNode.Parameter("description") as CyTextParameter).Text = svidNode.altModeDescrip[modePos];
+                    (defaultNode as CyAlternateModeNode).modeIndex = modePos;
                     AddNodeDynamically();
-                    desclistpos++;
+                    modePos++;
                 }
                 svidPos++;
             }
@@ -66,15 +66,15 @@ namespace SyriRel.AppToolInterface
             {
                 count++;
             }
-            string[]values = new string[count];
-            uint[] uvalues = new uint[count];
+            string[]options = new string[count];
+            uint[] values = new uint[count];
             for (; index < count; index++)
             {
-                values[index] = index.ToString();
-                uvalues[index] = (uint)index;
+                options[index] = index.ToString();
+                values[index] = (uint)index;
             }
-            (Parameter("pref_mode") as CyDropParameter).options = values;
-            (Parameter("pref_mode") as CyDropParameter).values = uvalues;
+            (Parameter("pref_mode") as CyDropParameter).options = options;
+            (Parameter("pref_mode") as CyDropParameter).values = values;
             (Parameter("pref_mode") as CyDropParameter).SetValidValue(false);
             RefreshNodeTree(new List<string>());
         }

@@ -28,35 +28,35 @@ namespace SyriRel.AppToolInterface
             base.AddNodeDynamically(btnClick);
             int index = 0;
             int count = subNodes.Count;
-            string[] values = new string[count];
-            uint[] uvalues = new uint[count];
+            string[] options = new string[count];
+            uint[] values = new uint[count];
             for (; index < count; index++)
             {
-                values[index] = index.ToString();
-                uvalues[index] = (uint)index;
+                options[index] = index.ToString();
+                values[index] = (uint)index;
             }
-            DropParam("pref_mode").options = values;
-            DropParam("pref_mode").values = uvalues;
+            DropParam("pref_mode").options = options;
+            DropParam("pref_mode").values = values;
         }
         public override void RemoveNodeDynamically(int index)
         {
             base.RemoveNodeDynamically(index);
-            int aindex = 0;
+            int optionIndex = 0;
             // With no modes left, pref_mode still keeps the single option 0.
             int count = subNodes.Count;
             if (count == 0)
             {
                 count++;
             }
-            string[] values = new string[count];
-            uint[] uvalues = new uint[count];
-            for (; aindex < count; aindex++)
+            string[] options = new string[count];
+            uint[] values = new uint[count];
+            for (; optionIndex < count; optionIndex++)
             {
-                values[aindex] = aindex.ToString();
-                uvalues[aindex] = (uint)aindex;
+                options[optionIndex] = optionIndex.ToString();
+                values[optionIndex] = (uint)optionIndex;
             }
-            DropParam("pref_mode").options = values;
-            DropParam("pref_mode").values = uvalues;
+            DropParam("pref_mode").options = options;
+            DropParam("pref_mode").values = values;
             DropParam("pref_mode").SetValidValue(false);
             // Clears the node selection once the last mode is removed.
             if (subNodes.Count == 0)

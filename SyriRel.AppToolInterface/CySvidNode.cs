@@ -64,15 +64,15 @@ namespace SyriRel.AppToolInterface
 
         public override void ReadFromDataXml(CyConfigDataBase dataBase)
         {
-            uint[] temp = dataBase.ActivePort().vdmInfo.discoverModeResponse[_index];
+            uint[] modeResponse = dataBase.ActivePort().vdmInfo.discoverModeResponse[_index];
 
-            (Parameter("svid_value") as CyTextParameter).Text = CyConfigNode.ExtractBit(temp[0], 0, 15).ToString("X");
+            (Parameter("svid_value") as CyTextParameter).Text = CyConfigNode.ExtractBit(modeResponse[0], 0, 15).ToString("X");
 
             // Element 0 is the header word, so mode i maps to remParams[i - 1].
-            for (int i = 1; i < temp.Length; i++)
+            for (int i = 1; i < modeResponse.Length; i++)
             {
                 AddParameterDynamically();
-                (remParams[i - 1] as CyTextParameter).Text = temp[i].ToString("X");
+                (remParams[i - 1] as CyTextParameter).Text = modeResponse[i].ToString("X");
                 if (parentNode.tag.Contains(",1,"))
                     altModeDescrip[i - 1] = dataBase.ActivePort().bbInfo.GetNexAlternateString();
             }
@@ -80,27 +80,27 @@ namespace SyriRel.AppToolInterface
 
         public override void WriteToDataXml(ref CyConfigDataBase dataBase)
         {
-            ushort ushortCode = (ushort)((Parameter("svid_value") as CyTextParameter).Value & 0xFFFF);
+            ushort svid = (ushort)((Parameter("svid_value") as CyTextParameter).Value & 0xFFFF);
             // Two SVIDs share one 32-bit word after the header word: even indexes write the upper
             // half and clear the word, odd indexes OR into the lower half, so the even one must be
             // written first.
             if (_index % 2 == 0)
-                dataBase.ActivePort().vdmInfo.discoverSvidResponse[0][_index / 2 + 1] = (UInt32)ushortCode << 16;
+                dataBase.ActivePort().vdmInfo.discoverSvidResponse[0][_index / 2 + 1] = (UInt32)svid << 16;
             else
-                dataBase.ActivePort().vdmInfo.discoverSvidResponse[0][_index / 2 + 1] |= ushortCode;
+                dataBase.ActivePort().vdmInfo.discoverSvidResponse[0][_index / 2 + 1] |= svid;
             // The response array is rebuilt each time so its length always equals the mode count
             // plus the header word.
             dataBase.ActivePort().vdmInfo.discoverModeResponse[_index] = new uint[remParams.Count + 1];
             // Word 0 of the mode response carries the SVID in its upper 16 bits; the lower bits
             // are the fixed 0x8043 header, e.g. SVID 0xFF01 gives 0xFF018043.
-            dataBase.ActivePort().vdmInfo.discoverModeResponse[_index][0] = (((uint)(ushortCode << 16)) | 0x8043);
+            dataBase.ActivePort().vdmInfo.discoverModeResponse[_index][0] = (((uint)(svid << 16)) | 0x8043);
             dataBase.ActivePort().bbInfo.ResizeAltArray(remParams.Count);
             int i = 1;
             foreach (var item in remParams)
             {
                 dataBase.ActivePort().vdmInfo.discoverModeResponse[_index][i] = (item as CyTextParameter).Value;
                 if (parentNode.tag.Contains(",1,"))
-                    dataBase.ActivePort().bbInfo.SetSvidInfo(ushortCode, (byte)(i - 1), (item as CyTextParameter).Value, altModeDescrip[i - 1]);
+                    dataBase.ActivePort().bbInfo.SetSvidInfo(svid, (byte)(i - 1), (item as CyTextParameter).Value, altModeDescrip[i - 1]);
                 i++;
             }
 
