@@ -20,11 +20,11 @@ namespace SyriRel.AppToolInterface
             {
                 return;
             }
-            foreach (CyGpioDb _gpio in dataBase.bbGpioConfig.gpios)
+            foreach (CyGpioDb gpio in dataBase.bbGpioConfig.gpios)
             {
                 // Each stored entry is found by key "gpio_<index>_init" or "gpio_<index>_mode".
-                DropParam("gpio_" + _gpio._index + "_init").Selected = _gpio.initialState;
-                DropParam("gpio_" + _gpio._index + "_mode").Selected = _gpio.driveMode;
+                DropParam("gpio_" + gpio._index + "_init").Selected = gpio.initialState;
+                DropParam("gpio_" + gpio._index + "_mode").Selected = gpio.driveMode;
             }
         }
         public override void WriteToDataXml(ref CyConfigDataBase dataBase)

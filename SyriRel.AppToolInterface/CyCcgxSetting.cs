@@ -30,31 +30,31 @@ namespace SyriRel.AppToolInterface
         /// </summary>
         private void SetBillBoardType()
         {
-            uint bbtype = DropParam("bb_type").Selected;
+            uint bbType = DropParam("bb_type").Selected;
             foreach (CyConfigParameter param in this.parameters)
             {
                 switch (param.key)
                 {
                     case "ec_present":
-                        param.displayable = bbtype != 0 ? "2" : "1";
+                        param.displayable = bbType != 0 ? "2" : "1";
                         break;
                     case "bb_enable":
-                        param.displayable = bbtype != 0 ? "2" : "1";
+                        param.displayable = bbType != 0 ? "2" : "1";
                         break;
                     case "bb_program_supp":
-                        param.displayable = bbtype != 0 ? "2" : "1";
+                        param.displayable = bbType != 0 ? "2" : "1";
                         break;
                     case "bb_timeout":
-                        param.displayable = bbtype != 0 ? "2" : "1";
+                        param.displayable = bbType != 0 ? "2" : "1";
                         break;
                     case "dongle_mode":
-                        param.displayable = bbtype != 0 ? "2" : "1";
+                        param.displayable = bbType != 0 ? "2" : "1";
                         break;
                     case "bb_power_set":
                     case "bb_cont_id_set":
                     case "bb_vcon_power_set":
                     case "bb_ser_num_set":
-                        param.displayable = bbtype == 2 ? "2" : "1";
+                        param.displayable = bbType == 2 ? "2" : "1";
                         break;
                     default:
                         break;
@@ -64,12 +64,12 @@ namespace SyriRel.AppToolInterface
             // The sibling nodes may not exist in this tree, so a null lookup is ignored.
             try
             {
-                parentNode.Node("bb_settings").displayable = bbtype == 2 ? "2" : "1";
+                parentNode.Node("bb_settings").displayable = bbType == 2 ? "2" : "1";
             }
             catch (NullReferenceException) { }
             try
             {
-                parentNode.Node("alt_modes").displayable = bbtype == 2 ? "2" : "1";
+                parentNode.Node("alt_modes").displayable = bbType == 2 ? "2" : "1";
             }
             catch (NullReferenceException) { }
             parentNode.RefreshNodeTree(new List<string>());
@@ -80,32 +80,32 @@ namespace SyriRel.AppToolInterface
         /// </summary>
         private void SetSerialVisibility()
         {
-            string serlvisObj;
+            string serialDisplayable;
             if ((Parameter("bb_ser_num_set") as CyDropParameter).Selected == 2)
             {
-                serlvisObj = "2";
+                serialDisplayable = "2";
             }
             else
             {
-                serlvisObj = "0";
+                serialDisplayable = "0";
             }
-            parentNode.Node("bb_settings").Parameter("ser_num").displayable = serlvisObj;
+            parentNode.Node("bb_settings").Parameter("ser_num").displayable = serialDisplayable;
         }
         /// <summary>
         /// Selection 1 makes the container ID display state "0"; any other selection makes it "2".
         /// </summary>
         private void SetContIDVisibility()
         {
-            string contIdRdOnly;
+            string contIdDisplayable;
             if ((Parameter("bb_cont_id_set") as CyDropParameter).Selected == 1)
             {
-                contIdRdOnly = "0";
+                contIdDisplayable = "0";
             }
             else
             {
-                contIdRdOnly = "2";
+                contIdDisplayable = "2";
             }
-            parentNode.Node("bb_settings").Parameter("cont_id").displayable = contIdRdOnly;
+            parentNode.Node("bb_settings").Parameter("cont_id").displayable = contIdDisplayable;
         }
         /// <summary>
         /// Reads the active port's Billboard info. Parameters whose display state is not "2" are

@@ -37,8 +37,8 @@ namespace SyriRel.AppToolInterface
         /// </summary>
         private void ShowOrHideGpio()
         {
-            int ec_gpio = (int)DropParam("hold_ec_gpio").Selected;
-            int bb_gpio = (int)DropParam("hold_bb_gpio").Selected;
+            int ecGpio = (int)DropParam("hold_ec_gpio").Selected;
+            int bbGpio = (int)DropParam("hold_bb_gpio").Selected;
             //Hide All gpio configuration display in main menu
             ParentGui.Node("gpio_config").parameters[10].displayable = "2";
             ParentGui.Node("gpio_config").parameters[11].displayable = "2";
@@ -47,16 +47,16 @@ namespace SyriRel.AppToolInterface
             ParentGui.Node("gpio_config").parameters[14].displayable = "2";
             ParentGui.Node("gpio_config").parameters[15].displayable = "2";
             //Display Configured Gpio's
-            if (ec_gpio != 0)
+            if (ecGpio != 0)
             {
                 // Zero means no GPIO is chosen, so nothing is shown for that selector.
-                ParentGui.Node("gpio_config").parameters[ec_gpio * 2].displayable = "1";
-                ParentGui.Node("gpio_config").parameters[ec_gpio * 2 + 1].displayable = "1";
+                ParentGui.Node("gpio_config").parameters[ecGpio * 2].displayable = "1";
+                ParentGui.Node("gpio_config").parameters[ecGpio * 2 + 1].displayable = "1";
             }
-            if (bb_gpio != 0)
+            if (bbGpio != 0)
             {
-                ParentGui.Node("gpio_config").parameters[bb_gpio * 2].displayable = "1";
-                ParentGui.Node("gpio_config").parameters[bb_gpio * 2 + 1].displayable = "1";
+                ParentGui.Node("gpio_config").parameters[bbGpio * 2].displayable = "1";
+                ParentGui.Node("gpio_config").parameters[bbGpio * 2 + 1].displayable = "1";
             }
         }
         /// <summary>
