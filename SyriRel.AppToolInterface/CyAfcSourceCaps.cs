@@ -20,14 +20,14 @@ namespace SyriRel.AppToolInterface
 
     public override void AddParameterDynamically(bool btnClick = false, bool reSelect = true)
     {
-      // Appends one clone of each default parameter, so a call adds one whole pair; ind / 2 gives
+      // Appends one clone of each default parameter, so a call adds one whole pair; index / 2 gives
       // the pair number, e.g. clones at 4 and 5 are both named "... 2".
       foreach (CyDropParameter param in defaultParam)
       {
         remParams.Add(CyUtility.Clone(param));
-        var ind = remParams.Count - 1;
-        remParams[ind].name = param.name + " " + (ind / 2).ToString();
-        remParams[ind].SetParentNode(this);
+        var index = remParams.Count - 1;
+        remParams[index].name = param.name + " " + (index / 2).ToString();
+        remParams[index].SetParentNode(this);
       }
 
       if (btnClick == true)

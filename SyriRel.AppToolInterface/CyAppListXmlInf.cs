@@ -89,9 +89,9 @@ namespace SyriRel.AppToolInterface
             // filled in the following loop.
             CyWDeviceFamily[] list = new CyWDeviceFamily[CyAppListGuiXml.deviceFamiliesField.Count];
             int i = 0;
-            foreach (CyDeviceFamily res in CyAppListGuiXml.deviceFamiliesField)
+            foreach (CyDeviceFamily family in CyAppListGuiXml.deviceFamiliesField)
             {
-                list[i++] = new CyWDeviceFamily(res);
+                list[i++] = new CyWDeviceFamily(family);
             }
             return list;
         }

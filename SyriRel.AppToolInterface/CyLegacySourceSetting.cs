@@ -107,13 +107,13 @@ namespace SyriRel.AppToolInterface
 
     private void SetAfcSrcCapEnable()
     {
-      uint quickEn = 0;
+      uint afcEn = 0;
       if (DropParam("chg_mode").Selected == 0x01/* QC Enabled*/)
       {
-        quickEn = DropParam("afc_en").Selected;
+        afcEn = DropParam("afc_en").Selected;
       }
 
-      Node("afc_src_caps").displayable = (quickEn == 0x01) ? "2" : "1";
+      Node("afc_src_caps").displayable = (afcEn == 0x01) ? "2" : "1";
       parentNode.RefreshNodeTree(new List<string>());
       ReselectNode(new List<string>());
     }

@@ -84,23 +84,23 @@ namespace SyriRel.AppToolInterface
             table[i++] = ((byte)(Parameter("hw_ver") as CyTextParameter).Value);
             table[i++] |= (byte)((Parameter("load_mag") as CyDropParameter).Selected << 2);
             table[i++] = (byte)((Parameter("holdup_time") as CyTextParameter).Value);
-            byte temp = (byte)(Parameter("lps_comp") as CyDropParameter).Selected;
-            temp |= (byte)((Parameter("ps1_comp") as CyDropParameter).Selected << 1);
-            temp |= (byte)((Parameter("ps2_comp") as CyDropParameter).Selected << 2);
-            table[i++] = temp;
-            temp = (byte)(Parameter("touch_cur_eps") as CyDropParameter).Selected;
-            temp |= (byte)((Parameter("ground_pin") as CyDropParameter).Selected << 1);
-            table[i++] = temp;
+            byte packedByte = (byte)(Parameter("lps_comp") as CyDropParameter).Selected;
+            packedByte |= (byte)((Parameter("ps1_comp") as CyDropParameter).Selected << 1);
+            packedByte |= (byte)((Parameter("ps2_comp") as CyDropParameter).Selected << 2);
+            table[i++] = packedByte;
+            packedByte = (byte)(Parameter("touch_cur_eps") as CyDropParameter).Selected;
+            packedByte |= (byte)((Parameter("ground_pin") as CyDropParameter).Selected << 1);
+            table[i++] = packedByte;
             // Leaves offsets 14-19 at zero; the CyPeakCurrent nodes must write into this table
             // after it is replaced, or their fields stay zero.
             i += 6;
             table[i++] = (byte)(Parameter("touch_temp") as CyDropParameter).Selected;
-            temp = (byte)(Parameter("src_ext") as CyDropParameter).Selected;
-            temp |= (byte)((Parameter("src_int") as CyDropParameter).Selected << 2);
-            table[i++] = temp;
-            temp = (byte)(Parameter("fixed_bat") as CyTextParameter).Value;
-            temp |= (byte)((Parameter("hot_swap_bat") as CyTextParameter).Value << 4);
-            table[i++] = temp;
+            packedByte = (byte)(Parameter("src_ext") as CyDropParameter).Selected;
+            packedByte |= (byte)((Parameter("src_int") as CyDropParameter).Selected << 2);
+            table[i++] = packedByte;
+            packedByte = (byte)(Parameter("fixed_bat") as CyTextParameter).Value;
+            packedByte |= (byte)((Parameter("hot_swap_bat") as CyTextParameter).Value << 4);
+            table[i++] = packedByte;
             table[i] = (byte)(Parameter("src_pdp") as CyTextParameter).Value;
 
             // Replaces the whole response array, so any earlier writes into the old array are

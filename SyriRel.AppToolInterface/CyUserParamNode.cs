@@ -28,15 +28,15 @@ namespace SyriRel.AppToolInterface
         private void SetHexOrAscii()
         {
             bool chk = (Parameter("hex_ascii") as CyCheckParameter).check;
-            foreach (CyConfigParameter par in parameters)
+            foreach (CyConfigParameter param in parameters)
             {
-                if (par.key == "hex_ascii")
+                if (param.key == "hex_ascii")
                     continue;
 
-                if (par.key == "param")
-                    par.displayable = chk ? "1" : "2";
+                if (param.key == "param")
+                    param.displayable = chk ? "1" : "2";
                 else
-                    par.displayable = chk ? "2" : "1";
+                    param.displayable = chk ? "2" : "1";
             }
             if (!chk)
             {
@@ -82,11 +82,11 @@ namespace SyriRel.AppToolInterface
         /// </summary>
         private void ConvertFromAsciiToHex()
         {
-            char[] words = (Parameter("param") as CyTextParameter).Text.ToCharArray();
+            char[] chars = (Parameter("param") as CyTextParameter).Text.ToCharArray();
             int j = 0;
             int i = 1;
             string hexStr = "";
-            foreach (int ch in words)
+            foreach (int ch in chars)
             {
                 hexStr += ch.ToString("X2");
                 ++j;
