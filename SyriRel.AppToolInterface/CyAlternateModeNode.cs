@@ -15,19 +15,19 @@ namespace SyriRel.AppToolInterface
         public CyAlternateModeNode(CyConfigNodeXml input) 
             : base(input)
         {
-            Parameter("description")._saveCb = new delSaveCb(SaveDescriptorCb);
+            Parameter("description")._saveCb = new delSaveCb(SaveDescriptionCb);
         }
         public override void SetSaveCallBack()
         {
-            Parameter("description")._saveCb = new delSaveCb(SaveDescriptorCb);
+            Parameter("description")._saveCb = new delSaveCb(SaveDescriptionCb);
         }
         /// <summary>
         /// Requires svidIndex and modeIndex to be in range for the svid_config node three levels
         /// up.
         /// </summary>
-        public void SaveDescriptorCb()
+        public void SaveDescriptionCb()
         {
-            (this.parentNode.parentNode.parentNode.Node("svid_config").subNodes[svidIndex] as CySvidNode).altModeDescrip[modeIndex] = (this.Parameter("description") as CyTextParameter).Text;
+            (this.parentNode.parentNode.parentNode.Node("svid_config").subNodes[svidIndex] as CySvidNode).altModeDescriptions[modeIndex] = (this.Parameter("description") as CyTextParameter).Text;
         }
     }
 }

@@ -52,7 +52,7 @@ namespace SyriRel.AppToolInterface
                 foreach (CyConfigParameter modeParam in svidNode.remParams)
                 {
                     (defaultNode.Parameter("mode_index") as CyDropParameter).Selected = (uint)(modePos + 1);
-                    (defaultNode.Parameter("description") as CyTextParameter).Text = svidNode.altModeDescrip[modePos];
+                    (defaultNode.Parameter("description") as CyTextParameter).Text = svidNode.altModeDescriptions[modePos];
                     (defaultNode as CyAlternateModeNode).modeIndex = modePos;
                     AddNodeDynamically();
                     modePos++;

@@ -8,11 +8,11 @@ namespace SyriRel.AppToolInterface
     [Serializable]
     public class CySvidNode : CyResizableNode2
     {
-        public List<string> altModeDescrip;
+        public List<string> altModeDescriptions;
         public CySvidNode(CyResizableNode2Xml input)
             : base(input)
         {
-            altModeDescrip = new List<string>();
+            altModeDescriptions = new List<string>();
             Parameter("svid_value")._saveCb = new delSaveCb(SaveSvid);
         }
 
@@ -34,10 +34,10 @@ namespace SyriRel.AppToolInterface
 
             remParams[i].name = defaultParam[0].name + " " + i;
             remParams[i].SetParentNode(this);
-            // altModeDescrip stays index-aligned with remParams, one empty description per added
-            // mode.
+            // altModeDescriptions stays index-aligned with remParams, one empty description per
+            // added mode.
             if (parentNode.tag.Contains(",1,"))
-                altModeDescrip.Add("");
+                altModeDescriptions.Add("");
             if (btnClick)
             {
                 SaveSvid();
@@ -57,7 +57,7 @@ namespace SyriRel.AppToolInterface
             for (int i = 0; i < remParams.Count; i++)
                 remParams[i].name = defaultParam[0].name + " " + i;
             if (parentNode.tag.Contains(",1,"))
-                altModeDescrip.RemoveAt(index);
+                altModeDescriptions.RemoveAt(index);
             SaveSvid();
             ReselectNode(new List<string>());
         }
@@ -74,7 +74,7 @@ namespace SyriRel.AppToolInterface
                 AddParameterDynamically();
                 (remParams[i - 1] as CyTextParameter).Text = modeResponse[i].ToString("X");
                 if (parentNode.tag.Contains(",1,"))
-                    altModeDescrip[i - 1] = dataBase.ActivePort().bbInfo.GetNexAlternateString();
+                    altModeDescriptions[i - 1] = dataBase.ActivePort().bbInfo.GetNexAlternateString();
             }
         }
 
@@ -100,7 +100,7 @@ namespace SyriRel.AppToolInterface
             {
                 dataBase.ActivePort().vdmInfo.discoverModeResponse[_index][i] = (item as CyTextParameter).Value;
                 if (parentNode.tag.Contains(",1,"))
-                    dataBase.ActivePort().bbInfo.SetSvidInfo(svid, (byte)(i - 1), (item as CyTextParameter).Value, altModeDescrip[i - 1]);
+                    dataBase.ActivePort().bbInfo.SetSvidInfo(svid, (byte)(i - 1), (item as CyTextParameter).Value, altModeDescriptions[i - 1]);
                 i++;
             }
 
