@@ -60,7 +60,7 @@ namespace SyriRel.AppToolInterface
                 {
                     // VID and PID are read through Value but written back as Text.
                     case "flash_vid":
-                        dataBase.bbFlashingInfo.vid = ((CyTextParameter)param).Text; ;
+                        dataBase.bbFlashingInfo.vid = ((CyTextParameter)param).Text;
                         break;
                     case "flash_pid":
                         dataBase.bbFlashingInfo.pid = ((CyTextParameter)param).Text;
