@@ -477,11 +477,11 @@ namespace SyriRel.AppToolInterface
 				else
 					verStr = new string[0];
 				suppVer = new byte[verStr.Length];
-				int ver = 0;
-				foreach (string i in verStr)
+				int index = 0;
+				foreach (string verText in verStr)
 				{
-					suppVer[ver] = Convert.ToByte(i.Trim(','));
-					ver++;
+					suppVer[index] = Convert.ToByte(verText.Trim(','));
+					index++;
 				}
 			}
 		}
@@ -497,8 +497,8 @@ namespace SyriRel.AppToolInterface
 			else
 			{
 				byte selectedVer = ParentGui.selectedVer;
-				foreach (byte i in suppVer)
-					if (i == selectedVer)
+				foreach (byte ver in suppVer)
+					if (ver == selectedVer)
 					{
 						ret = true;
 						break;
