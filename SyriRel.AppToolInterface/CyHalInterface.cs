@@ -15,7 +15,7 @@ namespace SyriRel.AppToolInterface
         /// </summary>
         /// <param name="delay">delay in milliseconds.</param>
         /// <returns>true if success else false.</returns>
-        public static bool SetReEnumarationDelay(int delay)
+        public static bool SetReEnumerationDelay(int delay)
         {
             // The methods in this region pass their arguments unchanged to CyPdHal.
             return CyPdHal.SetReEnumerationDelay(delay);
@@ -155,7 +155,7 @@ namespace SyriRel.AppToolInterface
             return CyPdHal.BbRead(devId);
         }
 
-        public static bool I2CFirwareAndConfigure(int devId, string path, string fileType)
+        public static bool I2CFirmwareAndConfigure(int devId, string path, string fileType)
         {
             // The last argument is always passed as empty text from this wrapper.
             return CyPdHal.I2CFirmwareAndConfigure(devId, path, fileType, "");
@@ -164,7 +164,7 @@ namespace SyriRel.AppToolInterface
         /// <summary>
         /// Non-EMCA nodes return false before anything is programmed.
         /// </summary>
-        public static bool CcFirwareAndConfigure(CyWDeviceTreeNode node, string path, string fileType)
+        public static bool CcFirmwareAndConfigure(CyWDeviceTreeNode node, string path, string fileType)
         {
             string fwType;
             switch (node.type)
@@ -192,7 +192,7 @@ namespace SyriRel.AppToolInterface
         /// <summary>
         /// The SOP name is passed after both paths and before fwArg, in the order CyPdHal expects.
         /// </summary>
-        public static bool CcV2FirwareAndConfigure(CyWDeviceTreeNode node, string path1, string path2, string fwArg, bool reset)
+        public static bool CcV2FirmwareAndConfigure(CyWDeviceTreeNode node, string path1, string path2, string fwArg, bool reset)
         {
             string fwType;
             switch (node.type)
@@ -212,7 +212,7 @@ namespace SyriRel.AppToolInterface
             return CyPdHal.CcV2FirmwareAndConfigure((int)node.devId, (int)node.portId, path1, path2, fwType, fwArg, reset);
         }
 
-        public static bool BbFirwareAndConfigure(int devId, string path, string fileType)
+        public static bool BbFirmwareAndConfigure(int devId, string path, string fileType)
         {
             return CyPdHal.BbFirmwareAndConfigure(devId, path, fileType);
         }
@@ -244,28 +244,28 @@ namespace SyriRel.AppToolInterface
         /// <summary>
         /// Use this to register for async call backs
         /// </summary>
-        /// <param name="callBack1">Overloaded call back.</param>
+        /// <param name="setConnectedDeviceCb">Overloaded call back.</param>
         public static void Initialize
-            (wDelSetConnectedDevice callBack1, wDelCreateConfig callBack2, wDelSetProgressBar callBack3)
+            (wDelSetConnectedDevice setConnectedDeviceCb, wDelCreateConfig createConfigCb, wDelSetProgressBar setProgressBarCb)
         {
             // The delegates are unwrapped with Invoke, so a null argument throws here instead of
             // at callback time.
-            CyPdHal.Initialize(callBack1.Invoke, callBack2.Invoke, callBack3.Invoke);
+            CyPdHal.Initialize(setConnectedDeviceCb.Invoke, createConfigCb.Invoke, setProgressBarCb.Invoke);
         }
         /// <summary>
         /// Use this to connect utitliy to your call backs
         /// </summary>
-        public static void SetCallBacks(wDelStartDeviceDiscovery callBack1,
-            wDelPopulateDeviceTree callBack2, wDelPrintDevInfo callBack3)
+        public static void SetCallBacks(wDelStartDeviceDiscovery startDeviceDiscoveryCb,
+            wDelPopulateDeviceTree populateDeviceTreeCb, wDelPrintDevInfo printDevInfoCb)
         {
             // As in Initialize, every delegate must be non-null.
-            CyPdHal.SetCallBacks(callBack1.Invoke, callBack2.Invoke, callBack3.Invoke);
+            CyPdHal.SetCallBacks(startDeviceDiscoveryCb.Invoke, populateDeviceTreeCb.Invoke, printDevInfoCb.Invoke);
         }
 
-        public static void SetBatchCallBacks(wDelFinishBatchProgramm callback1,
-            wStatusUpdateCb callback2)
+        public static void SetBatchCallBacks(wDelFinishBatchProgramm finishBatchProgramCb,
+            wStatusUpdateCb statusUpdateCb)
         {
-            CyPdHal.SetBatchCallBacks(callback1.Invoke, callback2.Invoke);
+            CyPdHal.SetBatchCallBacks(finishBatchProgramCb.Invoke, statusUpdateCb.Invoke);
         }
         /// <summary>
         /// Use this to unregister call backs

@@ -45,41 +45,29 @@ namespace SyriRel.AppToolInterface
         switch (param.key)
         {
           case "qc_en":
-            CyDropParameter qcEnParam = param as CyDropParameter;
-
-            qcEnParam.displayable = ((chgMode & 0x01) != 0 /* Quick Charge*/) ? "2" : "1";
+            (param as CyDropParameter).displayable = ((chgMode & 0x01) != 0 /* Quick Charge*/) ? "2" : "1";
             break;
 
           case "qc_src_type":
-            CyDropParameter qcSrcType = param as CyDropParameter;
-
             // Multiplying by qcEn keeps the option hidden unless bit 0 of the mode is set and
             // qc_en is nonzero.
-            qcSrcType.displayable = ((chgMode & 0x01) * qcEn != 0 /* Quick Charge Enabled*/) ? "2" : "1";
+            (param as CyDropParameter).displayable = ((chgMode & 0x01) * qcEn != 0 /* Quick Charge Enabled*/) ? "2" : "1";
             break;
 
           case "qc_4_en":
-            CyDropParameter qc4En = param as CyDropParameter;
-
-            qc4En.displayable = ((chgMode & 0x01) * qcEn != 0 /* Quick Charge Enabled*/) ? "2" : "1";
+            (param as CyDropParameter).displayable = ((chgMode & 0x01) * qcEn != 0 /* Quick Charge Enabled*/) ? "2" : "1";
             break;
 
           case "afc_en":
-            CyDropParameter afcEn = param as CyDropParameter;
-
-            afcEn.displayable = ((chgMode & 0x01) != 0 /* Quick Charge Enabled*/) ? "2" : "1";
+            (param as CyDropParameter).displayable = ((chgMode & 0x01) != 0 /* Quick Charge Enabled*/) ? "2" : "1";
             break;
 
           case "apple_src_id":
-            CyDropParameter appleSrcId = param as CyDropParameter;
-
-            appleSrcId.displayable = ((chgMode & 0x02) != 0 /* Apple Charging enabled */) ? "2" : "1";
+            (param as CyDropParameter).displayable = ((chgMode & 0x02) != 0 /* Apple Charging enabled */) ? "2" : "1";
             break;
 
           case "appl_24_en":
-            CyDropParameter apple24 = param as CyDropParameter;
-
-            apple24.displayable = ((chgMode & 0x01) != 0) ? "2" : "1";
+            (param as CyDropParameter).displayable = ((chgMode & 0x01) != 0) ? "2" : "1";
             break;
         }
       }
@@ -119,13 +107,13 @@ namespace SyriRel.AppToolInterface
 
     private void SetAfcSrcCapEnable()
     {
-      uint quickEn = 0;
+      uint afcEn = 0;
       if (DropParam("chg_mode").Selected == 0x01/* QC Enabled*/)
       {
-        quickEn = DropParam("afc_en").Selected;
+        afcEn = DropParam("afc_en").Selected;
       }
 
-      Node("afc_src_caps").displayable = (quickEn == 0x01) ? "2" : "1";
+      Node("afc_src_caps").displayable = (afcEn == 0x01) ? "2" : "1";
       parentNode.RefreshNodeTree(new List<string>());
       ReselectNode(new List<string>());
     }
@@ -162,7 +150,7 @@ namespace SyriRel.AppToolInterface
             // WriteToDataXml turns back into 0x3.
             if ((chgNode.SourceSetting & 0x3) == 0x3)
             {
-              (param as CyDropParameter).Save((uint)1);
+              (param as CyDropParameter).Save(1);
               // Only this case sets aplEn, so appl_24_en reads 1 only when both bits were set;
               // chg_mode must come before appl_24_en in the list.
               aplEn = 1;
@@ -190,7 +178,7 @@ namespace SyriRel.AppToolInterface
             break;
 
           case "apple_src_id":
-            (param as CyDropParameter).Selected = (uint)chgNode.AppleSrcId;
+            (param as CyDropParameter).Selected = chgNode.AppleSrcId;
             break;
 
           case "appl_24_en":
@@ -254,7 +242,7 @@ namespace SyriRel.AppToolInterface
             // the apple_src_id value.
             if (((param as CyDropParameter).displayable == "2")&&((param as CyDropParameter).Selected== 1))
             {
-              chgNode.SourceSetting |= (byte)(0x02);
+              chgNode.SourceSetting |= 0x02;
               chgNode.AppleSrcId = 2;
             }
             break;

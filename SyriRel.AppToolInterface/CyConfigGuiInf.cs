@@ -10,13 +10,13 @@ namespace SyriRel.AppToolInterface
 {
 	public class CyConfigGuiInf
 	{
-		private const int PopupResultCancel = 3;
+		private const int PopupResultNo = 3;
 
 		public List<CyConfigNode> configNodes;
 		public string name;
 		uint[] _sidArray;
 		uint[] _sRevArray;
-		uint[] _CheckSumArray;
+		uint[] _checkSumArray;
 
 		CyAppType _application;
 		CyConfigDataBase _dataBase;
@@ -130,7 +130,7 @@ namespace SyriRel.AppToolInterface
 			this.name = xmlInf.name;
 			_sidArray = xmlInf._sidArray;
 			_sRevArray = xmlInf._sRevArray;
-			_CheckSumArray = xmlInf._CheckSumArray;
+			_checkSumArray = xmlInf._CheckSumArray;
 
 			//this will fill the nodes and parameters
 			foreach (CyConfigNodeXml node in xmlInf.configNodes)
@@ -149,7 +149,7 @@ namespace SyriRel.AppToolInterface
 			uint selected = (this.Node("dev_param").Parameter("part_num") as CyDropParameter).Selected;
 			sid = _sidArray[selected];
 			srev = _sRevArray[selected];
-			checkSum = _CheckSumArray[selected];
+			checkSum = _checkSumArray[selected];
 		}
 
 		private string GetPartNumber(uint sid)
@@ -298,10 +298,10 @@ namespace SyriRel.AppToolInterface
 				try
 				{
 					UInt32 siliconId = CyHexFileHandler.Initialize(path);
-					// A different silicon ID is allowed only if the user confirms; cancelling
+					// A different silicon ID is allowed only if the user confirms; answering No
 					// aborts before the image is modified, and the finally block still clears the
 					// handler state.
-					if (sid != siliconId && (int)SyriRelMessageHandler.PopUpMessage(Resources.SaveToFwDiffSiliconId, CyPopupMessageType.CONFIRM) == PopupResultCancel)
+					if (sid != siliconId && SyriRelMessageHandler.PopUpMessage(Resources.SaveToFwDiffSiliconId, CyPopupMessageType.CONFIRM) == PopupResultNo)
 						throw new SyriRelExceptionOperationCancelled();
 					string configTable;
 					// The family comes from the selected part, not from the ID read from the file,
@@ -335,7 +335,7 @@ namespace SyriRel.AppToolInterface
 				try
 				{
 					UInt32 siliconId = CyacdReadWrite.Initialize(path);
-					if (sid != siliconId && (int)SyriRelMessageHandler.PopUpMessage(Resources.SaveToFwDiffSiliconId, CyPopupMessageType.CONFIRM) == PopupResultCancel)
+					if (sid != siliconId && SyriRelMessageHandler.PopUpMessage(Resources.SaveToFwDiffSiliconId, CyPopupMessageType.CONFIRM) == PopupResultNo)
 						throw new SyriRelExceptionOperationCancelled();
 					string configTable;
 					CyacdReadWrite.ReadConfiguration(CyAppListXmlInf.GetFamilyFromSiliconId(sid).key, out configTable);
@@ -401,16 +401,16 @@ namespace SyriRel.AppToolInterface
 		public void CheckVid(uint vid)
 		{
 			uint selVid = Node("dev_param").TextParam("usb_vend_id").Value;
-			// The value is saved only when the popup returns the cancel result; any other answer
+			// The value is saved only when the popup returns the No result; any other answer
 			// leaves the stored VID as it is.
-			if (vid != selVid && (int)SyriRelMessageHandler.PopUpMessage(String.Format(Resources.InconsistentVidValues, selVid.ToString("X4"), vid.ToString("X4")), CyPopupMessageType.CONFIRM) == PopupResultCancel)
+			if (vid != selVid && SyriRelMessageHandler.PopUpMessage(String.Format(Resources.InconsistentVidValues, selVid.ToString("X4"), vid.ToString("X4")), CyPopupMessageType.CONFIRM) == PopupResultNo)
 				Node("dev_param").TextParam("usb_vend_id").Save(vid);
 		}
 
 		public void CheckPid(UInt32 pid, CyConfigDataBase data)
 		{
 			UInt16 selPid = data.ActivePort().GetPid();
-			if (pid != selPid && (int)SyriRelMessageHandler.PopUpMessage(String.Format(Resources.InconsistentPidValues, selPid.ToString("X4"), pid.ToString("X4")), CyPopupMessageType.CONFIRM) == PopupResultCancel)
+			if (pid != selPid && SyriRelMessageHandler.PopUpMessage(String.Format(Resources.InconsistentPidValues, selPid.ToString("X4"), pid.ToString("X4")), CyPopupMessageType.CONFIRM) == PopupResultNo)
 			{
 				// Without a port node for the active port, the device level product ID is saved
 				// instead.
@@ -477,11 +477,11 @@ namespace SyriRel.AppToolInterface
 				else
 					verStr = new string[0];
 				suppVer = new byte[verStr.Length];
-				int ver = 0;
-				foreach (string i in verStr)
+				int index = 0;
+				foreach (string verText in verStr)
 				{
-					suppVer[ver] = Convert.ToByte(i.Trim(','));
-					ver++;
+					suppVer[index] = Convert.ToByte(verText.Trim(','));
+					index++;
 				}
 			}
 		}
@@ -497,8 +497,8 @@ namespace SyriRel.AppToolInterface
 			else
 			{
 				byte selectedVer = ParentGui.selectedVer;
-				foreach (byte i in suppVer)
-					if (i == selectedVer)
+				foreach (byte ver in suppVer)
+					if (ver == selectedVer)
 					{
 						ret = true;
 						break;
@@ -637,7 +637,7 @@ namespace SyriRel.AppToolInterface
 				{
                     // Same rule for parameters; they are kept as templates in a CyResizableNode2.
                     if (paramInput.tag.Contains(",2,")) //resizable, not custom parameters will have "2"
-						(this as CyResizableNode2).AddDefaultPram(CyConfigParameter.CreateNew(paramInput));
+						(this as CyResizableNode2).AddDefaultParam(CyConfigParameter.CreateNew(paramInput));
 					else
 						parameters.Add(CyConfigParameter.CreateNew(paramInput));
 				}
@@ -748,14 +748,14 @@ namespace SyriRel.AppToolInterface
 		}
 		public virtual List<CyConfigParameter> GetGridParameterList()
 		{
-			List<CyConfigParameter> nonGridParams = new List<CyConfigParameter>();
+			List<CyConfigParameter> gridParams = new List<CyConfigParameter>();
 			if (parameters != null)
 			{
 				foreach (CyConfigParameter param in parameters)
 					if (param.tag != null && !param.tag.Contains(",3,") && param.CurrentVersionSupports())
-						nonGridParams.Add(param);
+						gridParams.Add(param);
 			}
-			return nonGridParams;
+			return gridParams;
 		}
 
 		/// <summary>
@@ -846,8 +846,7 @@ namespace SyriRel.AppToolInterface
 			// and index come from its position.
 			subNodes.Add(CyUtility.Clone<CyConfigNode>(this.defaultNode));
 			int index = subNodes.Count - 1;
-			CyConfigNode newNode = subNodes[index];
-			newNode.name += " " + index.ToString();
+			subNodes[index].name += " " + index.ToString();
 			subNodes[index]._index = index;
 			subNodes[index].SetParentNode(this);
 			subNodes[index].SetSaveCallBack();
@@ -931,7 +930,7 @@ namespace SyriRel.AppToolInterface
 			}
 		}
 
-		public void AddDefaultPram(CyConfigParameter param)
+		public void AddDefaultParam(CyConfigParameter param)
 		{
 			if (defaultParam == null) defaultParam = new List<CyConfigParameter>();
 			defaultParam.Add(param);
@@ -953,16 +952,16 @@ namespace SyriRel.AppToolInterface
 
 		public override List<CyConfigParameter> GetGridParameterList()
 		{
-			List<CyConfigParameter> nonGridParams = new List<CyConfigParameter>();
+			List<CyConfigParameter> gridParams = new List<CyConfigParameter>();
 			// Grid lists for resizable nodes come from the added parameters, not the template, and
 			// skip the version check.
 			if (remParams != null)
 			{
 				foreach (CyConfigParameter param in remParams)
 					if (param.tag != null && !param.tag.Contains(",3,"))
-						nonGridParams.Add(param);
+						gridParams.Add(param);
 			}
-			return nonGridParams;
+			return gridParams;
 		}
 
 		/// <param name="btnClick"></param>
