@@ -138,10 +138,10 @@ namespace SyriRel.ConfigWindow
             return (this.NextVisibleNode as CyConfigTreeNode);
         }
 
-        public CyConfigTreeNode GetPrevEnableVisibleNode()
+        public CyConfigTreeNode GetPrevEnabledVisibleNode()
         {
             if ((this.PrevVisibleNode as CyConfigTreeNode)?.Disable == true)
-                return (this.PrevVisibleNode as CyConfigTreeNode).GetPrevEnableVisibleNode();
+                return (this.PrevVisibleNode as CyConfigTreeNode).GetPrevEnabledVisibleNode();
 
             return (this.PrevVisibleNode as CyConfigTreeNode);
         }

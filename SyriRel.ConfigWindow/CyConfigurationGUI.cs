@@ -329,7 +329,7 @@ namespace SyriRel.ConfigWindow
                     }
                     else
                     {
-                        this.tvConfiguration.SelectedNode = this.GetSelectedNode().GetPrevEnableVisibleNode();
+                        this.tvConfiguration.SelectedNode = this.GetSelectedNode().GetPrevEnabledVisibleNode();
                     }
 
                     // The handler ignores its arguments and rebuilds the page from SelectedNode.

@@ -155,7 +155,7 @@ namespace SyriRel.Tests
             Assert.True(RefusedByEditor(grid, 'g'));
 
             // At either end of the tree no enabled node is found.
-            Assert.Null(((CyConfigTreeNode)gui.tvConfiguration.Nodes[0]).GetPrevEnableVisibleNode());
+            Assert.Null(((CyConfigTreeNode)gui.tvConfiguration.Nodes[0]).GetPrevEnabledVisibleNode());
             Assert.Null(Node(gui, "User Parameters").GetNextEnabledVisibleNode());
             form.Close();
         }
