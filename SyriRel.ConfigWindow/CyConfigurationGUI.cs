@@ -121,25 +121,25 @@ namespace SyriRel.ConfigWindow
         {
             _configGui.SaveToInternalObject();
 
-            OpenFileDialog FileDialog = new OpenFileDialog();
-            FileDialog.Title = Resources.SelectFwFileDialogTitle;
-            FileDialog.DefaultExt = "hex";
+            OpenFileDialog openFileDialog = new OpenFileDialog();
+            openFileDialog.Title = Resources.SelectFwFileDialogTitle;
+            openFileDialog.DefaultExt = "hex";
             // Without firmware only .hex targets can be chosen.
             if (isConfigWithFw)
             {
-                FileDialog.Filter = "CYACD & HEX Files|*.cyacd;*.hex";
+                openFileDialog.Filter = "CYACD & HEX Files|*.cyacd;*.hex";
             }
             else
             {
-                FileDialog.Filter = "HEX Files|*.hex";
+                openFileDialog.Filter = "HEX Files|*.hex";
             }
 
-            FileDialog.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.MyComputer);
-            FileDialog.RestoreDirectory = true;
+            openFileDialog.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.MyComputer);
+            openFileDialog.RestoreDirectory = true;
 
-            if (FileDialog.ShowDialog() == DialogResult.OK)
+            if (openFileDialog.ShowDialog() == DialogResult.OK)
             {
-                string outFile = FileDialog.FileName;
+                string outFile = openFileDialog.FileName;
                 this._configGui.SaveToFwFiles(outFile);
                 CyUtility._saved = true;
                 // Only a .cyacd target is remembered as the last saved firmware path.
