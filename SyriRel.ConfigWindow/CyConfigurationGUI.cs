@@ -168,8 +168,7 @@ namespace SyriRel.ConfigWindow
             }
             else
             {
-                string outFile = CyFileManagerInf.RemoveExtension(CyUtility._outPath1);
-                this._configGui.SaveToFiles(outFile);
+                this._configGui.SaveToFiles(CyFileManagerInf.RemoveExtension(CyUtility._outPath1));
             }
             CyUtility._saved = true;
         }
