@@ -53,7 +53,7 @@ namespace SyriRel.ConfigWindow
             PopulateConfiguration();
         }
         /// <summary>
-        /// Creates a new instance of the ConfigurtionGUI with path of image file and index of image type
+        /// Creates a new instance of the ConfigurationGUI with path of image file and index of image type
         /// </summary>
         /// <param name="path"> valid path of the image file</param>
         /// <param name="imgIndex">image type index</param>
