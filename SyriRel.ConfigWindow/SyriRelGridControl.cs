@@ -91,11 +91,11 @@ namespace SyriRel.ConfigWindow
             {
                 if (param.displayable != "2") continue;
 
-                DataGridViewCell paramName = new DataGridViewTextBoxCell();
+                DataGridViewCell nameCell = new DataGridViewTextBoxCell();
                 // The row must exist before its cells are assigned.
                 RowCount++;
-                paramName.Value = CyParameterGui.GetDisplayName(param, true);
-                this[0,rowIndex] = paramName; // set parameter name
+                nameCell.Value = CyParameterGui.GetDisplayName(param, true);
+                this[0,rowIndex] = nameCell; // set parameter name
                 this[0,rowIndex].ReadOnly = true;
                 // The exact type is compared, so subclasses of these parameter types get no value
                 // cell, and the ICyGridControl cast below would fail.
