@@ -53,7 +53,7 @@ namespace SyriRel.ConfigWindow
             PopulateConfiguration();
         }
         /// <summary>
-        /// Creates a new instance of the ConfigurtionGUI with path of image file and index of image type
+        /// Creates a new instance of the ConfigurationGUI with path of image file and index of image type
         /// </summary>
         /// <param name="path"> valid path of the image file</param>
         /// <param name="imgIndex">image type index</param>
@@ -121,25 +121,25 @@ namespace SyriRel.ConfigWindow
         {
             _configGui.SaveToInternalObject();
 
-            OpenFileDialog FileDialog = new OpenFileDialog();
-            FileDialog.Title = Resources.SelectFwFileDialogTitle;
-            FileDialog.DefaultExt = "hex";
+            OpenFileDialog openFileDialog = new OpenFileDialog();
+            openFileDialog.Title = Resources.SelectFwFileDialogTitle;
+            openFileDialog.DefaultExt = "hex";
             // Without firmware only .hex targets can be chosen.
             if (isConfigWithFw)
             {
-                FileDialog.Filter = "CYACD & HEX Files|*.cyacd;*.hex";
+                openFileDialog.Filter = "CYACD & HEX Files|*.cyacd;*.hex";
             }
             else
             {
-                FileDialog.Filter = "HEX Files|*.hex";
+                openFileDialog.Filter = "HEX Files|*.hex";
             }
 
-            FileDialog.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.MyComputer);
-            FileDialog.RestoreDirectory = true;
+            openFileDialog.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.MyComputer);
+            openFileDialog.RestoreDirectory = true;
 
-            if (FileDialog.ShowDialog() == DialogResult.OK)
+            if (openFileDialog.ShowDialog() == DialogResult.OK)
             {
-                string outFile = FileDialog.FileName;
+                string outFile = openFileDialog.FileName;
                 this._configGui.SaveToFwFiles(outFile);
                 CyUtility._saved = true;
                 // Only a .cyacd target is remembered as the last saved firmware path.
@@ -168,8 +168,7 @@ namespace SyriRel.ConfigWindow
             }
             else
             {
-                string outFile = CyFileManagerInf.RemoveExtension(CyUtility._outPath1);
-                this._configGui.SaveToFiles(outFile);
+                this._configGui.SaveToFiles(CyFileManagerInf.RemoveExtension(CyUtility._outPath1));
             }
             CyUtility._saved = true;
         }
@@ -329,7 +328,7 @@ namespace SyriRel.ConfigWindow
                     }
                     else
                     {
-                        this.tvConfiguration.SelectedNode = this.GetSelectedNode().GetPrevEnableVisibleNode();
+                        this.tvConfiguration.SelectedNode = this.GetSelectedNode().GetPrevEnabledVisibleNode();
                     }
 
                     // The handler ignores its arguments and rebuilds the page from SelectedNode.
