@@ -27,7 +27,7 @@ namespace SyriRel.MtkPage
             // The header cell is replaced here so the column owns the checkbox header;
             // SetHeaderState casts HeaderCell back to this type, so assigning another header cell
             // later would break that cast.
-            CyDatagridViewCheckBoxHeaderCell ch = new CyDatagridViewCheckBoxHeaderCell();
+            CyDataGridViewCheckBoxHeaderCell ch = new CyDataGridViewCheckBoxHeaderCell();
             this.HeaderCell = ch; 
 
             // Assign Eventhandler
@@ -40,7 +40,7 @@ namespace SyriRel.MtkPage
         /// </summary>
         public void SetHeaderState(bool state)
         {
-            (this.HeaderCell as CyDatagridViewCheckBoxHeaderCell).SetState(state);
+            (this.HeaderCell as CyDataGridViewCheckBoxHeaderCell).SetState(state);
         }
 
         #region Eventhandler

@@ -36,7 +36,7 @@ namespace SyriRel.MtkPage
     /// The checkBox is drawn checked or unchecked. A mouse-click inside the CheckBox
     /// toggles its state and fires the clicked-event.
     /// </summary>
-    internal class CyDatagridViewCheckBoxHeaderCell : DataGridViewColumnHeaderCell
+    internal class CyDataGridViewCheckBoxHeaderCell : DataGridViewColumnHeaderCell
     {
         #region fields
         /// <summary>
@@ -68,7 +68,7 @@ namespace SyriRel.MtkPage
 
         #region Constructors
 
-        public CyDatagridViewCheckBoxHeaderCell()
+        public CyDataGridViewCheckBoxHeaderCell()
             : base()
         {
         }
