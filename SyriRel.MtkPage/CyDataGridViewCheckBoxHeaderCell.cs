@@ -182,7 +182,7 @@ namespace SyriRel.MtkPage
         /// eventHandling for 'OnCheckBoxClicked'
         /// </summary>
 
-        public event CheckBoxClickedHandler m_OnCheckBoxClicked;
+        public event CheckBoxClickedHandler OnCheckBoxClicked;
 
         #endregion
 
@@ -190,9 +190,9 @@ namespace SyriRel.MtkPage
         {
             // With no subscriber the state still changes but the cell is not invalidated, so the
             // header keeps its old drawing until repainted otherwise.
-            if (m_OnCheckBoxClicked != null)
+            if (OnCheckBoxClicked != null)
             {
-                m_OnCheckBoxClicked(columnIndex, m_checked);
+                OnCheckBoxClicked(columnIndex, m_checked);
                 DataGridView.InvalidateCell(this);
             }
         }

@@ -31,7 +31,7 @@ namespace SyriRel.MtkPage
             this.HeaderCell = ch; 
 
             // Assign Eventhandler
-            ch.m_OnCheckBoxClicked += new CheckBoxClickedHandler(datagridViewCheckBoxHeaderCell_OnCheckBoxClicked);
+            ch.OnCheckBoxClicked += new CheckBoxClickedHandler(datagridViewCheckBoxHeaderCell_OnCheckBoxClicked);
         }
 
         /// <summary>
