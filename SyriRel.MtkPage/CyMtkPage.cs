@@ -270,7 +270,7 @@ namespace SyriRel.MtkPage
             txtCyacdPath.Enabled = false;
             btnBrowse.Enabled = false;
             tlsBtnClose.Enabled = false;
-            // Row selection and settings are locked while a run is active. UiChagesAfterStoppedMtk
+            // Row selection and settings are locked while a run is active. UiChangesAfterStoppedMtk
             // undoes each of these changes.
             dataGridViewMtk.Columns[Check_box.Name].ReadOnly = true;
             m_mtkRunning = true;
@@ -300,20 +300,20 @@ namespace SyriRel.MtkPage
                 // Update UI from main thread context
                 this.Invoke(new MethodInvoker(() =>
                 {
-                    UiChagesAfterStoppedMtk();
+                    UiChangesAfterStoppedMtk();
                 }
                 ));
             }
             else
             {
-                UiChagesAfterStoppedMtk();
+                UiChangesAfterStoppedMtk();
             }
         }
 
         /// <summary>
         /// Handles ui changes after all MTk stopped
         /// </summary>
-        private void UiChagesAfterStoppedMtk()
+        private void UiChangesAfterStoppedMtk()
         {
             tlsBtnStart.Enabled = true;
             tlsBtnStop.Enabled = false;
@@ -511,7 +511,7 @@ namespace SyriRel.MtkPage
             }
 
             // This wait relies on DeviceStopped clearing m_mtkRunning through
-            // UiChagesAfterStoppedMtk. That path, like the row updates, uses Invoke onto the UI
+            // UiChangesAfterStoppedMtk. That path, like the row updates, uses Invoke onto the UI
             // thread, so the loop runs those pending calls while it waits there.
             while (m_mtkRunning)
             {
