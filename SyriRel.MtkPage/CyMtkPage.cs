@@ -240,8 +240,8 @@ namespace SyriRel.MtkPage
             int i = 0;
             // The options are read once, so all selected devices run with the same configure and
             // test choices.
-            var options1 = chkdLstBoxOptions.GetItemCheckState(CONFIG_CHECK_INDEX);
-            var options2 = chkdLstBoxOptions.GetItemCheckState(TEST_CHECK_INDEX);
+            var configOption = chkdLstBoxOptions.GetItemCheckState(CONFIG_CHECK_INDEX);
+            var testOption = chkdLstBoxOptions.GetItemCheckState(TEST_CHECK_INDEX);
 
             foreach (var device in m_devices)
             {
@@ -256,8 +256,8 @@ namespace SyriRel.MtkPage
                 {
                     // Checkbox is checked. Proceed with MTK operation
                     device.Start(txtCyacdPath.Text,
-                    options1 == CheckState.Checked ? true : false,
-                    options2 == CheckState.Checked ? true : false);
+                    configOption == CheckState.Checked ? true : false,
+                    testOption == CheckState.Checked ? true : false);
                 }
 
                 i++;
@@ -279,9 +279,9 @@ namespace SyriRel.MtkPage
         /// <summary>
         /// Enables the start if all device stop.
         /// </summary>
-        /// <param name="o">The o.</param>
+        /// <param name="sender">The source of the event.</param>
         /// <param name="e">The <see cref="EventArgs"/> instance containing the event data.</param>
-        private void EnableStartIfAllDeviceStop(object o, EventArgs e)
+        private void EnableStartIfAllDeviceStop(object sender, EventArgs e)
         {
             // Start is enabled again only after the last running device reports that it has
             // stopped. Each device's stop event checks all of them again.
@@ -419,11 +419,11 @@ namespace SyriRel.MtkPage
                     }
                     else
                     {
-                        bool fwQuitFlag = (m_config as CyCmg1Config).GetConfigLockFlag();
+                        bool configLockFlag = (m_config as CyCmg1Config).GetConfigLockFlag();
                         // If the lock flag is set, the user has to confirm before the file is
                         // accepted. Answering No clears the path, the same way a rejected file is
                         // handled.
-                        if (true == fwQuitFlag)
+                        if (true == configLockFlag)
                         {
                             var result = MessageBox.Show(Resources.LockBitSetWarning, Utils.Properties.Resources.Utilsname
                                 , MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
