@@ -72,7 +72,7 @@ namespace SyriRel.MtkPage
                 m_numPassed++;
             }
             // The cable id is passed as empty here; only CableIdCallback supplies a non-empty id.
-            m_updateRowCb(state, "", (int)m_devIndex);
+            m_updateRowCb(state, "", m_devIndex);
         }
 
         private void CableIdCallback(string cableId)
@@ -81,7 +81,7 @@ namespace SyriRel.MtkPage
             
             // Receiving a cable id is reported as the PROGRAMMED state, but it does not increment
             // the programmed count.
-            m_updateRowCb(CyMtkState.PROGRAMMED, cableId, (int)m_devIndex);
+            m_updateRowCb(CyMtkState.PROGRAMMED, cableId, m_devIndex);
         }
 
         public void Start(string cyacdPath, bool config, bool test)
