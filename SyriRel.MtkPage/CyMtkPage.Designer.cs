@@ -9,7 +9,7 @@ namespace SyriRel.MtkPage
 
         private System.Windows.Forms.TableLayoutPanel tableLayoutPanel3;
         private System.Windows.Forms.TableLayoutPanel tableLayoutPanel4;
-        private System.Windows.Forms.Label Configuration_XML_Path;
+        private System.Windows.Forms.Label Configuration_Cyacd_Path;
         private System.Windows.Forms.TextBox txtCyacdPath;
         private System.Windows.Forms.Button btnBrowse;
         public System.Windows.Forms.CheckedListBox chkdLstBoxOptions;
@@ -44,7 +44,7 @@ namespace SyriRel.MtkPage
             this.groupBox1 = new System.Windows.Forms.GroupBox();
             this.chkdLstBoxOptions = new System.Windows.Forms.CheckedListBox();
             this.tableLayoutPanel4 = new System.Windows.Forms.TableLayoutPanel();
-            this.Configuration_XML_Path = new System.Windows.Forms.Label();
+            this.Configuration_Cyacd_Path = new System.Windows.Forms.Label();
             this.txtCyacdPath = new System.Windows.Forms.TextBox();
             this.btnBrowse = new System.Windows.Forms.Button();
             this.dataGridViewMtk = new System.Windows.Forms.DataGridView();
@@ -127,7 +127,7 @@ namespace SyriRel.MtkPage
             this.tableLayoutPanel4.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
             this.tableLayoutPanel4.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
             this.tableLayoutPanel4.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
-            this.tableLayoutPanel4.Controls.Add(this.Configuration_XML_Path, 0, 0);
+            this.tableLayoutPanel4.Controls.Add(this.Configuration_Cyacd_Path, 0, 0);
             this.tableLayoutPanel4.Controls.Add(this.txtCyacdPath, 1, 0);
             this.tableLayoutPanel4.Controls.Add(this.btnBrowse, 2, 0);
             this.tableLayoutPanel4.Dock = System.Windows.Forms.DockStyle.Fill;
@@ -139,17 +139,17 @@ namespace SyriRel.MtkPage
             this.tableLayoutPanel4.Size = new System.Drawing.Size(507, 26);
             this.tableLayoutPanel4.TabIndex = 0;
             // 
-            // Configuration_XML_Path
+            // Configuration_Cyacd_Path
             // 
-            this.Configuration_XML_Path.AutoSize = true;
-            this.Configuration_XML_Path.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.Configuration_XML_Path.Location = new System.Drawing.Point(2, 2);
-            this.Configuration_XML_Path.Margin = new System.Windows.Forms.Padding(2);
-            this.Configuration_XML_Path.Name = "Configuration_XML_Path";
-            this.Configuration_XML_Path.Size = new System.Drawing.Size(128, 22);
-            this.Configuration_XML_Path.TabIndex = 0;
-            this.Configuration_XML_Path.Text = "Configuration cyacd path:";
-            this.Configuration_XML_Path.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+            this.Configuration_Cyacd_Path.AutoSize = true;
+            this.Configuration_Cyacd_Path.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.Configuration_Cyacd_Path.Location = new System.Drawing.Point(2, 2);
+            this.Configuration_Cyacd_Path.Margin = new System.Windows.Forms.Padding(2);
+            this.Configuration_Cyacd_Path.Name = "Configuration_Cyacd_Path";
+            this.Configuration_Cyacd_Path.Size = new System.Drawing.Size(128, 22);
+            this.Configuration_Cyacd_Path.TabIndex = 0;
+            this.Configuration_Cyacd_Path.Text = "Configuration cyacd path:";
+            this.Configuration_Cyacd_Path.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
             // 
             // txtCyacdPath
             // 
