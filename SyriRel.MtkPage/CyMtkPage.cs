@@ -605,7 +605,7 @@ namespace SyriRel.MtkPage
         {
             // The steps must run in this order. The old config is dropped first, so a failed or
             // rejected load can never leave a stale config enabling Start.
-            m_config = null;                 // Invalidate m_config. Call EnableStartIfAllCondMet() to set start button state to false;
+            m_config = null;                 // Invalidate m_config. Call EnableStartIfAllConditionMet() to set start button state to false;
             LoadCyacdFile();                 // Updates m_config with correct config;
             EnableStartIfAllConditionMet();  // Updates start button state.
         }
