@@ -240,8 +240,8 @@ namespace SyriRel.MtkPage
             int i = 0;
             // The options are read once, so all selected devices run with the same configure and
             // test choices.
-            var options1 = chkdLstBoxOptions.GetItemCheckState(CONFIG_CHECK_INDEX);
-            var options2 = chkdLstBoxOptions.GetItemCheckState(TEST_CHECK_INDEX);
+            var configOption = chkdLstBoxOptions.GetItemCheckState(CONFIG_CHECK_INDEX);
+            var testOption = chkdLstBoxOptions.GetItemCheckState(TEST_CHECK_INDEX);
 
             foreach (var device in m_devices)
             {
@@ -256,8 +256,8 @@ namespace SyriRel.MtkPage
                 {
                     // Checkbox is checked. Proceed with MTK operation
                     device.Start(txtCyacdPath.Text,
-                    options1 == CheckState.Checked ? true : false,
-                    options2 == CheckState.Checked ? true : false);
+                    configOption == CheckState.Checked ? true : false,
+                    testOption == CheckState.Checked ? true : false);
                 }
 
                 i++;
@@ -270,7 +270,7 @@ namespace SyriRel.MtkPage
             txtCyacdPath.Enabled = false;
             btnBrowse.Enabled = false;
             tlsBtnClose.Enabled = false;
-            // Row selection and settings are locked while a run is active. UiChagesAfterStoppedMtk
+            // Row selection and settings are locked while a run is active. UiChangesAfterStoppedMtk
             // undoes each of these changes.
             dataGridViewMtk.Columns[Check_box.Name].ReadOnly = true;
             m_mtkRunning = true;
@@ -279,9 +279,9 @@ namespace SyriRel.MtkPage
         /// <summary>
         /// Enables the start if all device stop.
         /// </summary>
-        /// <param name="o">The o.</param>
+        /// <param name="sender">The source of the event.</param>
         /// <param name="e">The <see cref="EventArgs"/> instance containing the event data.</param>
-        private void EnableStartIfAllDeviceStop(object o, EventArgs e)
+        private void EnableStartIfAllDeviceStop(object sender, EventArgs e)
         {
             // Start is enabled again only after the last running device reports that it has
             // stopped. Each device's stop event checks all of them again.
@@ -300,20 +300,20 @@ namespace SyriRel.MtkPage
                 // Update UI from main thread context
                 this.Invoke(new MethodInvoker(() =>
                 {
-                    UiChagesAfterStoppedMtk();
+                    UiChangesAfterStoppedMtk();
                 }
                 ));
             }
             else
             {
-                UiChagesAfterStoppedMtk();
+                UiChangesAfterStoppedMtk();
             }
         }
 
         /// <summary>
         /// Handles ui changes after all MTk stopped
         /// </summary>
-        private void UiChagesAfterStoppedMtk()
+        private void UiChangesAfterStoppedMtk()
         {
             tlsBtnStart.Enabled = true;
             tlsBtnStop.Enabled = false;
@@ -419,11 +419,11 @@ namespace SyriRel.MtkPage
                     }
                     else
                     {
-                        bool fwQuitFlag = (m_config as CyCmg1Config).GetConfigLockFlag();
+                        bool configLockFlag = (m_config as CyCmg1Config).GetConfigLockFlag();
                         // If the lock flag is set, the user has to confirm before the file is
                         // accepted. Answering No clears the path, the same way a rejected file is
                         // handled.
-                        if (true == fwQuitFlag)
+                        if (true == configLockFlag)
                         {
                             var result = MessageBox.Show(Resources.LockBitSetWarning, Utils.Properties.Resources.Utilsname
                                 , MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
@@ -511,7 +511,7 @@ namespace SyriRel.MtkPage
             }
 
             // This wait relies on DeviceStopped clearing m_mtkRunning through
-            // UiChagesAfterStoppedMtk. That path, like the row updates, uses Invoke onto the UI
+            // UiChangesAfterStoppedMtk. That path, like the row updates, uses Invoke onto the UI
             // thread, so the loop runs those pending calls while it waits there.
             while (m_mtkRunning)
             {
@@ -605,7 +605,7 @@ namespace SyriRel.MtkPage
         {
             // The steps must run in this order. The old config is dropped first, so a failed or
             // rejected load can never leave a stale config enabling Start.
-            m_config = null;                 // Invalidate m_config. Call EnableStartIfAllCondMet() to set start button state to false;
+            m_config = null;                 // Invalidate m_config. Call EnableStartIfAllConditionMet() to set start button state to false;
             LoadCyacdFile();                 // Updates m_config with correct config;
             EnableStartIfAllConditionMet();  // Updates start button state.
         }
