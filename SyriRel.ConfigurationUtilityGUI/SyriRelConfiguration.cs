@@ -15,7 +15,7 @@ namespace SyriRel.ConfigurationUtilityGUI
         private bool _isBillBoard;
         private String[] _args;
 
-        private void InitilizeEventHandlers()
+        private void InitializeEventHandlers()
         {
             SyriRelMessageHandler.Initiallize(new SyriRelMessageHandler.delSetFootLable(SetFootLabel),
                 new SyriRelMessageHandler.delSetHelpmessage(SetHelpMessage),
@@ -31,7 +31,7 @@ namespace SyriRel.ConfigurationUtilityGUI
         public SyriRelConfiguration(String[] args)
         {
             InitializeComponent();
-            InitilizeEventHandlers();
+            InitializeEventHandlers();
 
             SyriRel.ConfigurationUtilityGUI.Properties.Settings.Default.Reload();
 
