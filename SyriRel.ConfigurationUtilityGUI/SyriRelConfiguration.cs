@@ -74,15 +74,15 @@ namespace SyriRel.ConfigurationUtilityGUI
                 this.tlsMnuTools.Enabled = false;
                 
 
-                String configType = "";
+                String inputPath = "";
                 int imgIndex = 0;
                 // "-i" saves to an ordinary configuration file, and "-if" saves to firmware. If
-                // neither is given, configType stays empty and nothing is created.
-                if (CyUtility.GetParameters(_args, "-i", ref configType))
+                // neither is given, inputPath stays empty and nothing is created.
+                if (CyUtility.GetParameters(_args, "-i", ref inputPath))
                 {
                     CyUtility._saveToFw = false;
                 }
-                else if (CyUtility.GetParameters(_args, "-if", ref configType))
+                else if (CyUtility.GetParameters(_args, "-if", ref inputPath))
                 {
                     CyUtility._saveToFw = true;
                     string indexStr = "";
@@ -95,20 +95,20 @@ namespace SyriRel.ConfigurationUtilityGUI
                 CyUtility.GetParameters(_args, "-o", ref CyUtility._outPath1);
                 CyUtility.GetParameters(_args, "-o2", ref CyUtility._outPath2);
 
-                if (configType != "")
+                if (inputPath != "")
                 {
                     if (CyUtility._saveToFw)
                     {
                         // For firmware mode the image index is passed explicitly, so the
                         // image-index constructor is used even when the index is 0.
-                        if (!CreateNewConfiguration(null, configType, 0, null, imgIndex))
+                        if (!CreateNewConfiguration(null, inputPath, 0, null, imgIndex))
                         {
                             ZENDABEX.ConfigurationUtilityGUI.Program.exitCode = ZENDABEX.ConfigurationUtilityGUI.Program.RetCode.Error;
                             this.Close();
                             return;
                         }
                     }
-                    else if (!CreateNewConfiguration(null, configType))
+                    else if (!CreateNewConfiguration(null, inputPath))
                     {
                         ZENDABEX.ConfigurationUtilityGUI.Program.exitCode = ZENDABEX.ConfigurationUtilityGUI.Program.RetCode.Error;
                         this.Close();
