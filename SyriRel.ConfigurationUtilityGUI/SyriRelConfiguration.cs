@@ -259,10 +259,10 @@ namespace SyriRel.ConfigurationUtilityGUI
         {
             Form form = new Form();
             form.WindowState = FormWindowState.Maximized;
-            string HelpFilePath = CyFileManagerInf.GetChmHelpPath();
+            string helpFilePath = CyFileManagerInf.GetChmHelpPath();
             try
             {
-                Help.ShowHelp((Control)form, HelpFilePath, HelpNavigator.KeywordIndex, SyriRel.ConfigurationUtilityGUI.Properties.Resources.ChmKeyHome);
+                Help.ShowHelp((Control)form, helpFilePath, HelpNavigator.KeywordIndex, SyriRel.ConfigurationUtilityGUI.Properties.Resources.ChmKeyHome);
             }
             catch (Exception) { MessageBox.Show(SyriRel.ConfigurationUtilityGUI.Properties.Resources.ErrorWhileLoadingHelp, SyriRel.ConfigurationUtilityGUI.Properties.Resources.EZ_PD_Utility_Name, MessageBoxButtons.OK, MessageBoxIcon.Exclamation); }
 
@@ -390,8 +390,8 @@ namespace SyriRel.ConfigurationUtilityGUI
             {
                 return;
             }
-            CyFirmwareUpdate configureDevice = new CyFirmwareUpdate();
-            configureDevice.ShowDialog();
+            CyFirmwareUpdate firmwareUpdate = new CyFirmwareUpdate();
+            firmwareUpdate.ShowDialog();
             return;
         }
 
@@ -907,12 +907,12 @@ namespace SyriRel.ConfigurationUtilityGUI
         {
             try
             {
-                TabPage mtkTabpage = new TabPage(SyriRel.ConfigurationUtilityGUI.Properties.Resources.MtkTabString);
-                SyriRel.MtkPage.CyMtkPage mtkcontol = new SyriRel.MtkPage.CyMtkPage();
-                mtkcontol.Dock = DockStyle.Fill;
-                mtkcontol.ClosePageHandler += MtkControl_ClosePageHandler;
-                mtkTabpage.Controls.Add(mtkcontol);
-                tabUsbPdConfig.TabPages.Add(mtkTabpage);
+                TabPage mtkTabPage = new TabPage(SyriRel.ConfigurationUtilityGUI.Properties.Resources.MtkTabString);
+                SyriRel.MtkPage.CyMtkPage mtkControl = new SyriRel.MtkPage.CyMtkPage();
+                mtkControl.Dock = DockStyle.Fill;
+                mtkControl.ClosePageHandler += MtkControl_ClosePageHandler;
+                mtkTabPage.Controls.Add(mtkControl);
+                tabUsbPdConfig.TabPages.Add(mtkTabPage);
                 tabUsbPdConfig.SelectedIndex = tabUsbPdConfig.TabPages.Count - 1;
                 tlsMenNew.Enabled = false;
                 tlsMenuOpen.Enabled = false;
