@@ -111,8 +111,7 @@ namespace SyriRel.ConfigurationUtilityGUI
             if (_enable && devList.Info.dualImg)
             {
                 // Checked means the running firmware is read, unchecked means the alternate image.
-                string message = "Configuration from " + (chkBootRead.Checked ? devList.Info.runFirmware : devList.Info.altImg) + " will be read";
-                devList.SetStatusMessage(message);
+                devList.SetStatusMessage("Configuration from " + (chkBootRead.Checked ? devList.Info.runFirmware : devList.Info.altImg) + " will be read");
             }
             else
             {

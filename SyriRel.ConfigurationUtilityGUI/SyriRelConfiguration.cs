@@ -553,8 +553,7 @@ namespace SyriRel.ConfigurationUtilityGUI
                     tabName = "SiID: " + sid.ToString("X8");
                 }
                 tabUsbPdConfig.TabPages.Add(new TabPage(tabName));
-                Size tabPageSize = new Size(tabUsbPdConfig.TabPages[1].Size.Width - 10, tabUsbPdConfig.TabPages[1].Size.Height - 10);
-                _activePage.Size = tabPageSize;
+                _activePage.Size = new Size(tabUsbPdConfig.TabPages[1].Size.Width - 10, tabUsbPdConfig.TabPages[1].Size.Height - 10);
                 _activePage.Dock = DockStyle.Fill;
                 _activePage.Name = "configPage";
                 tabUsbPdConfig.TabPages[1].Controls.Add(_activePage);
