@@ -262,7 +262,7 @@ namespace SyriRel.ConfigurationUtilityGUI
             string helpFilePath = CyFileManagerInf.GetChmHelpPath();
             try
             {
-                Help.ShowHelp((Control)form, helpFilePath, HelpNavigator.KeywordIndex, SyriRel.ConfigurationUtilityGUI.Properties.Resources.ChmKeyHome);
+                Help.ShowHelp(form, helpFilePath, HelpNavigator.KeywordIndex, SyriRel.ConfigurationUtilityGUI.Properties.Resources.ChmKeyHome);
             }
             catch (Exception) { MessageBox.Show(SyriRel.ConfigurationUtilityGUI.Properties.Resources.ErrorWhileLoadingHelp, SyriRel.ConfigurationUtilityGUI.Properties.Resources.EZ_PD_Utility_Name, MessageBoxButtons.OK, MessageBoxIcon.Exclamation); }
 
