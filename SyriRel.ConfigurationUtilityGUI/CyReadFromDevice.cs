@@ -92,23 +92,23 @@ namespace SyriRel.ConfigurationUtilityGUI
 
         private void btnReadEnableDisable()
         {
-            bool _enable = true;
+            bool enable = true;
             if (devList.Info.configWithFirmware)
             {
                 // A device still running its bootloader cannot supply configuration when
                 // configuration is stored with the firmware, so Read stays disabled then.
-                _enable &= (devList.Info.runFirmware != "Bootloader");
+                enable &= (devList.Info.runFirmware != "Bootloader");
                 if (!chkBootRead.Checked)
                 {
                     // Reading the alternate image is allowed only when that image is valid; with
                     // the box checked the running image is read instead.
-                    _enable &= (!devList.Info.altImg.Contains("Invalid"));
+                    enable &= (!devList.Info.altImg.Contains("Invalid"));
                 }
             }
             // Read also requires that device info has been fetched since the last refresh.
-            _enable &= _isSelected;
-            btnRead.Enabled = _enable;
-            if (_enable && devList.Info.dualImg)
+            enable &= _isSelected;
+            btnRead.Enabled = enable;
+            if (enable && devList.Info.dualImg)
             {
                 // Checked means the running firmware is read, unchecked means the alternate image.
                 devList.SetStatusMessage("Configuration from " + (chkBootRead.Checked ? devList.Info.runFirmware : devList.Info.altImg) + " will be read");
