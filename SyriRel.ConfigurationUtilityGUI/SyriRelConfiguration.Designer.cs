@@ -12,7 +12,7 @@ namespace SyriRel.ConfigurationUtilityGUI
         private System.Windows.Forms.ToolStripMenuItem tlsMenuFile;
         private System.Windows.Forms.ToolStripMenuItem tlsMenNew;
         private System.Windows.Forms.ToolStripMenuItem tlsMenuOpen;
-        private System.Windows.Forms.ToolStripSeparator tlsSeprator1;
+        private System.Windows.Forms.ToolStripSeparator tlsSeparator1;
         private System.Windows.Forms.ToolStripMenuItem tlsMenuSave;
         private System.Windows.Forms.ToolStripMenuItem tlsMenuExit;
         private System.Windows.Forms.ToolStripMenuItem tlsMnuTools;
@@ -31,7 +31,7 @@ namespace SyriRel.ConfigurationUtilityGUI
         private System.Windows.Forms.ToolStripButton tlsBtnOpen;
         private System.Windows.Forms.ToolStripSeparator tlsSeparator2;
         private System.Windows.Forms.ToolStripMenuItem tlsMenuEmcaBatch;
-        private System.Windows.Forms.ToolStripSeparator tlSeparator3;
+        private System.Windows.Forms.ToolStripSeparator tlsSeparator3;
         private System.Windows.Forms.TabPage tabStartPage;
         private System.Windows.Forms.WebBrowser webPage;
         private System.Windows.Forms.TabControl tabMessage;
@@ -98,9 +98,9 @@ namespace SyriRel.ConfigurationUtilityGUI
             this.tlsMenuSave = new System.Windows.Forms.ToolStripMenuItem();
             this.tlsMenuOpenFw = new System.Windows.Forms.ToolStripMenuItem();
             this.tlsMenuSaveFw = new System.Windows.Forms.ToolStripMenuItem();
-            this.tlsSeprator1 = new System.Windows.Forms.ToolStripSeparator();
+            this.tlsSeparator1 = new System.Windows.Forms.ToolStripSeparator();
             this.tlsMenuRead = new System.Windows.Forms.ToolStripMenuItem();
-            this.tlSeparator3 = new System.Windows.Forms.ToolStripSeparator();
+            this.tlsSeparator3 = new System.Windows.Forms.ToolStripSeparator();
             this.tlsMenuExit = new System.Windows.Forms.ToolStripMenuItem();
             this.tlsMnuTools = new System.Windows.Forms.ToolStripMenuItem();
             this.tlsMenuFwUpdate = new System.Windows.Forms.ToolStripMenuItem();
@@ -266,9 +266,9 @@ namespace SyriRel.ConfigurationUtilityGUI
             this.tlsMenuSave,
             this.tlsMenuOpenFw,
             this.tlsMenuSaveFw,
-            this.tlsSeprator1,
+            this.tlsSeparator1,
             this.tlsMenuRead,
-            this.tlSeparator3,
+            this.tlsSeparator3,
             this.tlsMenuExit});
             this.tlsMenuFile.Name = "tlsMenuFile";
             this.tlsMenuFile.Size = new System.Drawing.Size(44, 24);
@@ -331,10 +331,10 @@ namespace SyriRel.ConfigurationUtilityGUI
             this.tlsMenuSaveFw.Text = "Save to Firmware File";
             this.tlsMenuSaveFw.Click += new System.EventHandler(this.TlsMenuSaveFw_Click);
             // 
-            // tlsSeprator1
+            // tlsSeparator1
             // 
-            this.tlsSeprator1.Name = "tlsSeprator1";
-            this.tlsSeprator1.Size = new System.Drawing.Size(336, 6);
+            this.tlsSeparator1.Name = "tlsSeparator1";
+            this.tlsSeparator1.Size = new System.Drawing.Size(336, 6);
             // 
             // tlsMenuRead
             // 
@@ -346,10 +346,10 @@ namespace SyriRel.ConfigurationUtilityGUI
             this.tlsMenuRead.Text = "Read from Device";
             this.tlsMenuRead.Click += new System.EventHandler(this.TlsBtnRead_Click);
             // 
-            // tlSeparator3
+            // tlsSeparator3
             // 
-            this.tlSeparator3.Name = "tlSeparator3";
-            this.tlSeparator3.Size = new System.Drawing.Size(336, 6);
+            this.tlsSeparator3.Name = "tlsSeparator3";
+            this.tlsSeparator3.Size = new System.Drawing.Size(336, 6);
             // 
             // tlsMenuExit
             // 
