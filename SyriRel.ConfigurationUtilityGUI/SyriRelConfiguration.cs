@@ -150,7 +150,7 @@ namespace SyriRel.ConfigurationUtilityGUI
             }
             // The VID and mode are passed as int. A VID with the top bit set becomes negative
             // after the cast.
-            while (!CyHALInterface.SetDefaultFlashingParam((int)defVid, (int)defMode))
+            while (!CyHALInterface.SetDefaultFlashingParam((int)defVid, defMode))
             {
                 System.Threading.Thread.Sleep(500);
             }
