@@ -15,7 +15,7 @@ namespace SyriRel.ConfigurationUtilityGUI
         private bool _isBillBoard;
         private String[] _args;
 
-        private void InitilizeEventHandlers()
+        private void InitializeEventHandlers()
         {
             SyriRelMessageHandler.Initialize(new SyriRelMessageHandler.delSetFootLable(SetFootLabel),
                 new SyriRelMessageHandler.delSetHelpmessage(SetHelpMessage),
@@ -31,7 +31,7 @@ namespace SyriRel.ConfigurationUtilityGUI
         public SyriRelConfiguration(String[] args)
         {
             InitializeComponent();
-            InitilizeEventHandlers();
+            InitializeEventHandlers();
 
             SyriRel.ConfigurationUtilityGUI.Properties.Settings.Default.Reload();
 
@@ -74,15 +74,15 @@ namespace SyriRel.ConfigurationUtilityGUI
                 this.tlsMnuTools.Enabled = false;
                 
 
-                String configType = "";
+                String inputPath = "";
                 int imgIndex = 0;
                 // "-i" saves to an ordinary configuration file, and "-if" saves to firmware. If
-                // neither is given, configType stays empty and nothing is created.
-                if (CyUtility.GetParameters(_args, "-i", ref configType))
+                // neither is given, inputPath stays empty and nothing is created.
+                if (CyUtility.GetParameters(_args, "-i", ref inputPath))
                 {
                     CyUtility._saveToFw = false;
                 }
-                else if (CyUtility.GetParameters(_args, "-if", ref configType))
+                else if (CyUtility.GetParameters(_args, "-if", ref inputPath))
                 {
                     CyUtility._saveToFw = true;
                     string indexStr = "";
@@ -95,20 +95,20 @@ namespace SyriRel.ConfigurationUtilityGUI
                 CyUtility.GetParameters(_args, "-o", ref CyUtility._outPath1);
                 CyUtility.GetParameters(_args, "-o2", ref CyUtility._outPath2);
 
-                if (configType != "")
+                if (inputPath != "")
                 {
                     if (CyUtility._saveToFw)
                     {
                         // For firmware mode the image index is passed explicitly, so the
                         // image-index constructor is used even when the index is 0.
-                        if (!CreateNewConfiguration(null, configType, 0, null, imgIndex))
+                        if (!CreateNewConfiguration(null, inputPath, 0, null, imgIndex))
                         {
                             ZENDABEX.ConfigurationUtilityGUI.Program.exitCode = ZENDABEX.ConfigurationUtilityGUI.Program.RetCode.Error;
                             this.Close();
                             return;
                         }
                     }
-                    else if (!CreateNewConfiguration(null, configType))
+                    else if (!CreateNewConfiguration(null, inputPath))
                     {
                         ZENDABEX.ConfigurationUtilityGUI.Program.exitCode = ZENDABEX.ConfigurationUtilityGUI.Program.RetCode.Error;
                         this.Close();
@@ -150,7 +150,7 @@ namespace SyriRel.ConfigurationUtilityGUI
             }
             // The VID and mode are passed as int. A VID with the top bit set becomes negative
             // after the cast.
-            while (!CyHALInterface.SetDefaultFlashingParam((int)defVid, (int)defMode))
+            while (!CyHALInterface.SetDefaultFlashingParam((int)defVid, defMode))
             {
                 System.Threading.Thread.Sleep(500);
             }
@@ -259,10 +259,10 @@ namespace SyriRel.ConfigurationUtilityGUI
         {
             Form form = new Form();
             form.WindowState = FormWindowState.Maximized;
-            string HelpFilePath = CyFileManagerInf.GetChmHelpPath();
+            string helpFilePath = CyFileManagerInf.GetChmHelpPath();
             try
             {
-                Help.ShowHelp((Control)form, HelpFilePath, HelpNavigator.KeywordIndex, SyriRel.ConfigurationUtilityGUI.Properties.Resources.ChmKeyHome);
+                Help.ShowHelp(form, helpFilePath, HelpNavigator.KeywordIndex, SyriRel.ConfigurationUtilityGUI.Properties.Resources.ChmKeyHome);
             }
             catch (Exception) { MessageBox.Show(SyriRel.ConfigurationUtilityGUI.Properties.Resources.ErrorWhileLoadingHelp, SyriRel.ConfigurationUtilityGUI.Properties.Resources.EZ_PD_Utility_Name, MessageBoxButtons.OK, MessageBoxIcon.Exclamation); }
 
@@ -390,8 +390,8 @@ namespace SyriRel.ConfigurationUtilityGUI
             {
                 return;
             }
-            CyFirmwareUpdate configureDevice = new CyFirmwareUpdate();
-            configureDevice.ShowDialog();
+            CyFirmwareUpdate firmwareUpdate = new CyFirmwareUpdate();
+            firmwareUpdate.ShowDialog();
             return;
         }
 
@@ -553,8 +553,7 @@ namespace SyriRel.ConfigurationUtilityGUI
                     tabName = "SiID: " + sid.ToString("X8");
                 }
                 tabUsbPdConfig.TabPages.Add(new TabPage(tabName));
-                Size tabPageSize = new Size(tabUsbPdConfig.TabPages[1].Size.Width - 10, tabUsbPdConfig.TabPages[1].Size.Height - 10);
-                _activePage.Size = tabPageSize;
+                _activePage.Size = new Size(tabUsbPdConfig.TabPages[1].Size.Width - 10, tabUsbPdConfig.TabPages[1].Size.Height - 10);
                 _activePage.Dock = DockStyle.Fill;
                 _activePage.Name = "configPage";
                 tabUsbPdConfig.TabPages[1].Controls.Add(_activePage);
@@ -907,12 +906,12 @@ namespace SyriRel.ConfigurationUtilityGUI
         {
             try
             {
-                TabPage mtkTabpage = new TabPage(SyriRel.ConfigurationUtilityGUI.Properties.Resources.MtkTabString);
-                SyriRel.MtkPage.CyMtkPage mtkcontol = new SyriRel.MtkPage.CyMtkPage();
-                mtkcontol.Dock = DockStyle.Fill;
-                mtkcontol.ClosePageHandler += MtkControl_ClosePageHandler;
-                mtkTabpage.Controls.Add(mtkcontol);
-                tabUsbPdConfig.TabPages.Add(mtkTabpage);
+                TabPage mtkTabPage = new TabPage(SyriRel.ConfigurationUtilityGUI.Properties.Resources.MtkTabString);
+                SyriRel.MtkPage.CyMtkPage mtkControl = new SyriRel.MtkPage.CyMtkPage();
+                mtkControl.Dock = DockStyle.Fill;
+                mtkControl.ClosePageHandler += MtkControl_ClosePageHandler;
+                mtkTabPage.Controls.Add(mtkControl);
+                tabUsbPdConfig.TabPages.Add(mtkTabPage);
                 tabUsbPdConfig.SelectedIndex = tabUsbPdConfig.TabPages.Count - 1;
                 tlsMenNew.Enabled = false;
                 tlsMenuOpen.Enabled = false;
