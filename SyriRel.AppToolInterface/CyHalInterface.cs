@@ -262,7 +262,7 @@ namespace SyriRel.AppToolInterface
             CyPdHal.SetCallBacks(startDeviceDiscoveryCb.Invoke, populateDeviceTreeCb.Invoke, printDevInfoCb.Invoke);
         }
 
-        public static void SetBatchCallBacks(wDelFinishBatchProgramm finishBatchProgramCb,
+        public static void SetBatchCallBacks(wDelFinishBatchProgram finishBatchProgramCb,
             wStatusUpdateCb statusUpdateCb)
         {
             CyPdHal.SetBatchCallBacks(finishBatchProgramCb.Invoke, statusUpdateCb.Invoke);

@@ -24,7 +24,7 @@ namespace SyriRel.AppToolInterface
     public delegate void wDelSetProgressBar(Byte val);
     public delegate void wDelSetConnectedDevice(UInt32 num);
     public delegate void wDelStartDeviceDiscovery();
-    public delegate void wDelFinishBatchProgramm();
+    public delegate void wDelFinishBatchProgram();
     public delegate void wStatusUpdateCb(string status);
     public delegate void wDelCreateConfig(UInt32 siId, string confTable);
 

@@ -32,7 +32,7 @@ namespace SyriRel.ConfigurationUtilityGUI
         private void BatchProgrammer_Load(object sender, EventArgs e)
         {
             // The HAL calls the finish call back without a check, so it is set before any start.
-            CyHALInterface.SetBatchCallBacks(new wDelFinishBatchProgramm(FinishBatch), new wStatusUpdateCb(UpdateStatus));
+            CyHALInterface.SetBatchCallBacks(new wDelFinishBatchProgram(FinishBatch), new wStatusUpdateCb(UpdateStatus));
             if (_devList != null)
             {
                 _devList.LoadDeviceList();
