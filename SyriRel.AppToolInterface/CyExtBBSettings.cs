@@ -65,12 +65,12 @@ namespace SyriRel.AppToolInterface
         /// </summary>
         private void SetScb1Config()
         {
-            string scb1Config = DropParam("scb1_config").Selected == 0 ? "2" : "1";
+            string scb1Displayable = DropParam("scb1_config").Selected == 0 ? "2" : "1";
             //Hide/Display SCB1 Configuration on main menu
-            ParentGui.Node("gpio_config").parameters[16].displayable = scb1Config;
-            ParentGui.Node("gpio_config").parameters[17].displayable = scb1Config;
-            ParentGui.Node("gpio_config").parameters[18].displayable = scb1Config;
-            ParentGui.Node("gpio_config").parameters[19].displayable = scb1Config;
+            ParentGui.Node("gpio_config").parameters[16].displayable = scb1Displayable;
+            ParentGui.Node("gpio_config").parameters[17].displayable = scb1Displayable;
+            ParentGui.Node("gpio_config").parameters[18].displayable = scb1Displayable;
+            ParentGui.Node("gpio_config").parameters[19].displayable = scb1Displayable;
         }
         /// <summary>
         /// Selection 1 sets the GPIO node to "2"; any other selection sets it to "1". The tree is
