@@ -174,13 +174,13 @@ namespace SyriRel.DOMObjects
                 throw new SyriRelExceptionToBePopedUp(Properties.Resources.InvalidConfigurationMsg);
             }
             CyBbConfiguration bbConfig = new CyBbConfiguration();
-            byte[] tempArray = new byte[512];
-            Array.Copy(byteArray, tempArray, 512);
-            bbConfig._defConfig = DeserializeStructure<CyDefaultConfig>(tempArray);
+            byte[] section = new byte[512];
+            Array.Copy(byteArray, section, 512);
+            bbConfig._defConfig = DeserializeStructure<CyDefaultConfig>(section);
 
-            tempArray = new byte[2048];
-            Array.Copy(byteArray, 512, tempArray, 0, 2048);
-            bbConfig._bbConfig = DeserializeStructure<CyBillBoardConfig>(tempArray);
+            section = new byte[2048];
+            Array.Copy(byteArray, 512, section, 0, 2048);
+            bbConfig._bbConfig = DeserializeStructure<CyBillBoardConfig>(section);
             // _byteTable shares the string-pool array, so the base-class readers resolve offsets
             // against it.
             bbConfig._byteTable = bbConfig._bbConfig.StringDescriptors;//Saving the table in universal form
@@ -217,16 +217,16 @@ namespace SyriRel.DOMObjects
             _defConfig.FlashingPid = dataBase.bbFlashingInfo.Pid;
             _defConfig.ManufactureStringOption = UInt32.MaxValue; //Always customised content
             _defConfig.ProductStringOption = UInt32.MaxValue; //Always customised content
-            byte[] tempTable = new byte[0];
-            CyBbInfoDb.AppendStringDescriptors(ref tempTable, dataBase.bbFlashingInfo.mnfctStr);
+            byte[] descriptor = new byte[0];
+            CyBbInfoDb.AppendStringDescriptors(ref descriptor, dataBase.bbFlashingInfo.mnfctStr);
             // Pads the descriptor to the 66-byte marshalled field size. A longer descriptor would
             // be truncated here.
-            Array.Resize(ref tempTable, 66); //Footer are left as it is
-            _defConfig.ManufacturerString = tempTable;
-            tempTable = new byte[0];
-            CyBbInfoDb.AppendStringDescriptors(ref tempTable, dataBase.bbFlashingInfo.prodStr);
-            Array.Resize(ref tempTable, 66); //Footer are left as it is
-            _defConfig.ProductString = tempTable;
+            Array.Resize(ref descriptor, 66); //Footer are left as it is
+            _defConfig.ManufacturerString = descriptor;
+            descriptor = new byte[0];
+            CyBbInfoDb.AppendStringDescriptors(ref descriptor, dataBase.bbFlashingInfo.prodStr);
+            Array.Resize(ref descriptor, 66); //Footer are left as it is
+            _defConfig.ProductString = descriptor;
             
             _bbConfig.Signature = _signature2;
             _bbConfig.BillBoardVid = dataBase.bbExtInfo.Vid;
@@ -256,41 +256,41 @@ namespace SyriRel.DOMObjects
 
             // USB language-ID descriptor: length 4, type 3 (string), then language 0x0409 in
             // little-endian order.
-            tempTable = new byte[4] { 0x04, 0x03, 0x09, 0x04 };
+            descriptor = new byte[4] { 0x04, 0x03, 0x09, 0x04 };
             // Each offset is taken before its write so it points at the start of that descriptor.
             // The order of the strings below sets the layout.
             _bbConfig.LangStrOffset = GetDataPointer(true);
-            Write1dArrayToUpperTable(tempTable);            
+            Write1dArrayToUpperTable(descriptor);            
 
-            tempTable = new byte[0];
-            CyBbInfoDb.AppendStringDescriptors(ref tempTable, dataBase.bbExtInfo.manufacturer);
+            descriptor = new byte[0];
+            CyBbInfoDb.AppendStringDescriptors(ref descriptor, dataBase.bbExtInfo.manufacturer);
             _bbConfig.MfgStrOffset = GetDataPointer(true);
-            Write1dArrayToUpperTable(tempTable);
+            Write1dArrayToUpperTable(descriptor);
             
-            tempTable = new byte[0];
-            CyBbInfoDb.AppendStringDescriptors(ref tempTable, dataBase.bbExtInfo.product);
+            descriptor = new byte[0];
+            CyBbInfoDb.AppendStringDescriptors(ref descriptor, dataBase.bbExtInfo.product);
             _bbConfig.ProdStrOffset = GetDataPointer(true);
-            Write1dArrayToUpperTable(tempTable);
+            Write1dArrayToUpperTable(descriptor);
 
-            tempTable = new byte[0];
-            CyBbInfoDb.AppendStringDescriptors(ref tempTable, dataBase.bbExtInfo.ser_num);
+            descriptor = new byte[0];
+            CyBbInfoDb.AppendStringDescriptors(ref descriptor, dataBase.bbExtInfo.ser_num);
             _bbConfig.SerialStrOffset = GetDataPointer(true);
-            Write1dArrayToUpperTable(tempTable);
+            Write1dArrayToUpperTable(descriptor);
 
-            tempTable = new byte[0];
-            CyBbInfoDb.AppendStringDescriptors(ref tempTable, dataBase.bbExtInfo.additional_info_url);
+            descriptor = new byte[0];
+            CyBbInfoDb.AppendStringDescriptors(ref descriptor, dataBase.bbExtInfo.additional_info_url);
             _bbConfig.AddInfoStrOffset = GetDataPointer(true);
-            Write1dArrayToUpperTable(tempTable);
+            Write1dArrayToUpperTable(descriptor);
             
             _bbConfig.AltStrOffsets = new UInt16[8];
             int i = 0;
             foreach (String alt in dataBase.bbExtInfo.altStringArray)
             {
-                tempTable = new byte[0];
-                CyBbInfoDb.AppendStringDescriptors(ref tempTable, alt);
+                descriptor = new byte[0];
+                CyBbInfoDb.AppendStringDescriptors(ref descriptor, alt);
                 // The loop assumes at most 8 alt strings. A ninth would index past AltStrOffsets.
                 _bbConfig.AltStrOffsets[i++] = GetDataPointer(true);
-                Write1dArrayToUpperTable(tempTable);                
+                Write1dArrayToUpperTable(descriptor);                
             }
             // 0xFFFF marks an unused slot.
             for (; i < _bbConfig.AltStrOffsets.Length; i++)  //filling the unused string index with FFFF
@@ -298,20 +298,20 @@ namespace SyriRel.DOMObjects
                 _bbConfig.AltStrOffsets[i] = 0xFFFF;
             }
 
-            tempTable = new byte[0];
-            CyBbInfoDb.AppendStringDescriptors(ref tempTable, dataBase.bbExtInfo.config_name);
+            descriptor = new byte[0];
+            CyBbInfoDb.AppendStringDescriptors(ref descriptor, dataBase.bbExtInfo.config_name);
             _bbConfig.ConfigStrOffset = GetDataPointer(true);
-            Write1dArrayToUpperTable(tempTable);
+            Write1dArrayToUpperTable(descriptor);
 
-            tempTable = new byte[0];
-            CyBbInfoDb.AppendStringDescriptors(ref tempTable, dataBase.bbExtInfo.billboard_name);
+            descriptor = new byte[0];
+            CyBbInfoDb.AppendStringDescriptors(ref descriptor, dataBase.bbExtInfo.billboard_name);
             _bbConfig.BbInfOffset = GetDataPointer(true);
-            Write1dArrayToUpperTable(tempTable);
+            Write1dArrayToUpperTable(descriptor);
 
-            tempTable = new byte[0];
-            CyBbInfoDb.AppendStringDescriptors(ref tempTable, dataBase.bbExtInfo.hid_name);
+            descriptor = new byte[0];
+            CyBbInfoDb.AppendStringDescriptors(ref descriptor, dataBase.bbExtInfo.hid_name);
             _bbConfig.HidInfOffset = GetDataPointer(true);
-            Write1dArrayToUpperTable(tempTable);
+            Write1dArrayToUpperTable(descriptor);
 
             // Put back into the struct so the checksum below covers the strings just written.
             _bbConfig.StringDescriptors = _byteTable;//so that we can use serializer once again for the checksum
@@ -422,10 +422,10 @@ namespace SyriRel.DOMObjects
         {
             // Total image size is 512 + 2048 bytes.
             byte[] byteTable = new byte [2560];
-            byte[] tempArray = SerializeStructure<CyDefaultConfig>(_defConfig);
-            Array.Copy(tempArray, byteTable, tempArray.Length);
-            tempArray = SerializeStructure <CyBillBoardConfig>(_bbConfig);
-            Array.Copy(tempArray, 0, byteTable, 512, tempArray.Length);
+            byte[] section = SerializeStructure<CyDefaultConfig>(_defConfig);
+            Array.Copy(section, byteTable, section.Length);
+            section = SerializeStructure <CyBillBoardConfig>(_bbConfig);
+            Array.Copy(section, 0, byteTable, 512, section.Length);
             return byteTable;
         }
 
