@@ -461,12 +461,12 @@ namespace SyriRel.DOMObjects
         // Two upper-case hex digits for each byte of the container ID.
         public static string ContainerIdText(byte[] containerId)
         {
-            string array = "";
+            string text = "";
             foreach (byte val in containerId)
             {
-                array  += val.ToString("X2");
+                text  += val.ToString("X2");
             }
-            return array;
+            return text;
         }
 
         // Hex text is consumed two digits at a time from the right end, filling containerId
@@ -477,24 +477,24 @@ namespace SyriRel.DOMObjects
         public static void FillContainerId(byte[] containerId, string value)
         {
             // divide them by 2 characters and save it into array[] in reverse order.
-            string tempStr = value;
+            string remaining = value;
             int strLen = value.Length;
             int j = 15;
             while (strLen > 0)
             {
-                string tempVal;
+                string digits;
                 if (strLen > 1)
                 {
-                    tempVal = tempStr.Substring(strLen - 2);
-                    tempStr = tempStr.Remove(strLen - 2);
+                    digits = remaining.Substring(strLen - 2);
+                    remaining = remaining.Remove(strLen - 2);
                 }
                 else
                 {
-                    tempVal = tempStr;
-                    tempStr = "";
+                    digits = remaining;
+                    remaining = "";
                 }
-                containerId[j--] = Convert.ToByte(tempVal, 16);
-                strLen = tempStr.Length;
+                containerId[j--] = Convert.ToByte(digits, 16);
+                strLen = remaining.Length;
             }
         }
         public string vconn_power
