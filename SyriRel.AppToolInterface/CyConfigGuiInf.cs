@@ -130,7 +130,7 @@ namespace SyriRel.AppToolInterface
 			this.name = xmlInf.name;
 			_sidArray = xmlInf._sidArray;
 			_sRevArray = xmlInf._sRevArray;
-			_checkSumArray = xmlInf._CheckSumArray;
+			_checkSumArray = xmlInf._checkSumArray;
 
 			//this will fill the nodes and parameters
 			foreach (CyConfigNodeXml node in xmlInf.configNodes)

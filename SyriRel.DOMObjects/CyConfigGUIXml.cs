@@ -18,7 +18,7 @@ namespace SyriRel.DOMObjects
         public string name;
         public uint[] _sidArray;
         public uint[] _sRevArray;
-        public uint[] _CheckSumArray;
+        public uint[] _checkSumArray;
 
         /// <summary>
         /// Constructor for the config node list.
@@ -93,7 +93,7 @@ namespace SyriRel.DOMObjects
                     break;
             }
 
-            _CheckSumArray = CyUtility.SplitValues(reader["Options"]);
+            _checkSumArray = CyUtility.SplitValues(reader["Options"]);
 
             while (reader.Read())
             {
