@@ -119,7 +119,7 @@ namespace SyriRel.DOMObjects
 			_lowTable.USBPDOperationSupport = port.portInfo.usbPdSupported;
 			
 			// The 0 to 800 range noted in the structure is not checked.
-			_lowTable.VCONNOCPCurrentThreshold = port.portInfo.vconOcpThresh;
+			_lowTable.VCONNOCPCurrentThreshold = port.portInfo.vconnOcpThresh;
 			_lowTable.TrySrcSink = port.portInfo.trySrcEn;
 
 			// Array copy
@@ -238,7 +238,7 @@ namespace SyriRel.DOMObjects
 			port.portInfo.defaultSinkPdoMask = _lowTable.DefaultSinkPDOMask;
 			port.portInfo.rpSupported = _lowTable.RpSupported;
 			port.portInfo.usbPdSupported = _lowTable.USBPDOperationSupport;
-			port.portInfo.vconOcpThresh = _lowTable.VCONNOCPCurrentThreshold;
+			port.portInfo.vconnOcpThresh = _lowTable.VCONNOCPCurrentThreshold;
 			port.portInfo.trySrcEn = _lowTable.TrySrcSink;
             port.portInfo.ecInitDone = _lowTable.EcInitPeriod;
 

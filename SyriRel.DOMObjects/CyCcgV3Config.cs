@@ -142,7 +142,7 @@ namespace SyriRel.DOMObjects
 
             _lowTable.RpSupported = port.portInfo.rpSupported;
             _lowTable.USBPDOperationSupport = port.portInfo.usbPdSupported;
-            _lowTable.VCONNOCPCurrentThreshold = port.portInfo.vconOcpThresh;
+            _lowTable.VCONNOCPCurrentThreshold = port.portInfo.vconnOcpThresh;
             _lowTable.TrySrcSink = port.portInfo.trySrcEn;
 
             // Always a fresh 7-element array, matching the marshalled SizeConst. Unused slots stay
@@ -262,7 +262,7 @@ namespace SyriRel.DOMObjects
             port.portInfo.defaultSinkPdoMask = _lowTable.DefaultSinkPDOMask;
             port.portInfo.rpSupported = _lowTable.RpSupported;
             port.portInfo.usbPdSupported = _lowTable.USBPDOperationSupport;
-            port.portInfo.vconOcpThresh = _lowTable.VCONNOCPCurrentThreshold;
+            port.portInfo.vconnOcpThresh = _lowTable.VCONNOCPCurrentThreshold;
             port.portInfo.trySrcEn = _lowTable.TrySrcSink;
             port.portInfo.ecInitDone = _lowTable.EcInitPeriod;
 

@@ -37,7 +37,7 @@ namespace SyriRel.DOMObjects
         public uint[] srcPdo;
         public uint[] sinkPdo;
         public ushort[] sinkMinMaxCurrent;
-        public ushort vconOcpThresh;
+        public ushort vconnOcpThresh;
         public ushort ecInitDone;
 
         public CyPortInfoDb()
@@ -376,10 +376,10 @@ namespace SyriRel.DOMObjects
 
         public string vconn_ocp_threshold
         {
-            get { return vconOcpThresh.ToString(); }
+            get { return vconnOcpThresh.ToString(); }
             set
             {
-                try { vconOcpThresh = Convert.ToUInt16(value); }
+                try { vconnOcpThresh = Convert.ToUInt16(value); }
                 catch (Exception exception) { throw new CyDecodingFailedException("", exception); }
             }
         }
