@@ -145,7 +145,7 @@ namespace SyriRel.HAL
         static extern int util_set_enum_delay(int delay);
 
         [DllImport("ezpdflash.dll")]
-        static extern int util_set_ufp_reset_timeout(int delay);
+        static extern int util_set_ufp_reset_timeout(int timeout);
 
         [DllImport("ezpdflash.dll")]
         static extern int util_set_hpi_addr_list(string addressList);
