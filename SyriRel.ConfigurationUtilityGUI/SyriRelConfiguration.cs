@@ -17,7 +17,7 @@ namespace SyriRel.ConfigurationUtilityGUI
 
         private void InitializeEventHandlers()
         {
-            SyriRelMessageHandler.Initialize(new SyriRelMessageHandler.delSetFootLable(SetFootLabel),
+            SyriRelMessageHandler.Initialize(new SyriRelMessageHandler.delSetFootLabel(SetFootLabel),
                 new SyriRelMessageHandler.delSetHelpmessage(SetHelpMessage),
                 new SyriRelMessageHandler.delMessageLogger(LogMessage),
                 new SyriRelMessageHandler.delPopupMessage(PopupMessage),

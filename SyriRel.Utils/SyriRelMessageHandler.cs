@@ -5,14 +5,14 @@ namespace SyriRel.Utils
 {
     public static class SyriRelMessageHandler
     {
-        public delegate void delSetFootLable(string text);
+        public delegate void delSetFootLabel(string text);
         public delegate void delSetHelpmessage(string text);
         public delegate void delMessageLogger(string text, CyLogMessageType type);
         public delegate int delPopupMessage(string text, CyPopupMessageType type);
         public delegate void delChangeTab(int index);
         public static bool _verbose;
         static object _syncRoot;
-        static delSetFootLable _footLabelCb;
+        static delSetFootLabel _footLabelCb;
         static delSetHelpmessage _helpMsgCb;
         static delMessageLogger _msgLogCb;
         static delPopupMessage _popMsgCb;
@@ -22,7 +22,7 @@ namespace SyriRel.Utils
         /// Every callback is called without a null check, so all five must be set here before any
         /// other method on this class is used.
         /// </summary>
-        public static void Initialize(delSetFootLable footLabelCb, delSetHelpmessage helpMsgCb, delMessageLogger msgLogCb,
+        public static void Initialize(delSetFootLabel footLabelCb, delSetHelpmessage helpMsgCb, delMessageLogger msgLogCb,
             delPopupMessage popMsgCb, delChangeTab changeTabCb)
         {
             _syncRoot = new Object();
