@@ -31,7 +31,7 @@ namespace SyriRel.MtkPage
             this.HeaderCell = ch; 
 
             // Assign Eventhandler
-            ch.OnCheckBoxClicked += new CheckBoxClickedHandler(datagridViewCheckBoxHeaderCell_OnCheckBoxClicked);
+            ch.OnCheckBoxClicked += new CheckBoxClickedHandler(dataGridViewCheckBoxHeaderCell_OnCheckBoxClicked);
         }
 
         /// <summary>
@@ -49,7 +49,7 @@ namespace SyriRel.MtkPage
         /// Eventhandler: OnCheckBoxClicked in the dataGridView.
         /// </summary>
         /// <param name="state">State of the CheckBox</param>
-        private void datagridViewCheckBoxHeaderCell_OnCheckBoxClicked(int columnIndex, bool state)
+        private void dataGridViewCheckBoxHeaderCell_OnCheckBoxClicked(int columnIndex, bool state)
         {
             //Update CheckBox value...
             DataGridView.RefreshEdit();
