@@ -277,8 +277,6 @@ namespace SyriRel.AppToolInterface
             (param as CyTextParameter).Text = ((ExtractBit(pdoValue, 22, 31) * 250)).ToString();
             break;
 
-          // The bit positions read here differ from the positions WriteToDataXml uses for this
-          // value.
           case "sink_give_back":
             (param as CyDropParameter).Selected = ExtractBit(minMaxCurr, 16, 16);
             break;
